@@ -1,0 +1,7 @@
+using GalaxyMerge.Utils;
+
+namespace GalaxyMerge.Controllers {
+	/// Singleton for controllers
+	public abstract class SingletonController<T> : SingletonBehaviour<T> where T : SingletonController<T> {
+	}
+}

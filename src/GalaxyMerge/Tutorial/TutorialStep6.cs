@@ -1,0 +1,74 @@
+using System.Collections;
+using GalaxyMerge.Managers;
+using GalaxyMerge.Profile;
+using GalaxyMerge.View.UI;
+using SwiftGoogleSheetParser;
+using GalaxyMerge.Utils;
+using SwiftMerger;
+using GalaxyMerge.Configs;
+using GalaxyMerge.Controllers;
+using UnityEngine;
+
+namespace GalaxyMerge.Tutorial
+{
+    /// <summary>
+    /// Lets the player take one free drop, then waits two seconds before finishing.
+    /// </summary>
+    public class TutorialStep6 : TutorialStep
+    {
+        private bool completed;
+
+        public override void OnStepStart()
+        {
+            SingletonBehaviour<ShopManager>.Instance.GetFreeDrop = true;
+            SingletonBehaviour<BoosterController>.Instance.CanSpawnBooster = false;
+            Window.Get<GamePlayWindow>().SetButtonsStatus(false, false, false, false, true);
+            MergeController.Instance.CanBuySuggested = false;
+            MergeController.Instance.CanDrag = true;
+            SingletonBehaviour<WaveController>.Instance.CanSpawnWave = false;
+        
+            // The handler is removed in CompleteStep, so only the first free drop counts.
+            SingletonBehaviour<ShopManager>.Instance.OnFreeDrop += CompleteStep;
+            // A last drop time in the past makes the free drop available right away.
+            SingletonBehaviour<ShopManager>.Instance.SetLastFreeDropTime(-10f);
+            // Adds one free aircraft for the tutorial drop; CompleteStep takes it back at the same
+            // level.
+            AircraftConfigManager.Instance.GetByLevel(ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.HighestAircraftLevel).FreeAircraft++;
+        }
+
+        private void CompleteStep()
+        {
+            SingletonBehaviour<ShopManager>.Instance.GetFreeDrop = false;
+            SingletonBehaviour<ShopManager>.Instance.OnFreeDrop -= CompleteStep;
+
+            SwiftRoutine.Start(WaitCoroutine());
+            MergeController.Instance.CanDrag = false;
+            // Uses the same highest level as the increment above. If HighestAircraftLevel changed
+            // in between, another level's count is reduced.
+            AircraftConfigManager.Instance.GetByLevel(ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.HighestAircraftLevel).FreeAircraft--;
+        }
+
+        private IEnumerator WaitCoroutine()
+        {
+            // Two seconds of game time, counted down by frame delta, so pausing or a time scale of
+            // zero stretches it.
+            var t = 2f;
+            while (t > 0f)
+            {
+                t -= Time.deltaTime;
+                yield return null;
+            }
+
+            completed = true;
+        }
+        public override bool IsStepDone()
+        {
+            return completed;
+        }
+
+        public override void OnStepFinish()
+        {
+           Session.OnStepComplete();
+        }
+    }
+}

@@ -1,0 +1,122 @@
+using System;
+using GalaxyMerge.Controllers;
+using GalaxyMerge.Utils;
+using GalaxyMerge.Visuals;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GalaxyMerge.View.UI
+{
+    public class GamePlayWindow : Window
+    {
+        public CanvasGroup ShowMergerButtonGroup;
+
+        public CanvasGroup GemsGroup;
+
+        public CanvasGroup OverlayImageGroup;
+
+        public Button ShopButton;
+        public Button SettingsButton;
+        public Button InappsButton;
+        public Button TimewarpButton;
+
+        public Button DamageBoosterButton;
+        public Button HidehangarButton;
+        public Button DailyLoginButton;
+        public Image DamageBoosterIcon;
+
+        protected override void Init()
+        {
+            base.Init();
+            // The main screen hides while planets are shown and comes back when they disappear.
+            Parallax.Instance.OnPlanetsAppear += HideActiveWindows;
+            Parallax.Instance.OnPlanetsDisappear += Show;
+        }
+
+        /// <summary>
+        /// Despite the name, false hides or disables every button and true shows them all.
+        /// </summary>
+        public void EnableAllButtons(bool locked)
+        {
+            DamageBoosterButton.gameObject.SetActive(locked);
+            ShopButton.gameObject.SetActive(locked);
+            SettingsButton.gameObject.SetActive(locked);
+            InappsButton.interactable = locked;
+            TimewarpButton.interactable = locked;
+            HidehangarButton.gameObject.SetActive(locked);
+            DailyLoginButton.gameObject.SetActive(locked);
+        }
+
+        /// <summary>
+        /// Every flag defaults to false, so omitted buttons are hidden rather than left as they
+        /// were.
+        /// </summary>
+        public void SetButtonsStatus(bool shop = false, bool damageBooster = false, bool hideHangar = false, bool dailyLogin = false, bool settings=false)
+        {
+            SettingsButton.gameObject.SetActive(settings);
+            ShopButton.gameObject.SetActive(shop);
+            // The in-app and timewarp buttons follow the shop flag and are only made
+            // non-interactive, not hidden.
+            InappsButton.interactable = shop;
+            TimewarpButton.interactable = shop;
+            DamageBoosterButton.gameObject.SetActive(damageBooster);
+            HidehangarButton.gameObject.SetActive(hideHangar);
+            DailyLoginButton.gameObject.SetActive(dailyLogin);
+        }
+
+
+        protected override Type GetWindowType()
+        {
+            return typeof(GamePlayWindow);
+        }
+
+        /// <summary>
+        /// Always true, so the guards in the click handlers currently never block.
+        /// </summary>
+        private bool CanClick()
+        {
+            return true;
+        }
+
+        public void OnSettingsClick()
+        {
+            if (!CanClick()) return;
+
+
+            Show<SettingsWindow>();
+        }
+        
+        public void OnUpgradesClick()
+        {
+            if (!CanClick()) return;
+
+
+            // Opens the upgrade panel directly instead of going through Show, unlike OnShopClick.
+            Get<UpgradesWindow>().UpgradeShopWindowPanel.Show();
+        }
+
+        public void OnShowMergerClick()
+        {
+            ManualFlightController.Instance.SetMergeAreaVisible(true);
+        }
+
+        public void OnHideMergerClick()
+        {
+            ManualFlightController.Instance.SetMergeAreaVisible(false);
+        }
+
+        public void OnShopClick()
+        {
+            if (!CanClick()) return;
+
+            Show<UpgradesWindow>();
+        }
+
+        public void OnIAPClick()
+        {
+            if (!CanClick()) return;
+
+            Show<InappShopWindowPanel>();
+        }
+    }
+}

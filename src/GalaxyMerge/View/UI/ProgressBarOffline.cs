@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GalaxyMerge.View.UI
+{
+    public class ProgressBarOffline : ProgressBar
+    {
+        [SerializeField] private Image _arrow;
+
+        /// <summary>
+        /// Skips the base change effect; the arrow is set to the bar's own position, not its fill
+        /// end.
+        /// </summary>
+        public override void SetProgress(float progress)
+        {
+            _bar.fillAmount = progress;
+            Vector3 pos = new Vector3(_bar.rectTransform.position.x, _bar.transform.position.y, _bar.transform.position.z);
+            _arrow.rectTransform.position = pos;
+        }
+    }
+}

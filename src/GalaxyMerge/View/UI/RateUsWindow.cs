@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using GalaxyMerge.Analytics;
+using GalaxyMerge.Profile;
+using GalaxyMerge.Utils;
+using UnityEngine;
+
+namespace GalaxyMerge.View.UI
+{
+    public class RateUsWindow : Window
+    {
+        [SerializeField]
+        private GameObject _starPrefab;
+        [SerializeField]
+        private Transform _starHolder;
+
+        private List<Star> _stars = new List<Star>();
+        private int _selectedStar = -1;
+
+        protected override Type GetWindowType()
+        {
+            return typeof(RateUsWindow);
+        }
+
+        protected override void Init()
+        {
+            base.Init();
+            // Five stars are created with indices 0 to 4, all starting empty.
+            for (int _i = 0; _i < 5; _i++)
+            {
+                // The Star component sits on the first child of each spawned prefab.
+                _stars.Add(Instantiate(_starPrefab, _starHolder).transform.GetChild(0).GetComponent<Star>());
+                _stars[_i].Index = _i;
+                _stars[_i].StarImage.sprite = _stars[_i].EmptyStar;
+            }
+
+            _starPrefab.gameObject.SetActive(false);
+
+            // Subscribing is delayed three seconds, presumably so AircraftUnlockWindow is ready;
+            // unlocks before then never prompt.
+            Invoke("DelayBeforeSubscribing", 3f);
+        }
+
+        private void DelayBeforeSubscribing()
+        {
+            Get<AircraftUnlockWindow>().OnWindowClosed += OnNewAircraftUnlock;
+        }
+
+        private void OnNewAircraftUnlock()
+        {
+            // The prompt appears only when the highest craft reaches level 10, 15 or 20 and the
+            // app has not been rated.
+            int _highestAircraft = ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.HighestAircraftLevel;
+            switch (_highestAircraft)
+            {
+                case (10):
+                case (15):
+                case (20):
+                    if (!ProfileNode<GlobalData.GlobalDataContainer, GlobalData>.Data.RatedApp)
+                    {
+                        Show();
+                    }
+                    break;
+            }
+        }
+
+        protected override void OnShow()
+        {
+            base.OnShow();
+        }
+
+        protected override void OnHide()
+        {
+            base.OnHide();
+            // Sent on every hide, including after a vote.
+            SingletonBehaviour<AnalyticsManager>.Instance.SendEventRateUs("ClosedWindow");
+        }
+
+        public void OnStarPress(Star star)
+        {
+            _selectedStar = star.Index;
+            for (int _i = 0; _i < 5; _i++)
+            {
+                // Fills every star up to and including the pressed one.
+                _stars[_i].StarImage.sprite = _i <= _selectedStar ? _stars[_i].FullStar : _stars[_i].EmptyStar;
+            }
+        }
+
+        public void OnVoteButton()
+        {
+            // Voting does nothing until a star is chosen.
+            if (_selectedStar == -1)
+            {
+                return;
+            }
+            // Ratings of 1 to 3 only close the window; 4 or 5 also open the store.
+            if (_selectedStar + 1 < 4)
+            {
+                Hide();
+            }
+            if (_selectedStar + 1 >= 4)
+            {
+                Vote();
+                Hide();
+            }
+            SingletonBehaviour<AnalyticsManager>.Instance.SendEventRateUs((_selectedStar + 1).ToString());
+        }
+
+        private void Vote()
+        {
+            // Only Android gets a store link; on other platforms the link stays empty.
+            string _link = string.Empty;
+            switch (Application.platform)
+            {
+                case (RuntimePlatform.Android):
+                    _link = "market://details?id=" + Application.identifier;
+                    break;
+            }
+            // Marked rated and saved before opening the store, so the prompt never returns.
+            ProfileNode<GlobalData.GlobalDataContainer, GlobalData>.Data.RatedApp = true;
+            ProfileNode<GlobalData.GlobalDataContainer, GlobalData>.Save();
+            Debug.Log(_link);
+
+            // In the editor the link is only logged.
+            if (Application.isEditor)
+            {
+                return;
+            }
+
+           Application.OpenURL(_link);  
+        }
+
+        
+    }
+}
