@@ -1,3 +1,4 @@
+using GalaxyMerge.Controllers;
 using GalaxyMerge.Profile;
 using UnityEngine;
 using UnityEngine.Purchasing;

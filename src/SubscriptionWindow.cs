@@ -55,7 +55,7 @@ public class SubscriptionWindow : Window, IProduct
                 var gems = SheetDictionarySingleton<SubscriptionConfig, SubscriptionConfigManager>
                     .Instance.Items[0].Gems;
                     
-                Window.Get<DailyRewardWindow>().ShowRewardQueue("Your reward for subscription", gems + " gems");
+                Window.Get<DailyRewardWindow>().ShowRewardQueue("Your reward for subscription", gems + " gems", null);
                     
                 SingletonBehaviour<ShopManager>.Instance.Gems += gems;
                 ProfileNode<DailyLoginData.DailyLoginContainer, DailyLoginData>.Data.LastLoginSubscriptionDate = nowDate.ToString();

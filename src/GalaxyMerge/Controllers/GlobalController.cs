@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Numerics;
-using Ads;
 using AircraftEnums;
-using Façade;
 using Foundation;
-using Foundation.Localization;
 using GalaxyMerge.Behaviours;
 using GalaxyMerge.Configs;
 using GalaxyMerge.Controllers;
-using GalaxyMerge.Event;
-using GalaxyMerge.GameEvents;
 using GalaxyMerge.Managers;
 using GalaxyMerge.Profile;
 using GalaxyMerge.Utils;

@@ -1,7 +1,6 @@
 using GalaxyMerge.Managers;
 using GalaxyMerge.Utils;
 using GalaxyMerge.Profile;
-using Foundation.Localization;
 using GalaxyMerge.Configs;
 using UnityEngine;
 

@@ -1,9 +1,6 @@
 using System;
 using GalaxyMerge.Controllers;
 using GalaxyMerge.View.UI;
-using SwiftAnalytics;
-using SwiftAnalytics.AdjustSupport;
-using Swift.Analytics;
 using Swift.Ads;
 using GalaxyMerge.Profile;
 using TMPro;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using GalaxyMerge.Configs;
 using GalaxyMerge.Managers;
 using SwiftGoogleSheetParser;
 using UnityEngine;

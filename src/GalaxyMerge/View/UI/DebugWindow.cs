@@ -1,7 +1,6 @@
 using System;
 using GalaxyMerge.Configs;
 using GalaxyMerge.Managers;
-using GalaxyMerge.Views;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -39,7 +39,7 @@ namespace GalaxyMerge.View.UI
 
             // Only currency packs keep the particle effect; it is switched off for others but
             // never switched back on here.
-            if (config.InappType != InappConfig.Type.Currency)
+            if (config.InappType != InappType.Gems)
             {
                 _particleGo.SetActive(false);
             }

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DG.Tweening;
-using GalaxyMerge.Analytics;
 using GalaxyMerge.Configs;
 using GalaxyMerge.Controllers;
 using GalaxyMerge.Managers;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using DG.Tweening;
 using GalaxyMerge.Controllers;
 using GalaxyMerge.Managers;
 using GalaxyMerge.Utils;

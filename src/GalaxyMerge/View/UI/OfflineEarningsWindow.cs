@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Numerics;
-using DG.Tweening;
 using GalaxyMerge.Configs;
 using GalaxyMerge.Controllers;
 using GalaxyMerge.Managers;

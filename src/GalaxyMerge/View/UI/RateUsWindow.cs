@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GalaxyMerge.Analytics;
 using GalaxyMerge.Profile;
 using GalaxyMerge.Utils;
 using UnityEngine;

@@ -4,7 +4,6 @@ using GalaxyMerge.Controllers;
 using GalaxyMerge.Managers;
 using GalaxyMerge.Profile;
 using GalaxyMerge.Utils;
-using Swift.Gameplay;
 using Swift.Purchaser;
 using System.Text.RegularExpressions;
 using TMPro;

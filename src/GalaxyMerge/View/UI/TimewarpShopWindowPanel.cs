@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GalaxyMerge.Configs;
 using GalaxyMerge.Controllers;
+using GalaxyMerge.Managers;
 
 namespace GalaxyMerge.View.UI
 {

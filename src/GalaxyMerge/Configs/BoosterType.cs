@@ -1,0 +1,7 @@
+namespace GalaxyMerge.Configs
+{
+    public enum BoosterType
+    {
+        AircraftGoldDiscount
+    }
+}

@@ -1,0 +1,10 @@
+namespace GalaxyMerge.Configs
+{
+    public enum InappType
+    {
+        Gems,
+        NoAds,
+        SpecialOffer,
+        Subscription
+    }
+}

@@ -1,0 +1,8 @@
+namespace GalaxyMerge.Configs
+{
+    public enum UpgradeType
+    {
+        Damage,
+        AircraftGoldDiscount
+    }
+}

@@ -1,0 +1,59 @@
+using GalaxyMerge.View.UI;
+
+namespace GalaxyMerge.Managers
+{
+    /// <summary>
+    /// Holds the windows (its children, active or not): makes them findable on Awake (again on
+    /// Start, for windows added since), runs their Init on Start and shows the queued pop-ups one
+    /// at a time while no pop-up is open. GamePlayWindow is the main screen and is no pop-up.
+    /// </summary>
+    public class WindowsManager : SingletonBehaviour<WindowsManager>
+    {
+        private Window[] _windows = new Window[0];
+
+        protected override void Awake()
+        {
+            base.Awake();
+            RegisterWindows();
+        }
+
+        private void Start()
+        {
+            RegisterWindows();
+            foreach (var window in _windows)
+            {
+                window.Initialize();
+            }
+        }
+
+        private void RegisterWindows()
+        {
+            _windows = GetComponentsInChildren<Window>(true);
+            foreach (var window in _windows)
+            {
+                window.Register();
+            }
+        }
+
+        private void Update()
+        {
+            if (!AnyWindowsActive())
+            {
+                Window.ShowNextInQueue();
+            }
+        }
+
+        public bool AnyWindowsActive()
+        {
+            foreach (var window in _windows)
+            {
+                if (window.IsShown && !(window is GamePlayWindow))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
+    }
+}

@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GalaxyMerge.View.UI
+{
+    /// <summary>
+    /// Base of every screen and pop-up. A window is shown while its object is active. The static
+    /// side finds windows by type, shows them and keeps the queue of pop-ups waiting for the
+    /// screen to be free (WindowsManager shows them one at a time).
+    /// </summary>
+    public abstract class Window : MonoBehaviour
+    {
+        private static readonly Dictionary<Type, Window> _windows = new Dictionary<Type, Window>();
+        private static readonly List<Window> _shownWindows = new List<Window>();
+        private static readonly Queue<Type> _showQueue = new Queue<Type>();
+
+        /// <summary>
+        /// Raised after any window is shown, and for the window on top again when the one above it
+        /// hides.
+        /// </summary>
+        public static event Action<Window> OnWindowShownGlobal;
+        public static event Action<Window> OnWindowHiddenGlobal;
+
+        public event Action OnWindowOpen;
+        public event Action OnWindowClosed;
+
+        [SerializeField] protected float _fadeTime = 0.3f;
+        [SerializeField] protected AnimationCurve _hideCurve = new AnimationCurve();
+
+        /// <summary>
+        /// Where the window was placed in the scene.
+        /// </summary>
+        protected Vector3 _originalPos;
+
+        private bool _initialized;
+
+        /// <summary>
+        /// While set, Hide leaves the window open.
+        /// </summary>
+        public bool BlockExit { get; set; }
+
+        public bool IsShown { get; private set; }
+
+        public RectTransform Rect { get; private set; }
+
+        /// <summary>
+        /// The type the window is found by.
+        /// </summary>
+        protected abstract Type GetWindowType();
+
+        /// <summary>
+        /// Returns the window of type T, or null when there is none.
+        /// </summary>
+        public static T Get<T>() where T : Window
+        {
+            _windows.TryGetValue(typeof(T), out var window);
+            return window as T;
+        }
+
+        public static void Show<T>() where T : Window
+        {
+            Get<T>().Show();
+        }
+
+        /// <summary>
+        /// Queues the window to be shown once no other pop-up is open.
+        /// </summary>
+        public static void AddShowQueue<T>() where T : Window
+        {
+            _showQueue.Enqueue(typeof(T));
+        }
+
+        /// <summary>
+        /// The type of the next queued window, or null when the queue is empty.
+        /// </summary>
+        public static Type GetWindowToShow()
+        {
+            return _showQueue.Count > 0 ? _showQueue.Peek() : null;
+        }
+
+        public static void HideActiveWindows()
+        {
+            foreach (var window in new List<Window>(_shownWindows))
+            {
+                window.Hide();
+            }
+        }
+
+        /// <summary>
+        /// Makes the window findable; it counts as shown when its object is active.
+        /// </summary>
+        internal void Register()
+        {
+            var type = GetWindowType();
+            if (_windows.TryGetValue(type, out var previous))
+            {
+                _shownWindows.Remove(previous);
+            }
+
+            _windows[type] = this;
+            Rect = GetComponent<RectTransform>();
+            _originalPos = transform.position;
+            IsShown = gameObject.activeSelf;
+            if (IsShown)
+            {
+                _shownWindows.Add(this);
+            }
+        }
+
+        /// <summary>
+        /// Runs Init once.
+        /// </summary>
+        internal void Initialize()
+        {
+            if (_initialized)
+            {
+                return;
+            }
+
+            _initialized = true;
+            Init();
+        }
+
+        /// <summary>
+        /// Takes the next window off the queue and shows it.
+        /// </summary>
+        internal static void ShowNextInQueue()
+        {
+            if (_showQueue.Count == 0)
+            {
+                return;
+            }
+
+            var type = _showQueue.Dequeue();
+            if (_windows.TryGetValue(type, out var window))
+            {
+                window.Show();
+            }
+        }
+
+        protected virtual void Init()
+        {
+        }
+
+        public virtual void Show()
+        {
+            if (IsShown)
+            {
+                return;
+            }
+
+            IsShown = true;
+            _shownWindows.Add(this);
+            gameObject.SetActive(true);
+            OnShow();
+            OnWindowOpen?.Invoke();
+            OnWindowShownGlobal?.Invoke(this);
+        }
+
+        public void Hide()
+        {
+            if (!IsShown || BlockExit)
+            {
+                return;
+            }
+
+            IsShown = false;
+            _shownWindows.Remove(this);
+            gameObject.SetActive(false);
+            OnHide();
+            OnWindowClosed?.Invoke();
+            OnWindowHiddenGlobal?.Invoke(this);
+
+            if (_shownWindows.Count > 0)
+            {
+                OnWindowShownGlobal?.Invoke(_shownWindows[_shownWindows.Count - 1]);
+            }
+        }
+
+        protected virtual void OnShow()
+        {
+        }
+
+        protected virtual void OnHide()
+        {
+        }
+    }
+}

@@ -1,0 +1,38 @@
+// Stand-in for Unity UI's graphics (Graphic, MaskableGraphic, Image): they only hold their values;
+// nothing is drawn.
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        private Color _color = new Color(1f, 1f, 1f, 1f);
+
+        public virtual Color color
+        {
+            get { return _color; }
+            set { _color = value; }
+        }
+
+        public RectTransform rectTransform
+        {
+            get { return transform as RectTransform; }
+        }
+    }
+
+    public class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Image : MaskableGraphic
+    {
+        private float _fillAmount = 1f;
+
+        public Sprite sprite { get; set; }
+
+        public float fillAmount
+        {
+            get { return _fillAmount; }
+            set { _fillAmount = value < 0f ? 0f : value > 1f ? 1f : value; }
+        }
+    }
+}

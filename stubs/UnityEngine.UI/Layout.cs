@@ -1,0 +1,23 @@
+// Stand-in for Unity UI's ScrollRect and layout groups: they only hold their values; nothing is laid
+// out or scrolled.
+
+namespace UnityEngine.UI
+{
+    public class ScrollRect : Behaviour
+    {
+        public float verticalNormalizedPosition { get; set; }
+    }
+
+    public abstract class HorizontalOrVerticalLayoutGroup : Behaviour
+    {
+        public float spacing { get; set; }
+    }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+    }
+
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+    }
+}

@@ -1,0 +1,249 @@
+// Stand-in for UnityEngine's Component, Behaviour, Transform and RectTransform (the host engine is not
+// rebuilt; this runs what the engine runs). Transforms keep position and scale; rotation angles are
+// only stored and do not move children.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject _gameObject;
+
+        public GameObject gameObject { get { return _gameObject; } }
+        public Transform transform { get { return _gameObject != null ? _gameObject._transform : null; } }
+
+        internal override string GetName()
+        {
+            return _gameObject != null ? _gameObject.name : base.GetName();
+        }
+
+        internal override void SetName(string value)
+        {
+            if (_gameObject != null)
+            {
+                _gameObject.name = value;
+            }
+            else
+            {
+                base.SetName(value);
+            }
+        }
+
+        public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
+        public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
+    }
+
+    // Unity messages (Awake, OnEnable, Start, Update, ...) are delivered to every Behaviour that declares them.
+    public class Behaviour : Component
+    {
+        internal bool _enabled = true;
+        internal bool _awoken;
+        internal bool _started;
+
+        // True between OnEnable and OnDisable: the behaviour is enabled on an active object.
+        internal bool _live;
+
+        public bool enabled
+        {
+            get { return _enabled; }
+            set
+            {
+                if (_enabled == value)
+                {
+                    return;
+                }
+                _enabled = value;
+                if (_awoken && !_destroyed && _gameObject.activeInHierarchy)
+                {
+                    if (value)
+                    {
+                        Scene.Enable(this);
+                    }
+                    else
+                    {
+                        Scene.Disable(this);
+                    }
+                }
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return _enabled && _gameObject.activeInHierarchy; } }
+    }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform _parent;
+        internal readonly List<Transform> _children = new List<Transform>();
+        private Vector3 _localPosition;
+        private Vector3 _localScale = Vector3.one;
+        private Vector3 _localEulerAngles;
+
+        public Transform parent
+        {
+            get { return _parent; }
+            set { SetParent(value); }
+        }
+
+        public int childCount { get { return _children.Count; } }
+
+        public Transform GetChild(int index)
+        {
+            return _children[index];
+        }
+
+        public Vector3 localPosition
+        {
+            get { return _localPosition; }
+            set { _localPosition = value; }
+        }
+
+        public Vector3 localScale
+        {
+            get { return _localScale; }
+            set { _localScale = value; }
+        }
+
+        public Vector3 localEulerAngles
+        {
+            get { return _localEulerAngles; }
+            set { _localEulerAngles = value; }
+        }
+
+        // World position: the parent's position plus the local position scaled by the parent's scale.
+        public Vector3 position
+        {
+            get { return _parent == null ? _localPosition : _parent.position + Vector3.Scale(_parent.lossyScale, _localPosition); }
+            set { _localPosition = _parent == null ? value : Divide(value - _parent.position, _parent.lossyScale); }
+        }
+
+        public Vector3 lossyScale
+        {
+            get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
+        }
+
+        public Vector3 eulerAngles
+        {
+            get { return _parent == null ? _localEulerAngles : _parent.eulerAngles + _localEulerAngles; }
+            set { _localEulerAngles = _parent == null ? value : value - _parent.eulerAngles; }
+        }
+
+        public void Rotate(Vector3 eulers)
+        {
+            _localEulerAngles += eulers;
+        }
+
+        public void SetParent(Transform parent)
+        {
+            SetParent(parent, true);
+        }
+
+        public void SetParent(Transform parent, bool worldPositionStays)
+        {
+            if (parent == _parent)
+            {
+                return;
+            }
+            Vector3 worldPosition = position;
+            Vector3 worldScale = lossyScale;
+            Vector3 worldAngles = eulerAngles;
+            Scene.ChangeHierarchy(_gameObject, () => Attach(parent));
+            if (worldPositionStays)
+            {
+                position = worldPosition;
+                _localScale = _parent == null ? worldScale : Divide(worldScale, _parent.lossyScale);
+                eulerAngles = worldAngles;
+            }
+        }
+
+        public void SetAsLastSibling()
+        {
+            if (_parent != null)
+            {
+                _parent._children.Remove(this);
+                _parent._children.Add(this);
+            }
+        }
+
+        public void SetSiblingIndex(int index)
+        {
+            if (_parent != null)
+            {
+                _parent._children.Remove(this);
+                _parent._children.Insert(Mathf.Clamp(index, 0, _parent._children.Count), this);
+            }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return new List<Transform>(_children).GetEnumerator();
+        }
+
+        // Moves this transform under parent (null: the scene root) with no messages and no pose change.
+        internal void Attach(Transform parent)
+        {
+            if (_parent != null)
+            {
+                _parent._children.Remove(this);
+            }
+            _parent = parent;
+            if (parent != null)
+            {
+                parent._children.Add(this);
+            }
+        }
+
+        internal virtual void CopyFrom(Transform other)
+        {
+            _localPosition = other._localPosition;
+            _localScale = other._localScale;
+            _localEulerAngles = other._localEulerAngles;
+        }
+
+        private static Vector3 Divide(Vector3 a, Vector3 b)
+        {
+            return new Vector3(b.x != 0f ? a.x / b.x : 0f, b.y != 0f ? a.y / b.y : 0f, b.z != 0f ? a.z / b.z : 0f);
+        }
+    }
+
+    // anchoredPosition is the local position's x and y (pivot and anchors are not modelled); rect is
+    // centred on the pivot with the size of sizeDelta.
+    public sealed class RectTransform : Transform
+    {
+        private Vector2 _sizeDelta = new Vector2(100f, 100f);
+
+        public Vector2 anchoredPosition
+        {
+            get { return localPosition; }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
+
+        public Vector2 sizeDelta
+        {
+            get { return _sizeDelta; }
+            set { _sizeDelta = value; }
+        }
+
+        public Rect rect
+        {
+            get { return new Rect(-_sizeDelta.x / 2f, -_sizeDelta.y / 2f, _sizeDelta.x, _sizeDelta.y); }
+        }
+
+        internal override void CopyFrom(Transform other)
+        {
+            base.CopyFrom(other);
+            RectTransform rectTransform = other as RectTransform;
+            if (rectTransform != null)
+            {
+                _sizeDelta = rectTransform._sizeDelta;
+            }
+        }
+    }
+}

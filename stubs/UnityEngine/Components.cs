@@ -1,0 +1,225 @@
+// Stand-in for UnityEngine's built-in components: Renderer, SpriteRenderer, Camera, CanvasGroup,
+// Animator, AudioSource and ParticleSystem (the host engine is not rebuilt; nothing is drawn or played,
+// these keep the state that the scripts set and read).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Renderer : Component
+    {
+        private bool _enabled = true;
+
+        public bool enabled
+        {
+            get { return _enabled; }
+            set { _enabled = value; }
+        }
+    }
+
+    public sealed class SpriteRenderer : Renderer
+    {
+        private Sprite _sprite;
+        private Color _color = Color.white;
+
+        public Sprite sprite
+        {
+            get { return _sprite; }
+            set { _sprite = value; }
+        }
+
+        public Color color
+        {
+            get { return _color; }
+            set { _color = value; }
+        }
+    }
+
+    // An orthographic camera looking along +z from its transform's position; the screen is
+    // Screen.width x Screen.height pixels with (0, 0) at the bottom left.
+    public sealed class Camera : Behaviour
+    {
+        private bool _orthographic = true;
+        private float _orthographicSize = 5f;
+
+        // The first enabled Camera on an active object.
+        public static Camera main
+        {
+            get
+            {
+                foreach (Behaviour behaviour in Scene.Behaviours)
+                {
+                    Camera camera = behaviour as Camera;
+                    if (camera != null && !camera._destroyed && camera.isActiveAndEnabled)
+                    {
+                        return camera;
+                    }
+                }
+                return null;
+            }
+        }
+
+        public bool orthographic
+        {
+            get { return _orthographic; }
+            set { _orthographic = value; }
+        }
+
+        public float orthographicSize
+        {
+            get { return _orthographicSize; }
+            set { _orthographicSize = value; }
+        }
+
+        public float aspect { get { return (float)Screen.width / Screen.height; } }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            Vector3 origin = transform.position;
+            return new Vector3(
+                origin.x + (position.x / Screen.width * 2f - 1f) * _orthographicSize * aspect,
+                origin.y + (position.y / Screen.height * 2f - 1f) * _orthographicSize,
+                origin.z + position.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Vector3 origin = transform.position;
+            return new Vector3(
+                ((position.x - origin.x) / (_orthographicSize * aspect) + 1f) / 2f * Screen.width,
+                ((position.y - origin.y) / _orthographicSize + 1f) / 2f * Screen.height,
+                position.z - origin.z);
+        }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        private float _alpha = 1f;
+        private bool _blocksRaycasts = true;
+        private bool _interactable = true;
+
+        public float alpha
+        {
+            get { return _alpha; }
+            set { _alpha = Mathf.Clamp01(value); }
+        }
+
+        public bool blocksRaycasts
+        {
+            get { return _blocksRaycasts; }
+            set { _blocksRaycasts = value; }
+        }
+
+        public bool interactable
+        {
+            get { return _interactable; }
+            set { _interactable = value; }
+        }
+    }
+
+    // Plays no animation: it keeps the parameters that the scripts set.
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
+
+        public void SetBool(string name, bool value)
+        {
+            _bools[name] = value;
+        }
+
+        public bool GetBool(string name)
+        {
+            bool value;
+            return _bools.TryGetValue(name, out value) && value;
+        }
+    }
+
+    // Plays nothing: a looping clip counts as playing from Play until Stop, a one-shot not at all.
+    public sealed class AudioSource : Behaviour
+    {
+        private AudioClip _clip;
+        private bool _loop;
+        private bool _playOnAwake = true;
+        private float _volume = 1f;
+        private bool _mute;
+        private bool _playing;
+
+        public AudioClip clip
+        {
+            get { return _clip; }
+            set { _clip = value; }
+        }
+
+        public bool loop
+        {
+            get { return _loop; }
+            set { _loop = value; }
+        }
+
+        public bool playOnAwake
+        {
+            get { return _playOnAwake; }
+            set { _playOnAwake = value; }
+        }
+
+        public float volume
+        {
+            get { return _volume; }
+            set { _volume = Mathf.Clamp01(value); }
+        }
+
+        public bool mute
+        {
+            get { return _mute; }
+            set { _mute = value; }
+        }
+
+        public bool isPlaying { get { return _playing && _loop && _clip != null; } }
+
+        public void Play()
+        {
+            _playing = true;
+        }
+
+        public void Stop()
+        {
+            _playing = false;
+        }
+
+        public void PlayOneShot(AudioClip clip)
+        {
+        }
+    }
+
+    // Emits nothing: it keeps whether it is playing.
+    public sealed class ParticleSystem : Component
+    {
+        private bool _playing;
+
+        public bool isPlaying { get { return _playing; } }
+
+        public void Play(bool withChildren = true)
+        {
+            foreach (ParticleSystem system in Systems(withChildren))
+            {
+                system._playing = true;
+            }
+        }
+
+        public void Stop(bool withChildren = true)
+        {
+            foreach (ParticleSystem system in Systems(withChildren))
+            {
+                system._playing = false;
+            }
+        }
+
+        public void Clear(bool withChildren = true)
+        {
+        }
+
+        private ParticleSystem[] Systems(bool withChildren)
+        {
+            return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
+        }
+    }
+}

@@ -1,0 +1,281 @@
+// Stand-in for UnityEngine's Object, ScriptableObject, the asset types (Sprite, AudioClip, TextAsset)
+// and Resources (the host engine is not rebuilt; this runs what the engine runs).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        private static int _nextInstanceId;
+
+        private readonly int _instanceId = Interlocked.Increment(ref _nextInstanceId);
+        private string _name = "";
+
+        // Set once the object is destroyed: it then compares equal to null, as in Unity.
+        internal bool _destroyed;
+
+        public string name
+        {
+            get { return GetName(); }
+            set { SetName(value); }
+        }
+
+        internal virtual string GetName()
+        {
+            return _name;
+        }
+
+        internal virtual void SetName(string value)
+        {
+            _name = value;
+        }
+
+        public int GetInstanceID()
+        {
+            return _instanceId;
+        }
+
+        public static void Destroy(Object obj)
+        {
+            Destroy(obj, 0f);
+        }
+
+        // Takes effect at the end of the frame (or of the frame in which t seconds have passed).
+        public static void Destroy(Object obj, float t)
+        {
+            if (!IsNull(obj))
+            {
+                Scene.ScheduleDestroy(obj, t);
+            }
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            if (!IsNull(obj))
+            {
+                Scene.DestroyNow(obj);
+            }
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject;
+            if (go == null && target is Component)
+            {
+                go = ((Component)target).gameObject;
+            }
+            if (go != null)
+            {
+                go._dontDestroyOnLoad = true;
+            }
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            Object[] found = FindObjectsOfType(typeof(T));
+            return found.Length > 0 ? (T)found[0] : null;
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            Object[] found = FindObjectsOfType(typeof(T));
+            T[] result = new T[found.Length];
+            Array.Copy(found, result, found.Length);
+            return result;
+        }
+
+        // Components (or GameObjects) on active GameObjects of the scene; the type may be an interface.
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> result = new List<Object>();
+            foreach (GameObject go in Scene.GameObjects)
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                if (type.IsInstanceOfType(go))
+                {
+                    result.Add(go);
+                }
+                foreach (Component component in go._components)
+                {
+                    if (type.IsInstanceOfType(component))
+                    {
+                        result.Add(component);
+                    }
+                }
+            }
+            return result.ToArray();
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Cloner.Clone(original, null);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Cloner.Clone(original, parent);
+        }
+
+        public static implicit operator bool(Object exists)
+        {
+            return !IsNull(exists);
+        }
+
+        public static bool operator ==(Object x, Object y)
+        {
+            bool xNull = IsNull(x);
+            bool yNull = IsNull(y);
+            if (xNull || yNull)
+            {
+                return xNull && yNull;
+            }
+            return ReferenceEquals(x, y);
+        }
+
+        public static bool operator !=(Object x, Object y)
+        {
+            return !(x == y);
+        }
+
+        public override bool Equals(object other)
+        {
+            Object obj = other as Object;
+            if (other != null && obj == null)
+            {
+                return false;
+            }
+            return this == obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return _instanceId;
+        }
+
+        public override string ToString()
+        {
+            return name + " (" + GetType().FullName + ")";
+        }
+
+        internal static bool IsNull(Object obj)
+        {
+            return ReferenceEquals(obj, null) || obj._destroyed;
+        }
+    }
+
+    // ScriptableObjects live outside the scene: CreateInstance runs Awake and OnEnable as Unity does.
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            return (T)CreateInstance(typeof(T));
+        }
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
+            Serialization.FillDefaults(instance);
+            Messages.Send(instance, "Awake");
+            Messages.Send(instance, "OnEnable");
+            return instance;
+        }
+    }
+
+    // Art is not loaded here: a Sprite is a blank placeholder that only has a name.
+    public sealed class Sprite : Object
+    {
+    }
+
+    // Sound is not played here: an AudioClip is a placeholder that only has a name.
+    public sealed class AudioClip : Object
+    {
+    }
+
+    public class TextAsset : Object
+    {
+        private readonly string _text;
+
+        public TextAsset()
+            : this("")
+        {
+        }
+
+        public TextAsset(string text)
+        {
+            _text = text;
+        }
+
+        public string text { get { return _text; } }
+
+        public override string ToString()
+        {
+            return _text;
+        }
+    }
+
+    // Stand-in: text assets are read from <AppContext.BaseDirectory>/Resources/<path>.(txt|csv|json|tsv);
+    // other assets come from a registry that the host fills with Register; a Sprite or AudioClip that
+    // nobody registered is a blank placeholder named after the path's last segment.
+    public static class Resources
+    {
+        private static readonly string[] TextExtensions = { ".txt", ".csv", ".json", ".tsv" };
+        private static readonly Dictionary<string, Object> _registry = new Dictionary<string, Object>();
+
+        // Stand-in only: makes Load(path) return the asset.
+        public static void Register(string path, Object asset)
+        {
+            _registry[path] = asset;
+        }
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return (T)Load(path, typeof(T));
+        }
+
+        public static Object Load(string path, Type type)
+        {
+            Object asset;
+            if (_registry.TryGetValue(path, out asset) && type.IsInstanceOfType(asset) && asset)
+            {
+                return asset;
+            }
+            string assetName = path.Substring(path.LastIndexOf('/') + 1);
+            if (type.IsAssignableFrom(typeof(TextAsset)))
+            {
+                foreach (string extension in TextExtensions)
+                {
+                    string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + extension);
+                    if (File.Exists(file))
+                    {
+                        return new TextAsset(File.ReadAllText(file)) { name = assetName };
+                    }
+                }
+            }
+            if (type == typeof(Sprite) || type == typeof(AudioClip))
+            {
+                // The placeholder is kept, so that every Load of the path returns the same asset.
+                asset = (Object)Activator.CreateInstance(type);
+                asset.name = assetName;
+                _registry[path] = asset;
+                return asset;
+            }
+            return null;
+        }
+
+        internal static void Reset()
+        {
+            _registry.Clear();
+        }
+    }
+}
