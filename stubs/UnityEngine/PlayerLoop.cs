@@ -100,8 +100,9 @@ namespace UnityEngine
 
         // Simulates a fresh start of the app: destroys every object (OnDisable and OnDestroy run,
         // DontDestroyOnLoad ones too), drops coroutines, invokes and pending loads, resets Time, Input,
-        // the quit flag and the Resources registry, reloads PlayerPrefs from its file, then raises
-        // OnReset. Registered scene builders, Screen and Application settings are kept.
+        // the quit flag and the Resources registry, resets the script assemblies' statics as a domain
+        // reload does, reloads PlayerPrefs from its file, then raises OnReset. Registered scene
+        // builders, Screen and Application settings are kept.
         public static void Reset()
         {
             foreach (GameObject go in Scene.GameObjects.ToArray())
@@ -113,6 +114,7 @@ namespace UnityEngine
             }
             Scene.Clear();
             Messages.Clear();
+            ReloadScriptDomain();
             Time.Reset();
             Input.Reset();
             Resources.Reset();
@@ -121,6 +123,49 @@ namespace UnityEngine
             if (OnReset != null)
             {
                 OnReset();
+            }
+        }
+
+        // As Unity reloads the scripting domain when play mode starts: every static field of the script
+        // assemblies (those built against the engine, test assemblies aside) goes back to its initial
+        // value: cleared, then the type's static initializer runs again.
+        private static void ReloadScriptDomain()
+        {
+            Assembly engine = typeof(PlayerLoop).Assembly;
+            var types = new HashSet<Type>();
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                AssemblyName[] references = assembly.GetReferencedAssemblies();
+                if (assembly == engine || assembly.IsDynamic
+                    || !Array.Exists(references, r => r.Name == engine.GetName().Name)
+                    || Array.Exists(references, r => r.Name.StartsWith("xunit")))
+                {
+                    continue;
+                }
+                foreach (Type type in assembly.GetTypes())
+                {
+                    for (Type t = type; t != null && t.Assembly != engine && t.Assembly == type.Assembly; t = t.BaseType)
+                    {
+                        if (!t.ContainsGenericParameters)
+                        {
+                            types.Add(t);
+                        }
+                    }
+                }
+            }
+            foreach (Type type in types)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!field.IsLiteral && !field.IsInitOnly)
+                    {
+                        field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                    }
+                }
+                if (type.TypeInitializer != null)
+                {
+                    type.TypeInitializer.Invoke(null, null);
+                }
             }
         }
 
