@@ -6,8 +6,8 @@ namespace SwiftGoogleSheetParser
 {
     /// <summary>
     /// A config manager holding the rows of one sheet, looked up by their UniqueId. The single
-    /// instance is made on first use, named after the manager class, and loads its rows from the
-    /// text resource at ResourcesFolder (format: see SheetParser).
+    /// instance is made on first use and named after the manager class; its rows come from the text
+    /// resource at ResourcesFolder (format: see SheetParser), read by Load or on first use.
     /// </summary>
     public abstract class SheetDictionarySingleton<TItem, TSelf> : DownloadableObject, ILoadable
         where TItem : IUniqueItem
@@ -28,18 +28,21 @@ namespace SwiftGoogleSheetParser
                     _instance.name = typeof(TSelf).Name;
                 }
 
-                if (!_instance._loaded)
-                {
-                    _instance.Load(null);
-                }
-
                 return _instance;
             }
         }
 
         public List<TItem> Items
         {
-            get { return _items; }
+            get
+            {
+                if (!_loaded)
+                {
+                    Load(null);
+                }
+
+                return _items;
+            }
         }
 
         protected abstract string ResourcesFolder { get; }
@@ -48,13 +51,23 @@ namespace SwiftGoogleSheetParser
 
         protected abstract ICustomStringParser[] GetCustomParsers();
 
+        /// <summary>
+        /// Reads the shipped sheet again.
+        /// </summary>
         public void Load(Action onLoad)
         {
-            var text = Resources.Load<TextAsset>(ResourcesFolder).text;
+            ApplyDownloadedText(Resources.Load<TextAsset>(ResourcesFolder).text);
+            onLoad?.Invoke();
+        }
+
+        /// <summary>
+        /// Replaces the items with the rows of the sheet text, then calls OnItemsDownloaded.
+        /// </summary>
+        protected override void ApplyDownloadedText(string text)
+        {
             _items = SheetParser.Parse<TItem>(text, GetCustomParsers());
             _loaded = true;
             OnItemsDownloaded(_items);
-            onLoad?.Invoke();
         }
 
         /// <summary>
@@ -62,7 +75,7 @@ namespace SwiftGoogleSheetParser
         /// </summary>
         public TItem GetById(string id)
         {
-            return _items.Find(item => item.UniqueId == id);
+            return Items.Find(item => item.UniqueId == id);
         }
     }
 }

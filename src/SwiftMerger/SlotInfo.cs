@@ -3,7 +3,8 @@ using System;
 namespace SwiftMerger
 {
     /// <summary>
-    /// Position of an item on the merge board: the index of its slot. Saved with the aircraft.
+    /// Position of an item on the merge board: the index of its slot in MergeController's slot
+    /// list. Saved with the aircraft.
     /// </summary>
     [Serializable]
     public class SlotInfo

@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Reflection.Emit;
 
 namespace UnityEngine
 {
@@ -164,7 +165,12 @@ namespace UnityEngine
                 }
                 if (type.TypeInitializer != null)
                 {
-                    type.TypeInitializer.Invoke(null, null);
+                    // Reflection's Invoke does not run an initializer twice: a call to it is emitted.
+                    var rerun = new DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);
+                    ILGenerator il = rerun.GetILGenerator();
+                    il.Emit(OpCodes.Call, type.TypeInitializer);
+                    il.Emit(OpCodes.Ret);
+                    rerun.Invoke(null, null);
                 }
             }
         }

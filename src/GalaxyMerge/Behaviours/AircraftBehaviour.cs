@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Numerics;
 using AircraftEnums;
 using GalaxyMerge.Configs;
@@ -11,7 +12,8 @@ namespace GalaxyMerge.Behaviours
 {
     /// <summary>
     /// An aircraft on the merge board or in the fight. Each prefab is one aircraft level; instances
-    /// come from AircraftController's pool.
+    /// come from AircraftController's pool. A boxed aircraft has its box object shown; it cannot
+    /// merge or fight until a tap opens the box.
     /// </summary>
     public class AircraftBehaviour : MonoBehaviour, IMergeItem
     {
@@ -19,9 +21,12 @@ namespace GalaxyMerge.Behaviours
         [SerializeField] private Sprite _smallSprite;
         [SerializeField] private Sprite _bigSprite;
         [SerializeField] private Transform _ghost;
+        [SerializeField] private GameObject _box;
+        [SerializeField] private float _mergeAnimationTime = 0.2f;
 
         private Transform _cachedTransform;
-        private bool _boxIsActive;
+        private bool _isDragging;
+        private bool _isMerging;
 
         public event Action OnBoxOpened;
 
@@ -29,7 +34,23 @@ namespace GalaxyMerge.Behaviours
 
         public AircraftConfig Config => AircraftConfigManager.Instance.GetByLevel(_level);
 
-        public AircraftAction CurrentAction { get; private set; } = AircraftAction.None;
+        public AircraftAction CurrentAction
+        {
+            get
+            {
+                if (_isDragging)
+                {
+                    return AircraftAction.Dragging;
+                }
+
+                if (IsActivated)
+                {
+                    return AircraftAction.Fighting;
+                }
+
+                return BoxIsActive() ? AircraftAction.InBox : AircraftAction.None;
+            }
+        }
 
         public Sprite SmallSprite => _smallSprite;
 
@@ -66,7 +87,26 @@ namespace GalaxyMerge.Behaviours
 
         public bool BoxIsActive()
         {
-            return _boxIsActive;
+            return _box.activeSelf;
+        }
+
+        public void SetBoxActive(bool active)
+        {
+            _box.SetActive(active);
+        }
+
+        /// <summary>
+        /// Opens the box, if there is one, and raises OnBoxOpened.
+        /// </summary>
+        public void OpenBox()
+        {
+            if (!BoxIsActive())
+            {
+                return;
+            }
+
+            _box.SetActive(false);
+            OnBoxOpened?.Invoke();
         }
 
         public void ChangeSortingOrder(bool value)
@@ -74,32 +114,59 @@ namespace GalaxyMerge.Behaviours
         }
 
         /// <summary>
-        /// Deactivates the aircraft so that the pool hands it out again.
+        /// Clears the board state and deactivates the aircraft so that the pool hands it out again.
         /// </summary>
         public void ReturnToPool()
         {
+            FinishMergeAnimation();
+            _isDragging = false;
+            IsActivated = false;
+            _box.SetActive(false);
             gameObject.SetActive(false);
         }
 
+        /// <summary>
+        /// The aircraft grows from half its size; it cannot merge meanwhile.
+        /// </summary>
         public void StartMergeAnimation()
         {
+            _isMerging = true;
+            StartCoroutine(MergeAnimation());
+        }
+
+        private IEnumerator MergeAnimation()
+        {
+            for (var time = 0f; time < _mergeAnimationTime; time += Time.deltaTime)
+            {
+                CachedTransform.localScale = Vector3.Lerp(Vector3.one / 2f, Vector3.one, time / _mergeAnimationTime);
+                yield return null;
+            }
+
+            FinishMergeAnimation();
         }
 
         public void FinishMergeAnimation()
         {
+            _isMerging = false;
+            CachedTransform.localScale = Vector3.one;
         }
 
+        /// <summary>
+        /// False while boxed, during the merge animation and at the last level.
+        /// </summary>
         public bool ReadyToBeMerged()
         {
-            return !_boxIsActive;
+            return !BoxIsActive() && !_isMerging && _level < GlobalConfigManager.Main.MaxLevel;
         }
 
         public void OnStartDragging()
         {
+            _isDragging = true;
         }
 
         public void OnStopDragging()
         {
+            _isDragging = false;
         }
 
         public void ProcessDragging(Vector3 pos, Transform container)

@@ -1,9 +1,12 @@
 using System;
+using System.Collections;
+using GalaxyMerge.Utils;
 
 namespace GalaxyMerge.Managers
 {
     /// <summary>
-    /// Reports the loading progress (0 to 1) and its end, then hands over to the caller.
+    /// Loads the config managers one per frame, reporting the share loaded (0 to 1), then the end,
+    /// then hands over to the caller.
     /// </summary>
     public static class LoadingManager
     {
@@ -15,7 +18,25 @@ namespace GalaxyMerge.Managers
         /// </summary>
         public static void StartLoading(Action onLoaded)
         {
-            OnProgressChanged?.Invoke(1f);
+            SwiftRoutine.Start(Load(onLoaded));
+        }
+
+        private static IEnumerator Load(Action onLoaded)
+        {
+            var managers = AssetManager.GetConfigManagers();
+            for (int i = 0; i < managers.Length; i++)
+            {
+                var loaded = false;
+                managers[i].Load(() => loaded = true);
+                while (!loaded)
+                {
+                    yield return null;
+                }
+
+                OnProgressChanged?.Invoke((i + 1f) / managers.Length);
+                yield return null;
+            }
+
             OnFinished?.Invoke();
             onLoaded?.Invoke();
         }

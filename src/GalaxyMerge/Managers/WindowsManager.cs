@@ -4,8 +4,9 @@ namespace GalaxyMerge.Managers
 {
     /// <summary>
     /// Holds the windows (its children, active or not): makes them findable on Awake (again on
-    /// Start, for windows added since), runs their Init on Start and shows the queued pop-ups one
-    /// at a time while no pop-up is open. GamePlayWindow is the main screen and is no pop-up.
+    /// Start, for windows added since), runs their Init on Start (each window active meanwhile) and
+    /// shows the queued pop-ups one at a time while no pop-up is open. GamePlayWindow is the main
+    /// screen and is no pop-up.
     /// </summary>
     public class WindowsManager : SingletonBehaviour<WindowsManager>
     {
@@ -22,7 +23,12 @@ namespace GalaxyMerge.Managers
             RegisterWindows();
             foreach (var window in _windows)
             {
+                // Init looks up the window's children, which only an active object yields: a hidden
+                // window is woken for it and put back.
+                var shown = window.gameObject.activeSelf;
+                window.gameObject.SetActive(true);
                 window.Initialize();
+                window.gameObject.SetActive(shown);
             }
         }
 

@@ -52,6 +52,9 @@ namespace GalaxyMerge.View.UI
 
             // Gold is credited immediately on show, before any doubling choice.
             _amount = amount;
+            _doubled = false;
+            _gemsDoubleButton.gameObject.SetActive(true);
+            _adDoubleButton.gameObject.SetActive(true);
 
             ApplyBonus();
             _maxAmount = maxAmount;

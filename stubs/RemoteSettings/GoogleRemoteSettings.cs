@@ -1,11 +1,9 @@
+// Stand-in for the remote-settings service that tells the game whether to force a fresh config
+// load (it is not available here): it always answers that no forced update is needed.
 using System;
 
 namespace GalaxyMerge.Managers
 {
-    /// <summary>
-    /// Remote settings that can force a config reload. No remote source is set up, so no reload is
-    /// ever forced.
-    /// </summary>
     public static class GoogleRemoteSettings
     {
         public static void IsNeedToForceUpdate(Action<bool> callback)

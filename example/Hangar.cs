@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+using System.Reflection;
+using GalaxyMerge.Behaviours;
+using GalaxyMerge.Controllers;
+using GalaxyMerge.Utils;
+using SwiftMerger;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    /// <summary>
+    /// Builds the hangar part of the scene: the merge board (CameraAnchor / Merger with its slots
+    /// and buy button), the anchor of the fighting aircraft and the AircraftController with one
+    /// aircraft prefab per level under the inactive AircraftPrefabs holder.
+    /// </summary>
+    public static class Hangar
+    {
+        public const int LevelCount = 15;
+        public const int Columns = 4;
+        public const int Rows = 3;
+
+        public static void Build(Transform root)
+        {
+            // The board sits at the bottom of the view; its CameraAnchor is what the merge area
+            // slides (ManualFlightController).
+            var boardAnchor = new GameObject("CameraAnchor");
+            boardAnchor.transform.SetParent(root, false);
+            boardAnchor.transform.localPosition = new Vector3(0f, -5f, 0f);
+            Set(boardAnchor.AddComponent<CameraAnchor>(), "_anchor", new Vector2(0.5f, 0f));
+
+            var mergerObject = new GameObject("Merger");
+            mergerObject.transform.SetParent(boardAnchor.transform, false);
+            var slots = new List<Transform>();
+            for (var row = 0; row < Rows; row++)
+            {
+                for (var column = 0; column < Columns; column++)
+                {
+                    var slot = new GameObject("Slot" + slots.Count).transform;
+                    slot.SetParent(mergerObject.transform, false);
+                    slot.localPosition = new Vector3((column - (Columns - 1) / 2f) * 1.2f, 3f - row, 0f);
+                    slots.Add(slot);
+                }
+            }
+
+            var buyObject = new GameObject("BuyButton", typeof(RectTransform));
+            buyObject.transform.SetParent(mergerObject.transform, false);
+            buyObject.AddComponent<Image>();
+            var buyButton = buyObject.AddComponent<Button>();
+
+            var merger = mergerObject.AddComponent<MergeController>();
+            Set(merger, "_slots", slots);
+            Set(merger, "_buyButton", buyButton);
+
+            // Where the fighting aircraft line up, above the board.
+            var formationObject = new GameObject("AircraftFormation");
+            formationObject.transform.SetParent(root, false);
+            var formation = formationObject.AddComponent<CameraAnchor>();
+
+            var holder = new GameObject("AircraftPrefabs");
+            holder.transform.SetParent(root, false);
+            holder.SetActive(false);
+            var prefabs = new List<AircraftBehaviour>();
+            for (var level = 1; level <= LevelCount; level++)
+            {
+                prefabs.Add(CreatePrefab(level, holder.transform));
+            }
+
+            var controllerObject = new GameObject("AircraftController");
+            controllerObject.transform.SetParent(root, false);
+            var controller = controllerObject.AddComponent<AircraftController>();
+            Set(controller, "_cameraAnchor", formation);
+            Set(controller, "_prefabs", prefabs);
+            buyButton.onClick.AddListener(controller.OnBuyClick);
+        }
+
+        private static AircraftBehaviour CreatePrefab(int level, Transform holder)
+        {
+            var prefab = new GameObject("Aircraft" + level);
+            prefab.transform.SetParent(holder, false);
+            prefab.AddComponent<SpriteRenderer>();
+            var ghost = new GameObject("Ghost");
+            ghost.transform.SetParent(prefab.transform, false);
+            ghost.AddComponent<SpriteRenderer>();
+            ghost.SetActive(false);
+            var box = new GameObject("Box");
+            box.transform.SetParent(prefab.transform, false);
+            box.AddComponent<SpriteRenderer>();
+            box.SetActive(false);
+
+            var aircraft = prefab.AddComponent<AircraftBehaviour>();
+            Set(aircraft, "_level", level);
+            Set(aircraft, "_smallSprite", new Sprite());
+            Set(aircraft, "_bigSprite", new Sprite());
+            Set(aircraft, "_ghost", ghost.transform);
+            Set(aircraft, "_box", box);
+            return aircraft;
+        }
+
+        /// <summary>
+        /// Sets a serialized field, declared on the target's type or a base type.
+        /// </summary>
+        private static void Set(object target, string field, object value)
+        {
+            for (var type = target.GetType(); type != null; type = type.BaseType)
+            {
+                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (info != null)
+                {
+                    info.SetValue(target, value);
+                    return;
+                }
+            }
+        }
+    }
+}

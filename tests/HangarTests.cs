@@ -1,0 +1,293 @@
+using System;
+using System.Linq;
+using System.Numerics;
+using GalaxyMerge.Behaviours;
+using GalaxyMerge.Configs;
+using GalaxyMerge.Controllers;
+using GalaxyMerge.Managers;
+using GalaxyMerge.Profile;
+using GalaxyMerge.View.UI;
+using SwiftMerger;
+using UnityEngine;
+using Xunit;
+using Vector3 = UnityEngine.Vector3;
+
+namespace Tests
+{
+    [Collection("Scene")]
+    public class HangarTests
+    {
+        private static AircraftController Hangar => AircraftController.Instance;
+
+        public HangarTests()
+        {
+            // Past the tutorial, so that it locks nothing and the profile is saved.
+            SceneFixture.Start();
+            TutorialData.Data.Step = 100;
+            TutorialData.Data.Completed = true;
+            TutorialData.Save();
+            SceneFixture.Restart();
+        }
+
+        private static Vector3 SlotOnScreen(int index)
+        {
+            return Camera.main.WorldToScreenPoint(MergeController.Instance.GetSlotPosition(new SlotInfo { Index = index }));
+        }
+
+        private static Vector3 AboveTheBoard => Camera.main.WorldToScreenPoint(new Vector3(0f, 4f, 0f));
+
+        private static void Drag(Vector3 from, Vector3 to)
+        {
+            Input.SetMouse(from, true);
+            PlayerLoop.Frame();
+            Input.SetMouse(to, true);
+            PlayerLoop.Frame();
+            Input.SetMouse(to, false);
+            PlayerLoop.Frame();
+        }
+
+        private static void Tap(Vector3 at)
+        {
+            Drag(at, at);
+        }
+
+        private static AircraftConfig Level(int level)
+        {
+            return AircraftConfigManager.Instance.GetByLevel(level);
+        }
+
+        private static AircraftBehaviour InSlot(int index)
+        {
+            return Hangar.Aircrafts.SingleOrDefault(aircraft => aircraft.Slot.Index == index);
+        }
+
+        private static void Place(int level, int amount, string box = null)
+        {
+            Hangar.AddAircraftToEmptySlot(Level(level), false, box == null ? null : BoxConfigManager.Instance.GetById(box), amount);
+        }
+
+        [Fact]
+        public void BuyButtonBuysTheSuggestedAircraftUntilGoldOrSlotsRunOut()
+        {
+            var price = AircraftData.GetCurrentGoldPrice(Level(1));
+            Assert.Equal(price, ShopManager.Instance.Gold);
+
+            MergeController.Instance.BuyButton.onClick.Invoke();
+            Assert.Equal(1, InSlot(0).Level);
+            Assert.Equal(BigInteger.Zero, ShopManager.Instance.Gold);
+            Assert.True(AircraftData.GetCurrentGoldPrice(Level(1)) > price);
+
+            MergeController.Instance.BuyButton.onClick.Invoke();
+            Assert.Single(Hangar.Aircrafts);
+
+            ShopManager.Instance.Gold = 1000000;
+            for (int i = 0; i < 20; i++)
+            {
+                MergeController.Instance.BuyButton.onClick.Invoke();
+            }
+
+            var gold = ShopManager.Instance.Gold;
+            MergeController.Instance.BuyButton.onClick.Invoke();
+            Assert.Equal(gold, ShopManager.Instance.Gold);
+            Assert.Equal(0, MergeController.Instance.GetFreeSlotAmount());
+            Assert.Equal(Hangar.Aircrafts.Count, AircraftData.Data.AircraftStates.Count);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
+        [Fact]
+        public void DraggingOntoTheSameLevelMergesAndOntoAnotherLevelDoesNot()
+        {
+            Place(1, 3);
+
+            var log = SceneFixture.Log(() => Drag(SlotOnScreen(0), SlotOnScreen(1)));
+            Assert.Null(InSlot(0));
+            Assert.Equal(2, InSlot(1).Level);
+            Assert.Equal(2, ShopData.Data.HighestAircraftLevel);
+            Assert.True(Window.Get<AircraftUnlockWindow>().IsShown);
+            Assert.Contains("Firebase SendEventUnlockPlane 2", log);
+            Window.Get<AircraftUnlockWindow>().Hide();
+
+            Drag(SlotOnScreen(2), SlotOnScreen(1));
+            Assert.Equal(1, InSlot(2).Level);
+            Assert.Equal(2, InSlot(1).Level);
+
+            Drag(SlotOnScreen(2), SlotOnScreen(5));
+            Assert.Null(InSlot(2));
+            Assert.Equal(new[] { (2, 1), (1, 5) }, AircraftData.Data.AircraftStates.Select(state => (state.Level, state.Slot.Index)));
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
+        [Fact]
+        public void NoMergeBeyondTheMaxLevel()
+        {
+            Place(GlobalConfigManager.Main.MaxLevel, 2);
+            Drag(SlotOnScreen(0), SlotOnScreen(1));
+            Assert.Equal(2, Hangar.Aircrafts.Count);
+        }
+
+        [Fact]
+        public void ABoxedAircraftOpensOnTapAndCannotMergeOrFightBefore()
+        {
+            Place(1, 2, "FreeBox");
+            var opened = 0;
+            InSlot(0).OnBoxOpened += () => opened++;
+
+            Drag(SlotOnScreen(0), SlotOnScreen(1));
+            Drag(SlotOnScreen(1), AboveTheBoard);
+            Assert.Equal(2, Hangar.Aircrafts.Count);
+            Assert.Empty(Hangar.ActiveAircrafts);
+
+            Tap(SlotOnScreen(0));
+            Tap(SlotOnScreen(1));
+            Assert.Equal(1, opened);
+            Assert.False(InSlot(0).BoxIsActive());
+
+            Drag(SlotOnScreen(0), SlotOnScreen(1));
+            Assert.Equal(2, InSlot(1).Level);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
+        [Fact]
+        public void DraggingAboveTheBoardActivatesUpToTheMaximumAndATapBringsItBack()
+        {
+            Place(1, Hangar.MaxFightingAircraftsAmount + 1);
+            var activated = 0;
+            MergeController.Instance.OnItemActivated += item => activated++;
+
+            for (int i = 0; i <= Hangar.MaxFightingAircraftsAmount; i++)
+            {
+                Drag(SlotOnScreen(i), AboveTheBoard);
+            }
+
+            Assert.Equal(Hangar.MaxFightingAircraftsAmount, activated);
+            Assert.Equal(Hangar.MaxFightingAircraftsAmount, Hangar.ActiveAircrafts.Count);
+            Assert.False(InSlot(Hangar.MaxFightingAircraftsAmount).IsActivated);
+            Assert.True(AircraftData.Data.AircraftStates.Single(state => state.Slot.Index == 0).IsFighting);
+
+            Tap(Camera.main.WorldToScreenPoint(InSlot(0).transform.position));
+            Assert.Equal(Hangar.MaxFightingAircraftsAmount - 1, Hangar.ActiveAircrafts.Count);
+            Assert.False(AircraftData.Data.AircraftStates.Single(state => state.Slot.Index == 0).IsFighting);
+            Assert.Equal(MergeController.Instance.GetSlotPosition(InSlot(0).Slot), InSlot(0).transform.position);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
+        [Fact]
+        public void FreeDropsAndUnclaimedBoxesLandOnlyOnFreeSlots()
+        {
+            PlayerLoop.RunFor(GlobalConfigManager.Main.FreeDropFrequency + 1f);
+            Assert.Equal(Level(1).FreeAircraft, InSlot(0).Level);
+            Assert.True(InSlot(0).BoxIsActive());
+
+            Place(1, 10);
+            GlobalData.Data.NotClaimedBoxes = 2;
+            PlayerLoop.Frame();
+            Assert.Equal(0, MergeController.Instance.GetFreeSlotAmount());
+            Assert.Equal(1, GlobalData.Data.NotClaimedBoxes);
+
+            PlayerLoop.RunFor(GlobalConfigManager.Main.FreeDropFrequency + 1f);
+            Assert.Equal(12, Hangar.Aircrafts.Count);
+            Assert.Equal(1, GlobalData.Data.NotClaimedBoxes);
+
+            Tap(SlotOnScreen(0));
+            Drag(SlotOnScreen(1), SlotOnScreen(0));
+            PlayerLoop.Frame();
+            Assert.Equal(0, GlobalData.Data.NotClaimedBoxes);
+            Assert.True(InSlot(1).BoxIsActive());
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
+        [Fact]
+        public void TheBoardSurvivesASaveAndAFreshLoad()
+        {
+            Place(3, 2);
+            Drag(SlotOnScreen(1), SlotOnScreen(7));
+            Drag(SlotOnScreen(0), AboveTheBoard);
+            GlobalController.Instance.SaveProfile();
+
+            SceneFixture.Restart();
+            Assert.Equal(3, InSlot(0).Level);
+            Assert.Equal(3, InSlot(7).Level);
+            Assert.Equal(new[] { InSlot(0) }, Hangar.ActiveAircrafts);
+            Assert.Equal(2, Hangar.Aircrafts.Count);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(1, new int[0])]
+        [InlineData(2, new[] { 2 })]
+        [InlineData(4, new[] { 2, 3 })]
+        [InlineData(8, new[] { 5, 6 })]
+        public void TheGemMethodSellsAWindowOfLevelsBelowTheHighest(int highest, int[] levels)
+        {
+            ShopData.Data.HighestAircraftLevel = highest;
+            Window.Get<GamePlayWindow>().OnShopClick();
+
+            var items = Window.Get<UpgradesWindow>().AircraftShopWindowPanel.Items;
+            Assert.Equal(AircraftConfigManager.Instance.Items.Count, items.Count);
+            Assert.Equal(levels, items.Where(item => item.GetComponentInChildren<GemPurchaseMethod>(true).gameObject.activeSelf)
+                .Select(item => item.Item.Level));
+
+            ShopManager.Instance.Gems = 100;
+            var gemItem = items.FirstOrDefault(item => item.Item.Level == levels.FirstOrDefault());
+            gemItem?.OnBuyClick();
+            Assert.Equal(levels.Length == 0 ? 0 : 1, Hangar.Aircrafts.Count);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
+        [Fact]
+        public void TheShopSellsForGoldAtARisingPriceAndForFreeForAnAd()
+        {
+            ShopData.Data.LastFreeUpgradeTime = DateTime.Now.ToString();
+            ShopData.Data.HighestAircraftLevel = 2;
+            ShopManager.Instance.Gold = 1000;
+            Window.Get<GamePlayWindow>().OnShopClick();
+            var item = Window.Get<UpgradesWindow>().AircraftShopWindowPanel.Items[0];
+            var price = AircraftData.GetCurrentGoldPrice(Level(1));
+
+            item.OnBuyClick();
+            Assert.Equal(1000 - price, ShopManager.Instance.Gold);
+            Assert.True(InSlot(0).BoxIsActive());
+            Assert.True(AircraftData.GetCurrentGoldPrice(Level(1)) > price);
+
+            ShopData.Data.LastAircraftForAdWatchTime = DateTime.Now.AddDays(-1).ToString();
+            Window.Get<UpgradesWindow>().UpdateShopItems();
+            Assert.True(item.CanBuyForFree());
+            var gold = ShopManager.Instance.Gold;
+            item.OnBuyClick();
+            PlayerLoop.Run(2);
+            Assert.Equal(gold, ShopManager.Instance.Gold);
+            Assert.Equal(2, Hangar.Aircrafts.Count);
+            Assert.False(ShopManager.Instance.IsVideoAdReady());
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
+        [Theory]
+        [InlineData("none", 1)]
+        [InlineData("gems", 3)]
+        [InlineData("ad", 3)]
+        public void ABoughtAircraftIsOfferedAFreeUpgradeAndPlacedOnClose(string upgrade, int level)
+        {
+            ShopManager.Instance.Gems = 10;
+            Window.Get<GamePlayWindow>().OnShopClick();
+            Window.Get<UpgradesWindow>().AircraftShopWindowPanel.Items[0].OnBuyClick();
+            var window = Window.Get<FreeUpgradeWindow>();
+            Assert.True(window.IsShown);
+            Assert.Empty(Hangar.Aircrafts);
+
+            if (upgrade == "gems")
+            {
+                window.OnUpgradeForGemsClick();
+                Assert.Equal(10 - GlobalConfigManager.Main.FreeUpgradeGemPrice, ShopManager.Instance.Gems);
+            }
+            else if (upgrade == "ad")
+            {
+                window.OnUpgradeForAdClick();
+                PlayerLoop.Run(2);
+            }
+
+            window.Hide();
+            Assert.Equal(level, InSlot(0).Level);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+    }
+}
