@@ -10,9 +10,10 @@ using UnityEngine.UI;
 namespace Example
 {
     /// <summary>
-    /// Builds the hangar part of the scene: the merge board (CameraAnchor / Merger with its slots
-    /// and buy button), the anchor of the fighting aircraft and the AircraftController with one
-    /// aircraft prefab per level under the inactive AircraftPrefabs holder.
+    /// Builds the hangar part of the scene under root, whose camera it lays out against: the merge
+    /// board (CameraAnchor / Merger with its slots and buy button), the anchor of the fighting
+    /// aircraft and the AircraftController with one aircraft prefab per level under the inactive
+    /// AircraftPrefabs holder.
     /// </summary>
     public static class Hangar
     {
@@ -22,11 +23,13 @@ namespace Example
 
         public static void Build(Transform root)
         {
-            // The board sits at the bottom of the view; its CameraAnchor is what the merge area
-            // slides (ManualFlightController).
+            // The board sits at the bottom of the camera's view, where its CameraAnchor puts it; the
+            // merge area slides it from there (ManualFlightController).
+            var camera = root.GetComponentInChildren<Camera>(true);
+            var view = camera.transform.position;
             var boardAnchor = new GameObject("CameraAnchor");
             boardAnchor.transform.SetParent(root, false);
-            boardAnchor.transform.localPosition = new Vector3(0f, -5f, 0f);
+            boardAnchor.transform.position = new Vector3(view.x, view.y - camera.orthographicSize, 0f);
             Set(boardAnchor.AddComponent<CameraAnchor>(), "_anchor", new Vector2(0.5f, 0f));
 
             var mergerObject = new GameObject("Merger");
@@ -38,15 +41,16 @@ namespace Example
                 {
                     var slot = new GameObject("Slot" + slots.Count).transform;
                     slot.SetParent(mergerObject.transform, false);
-                    slot.localPosition = new Vector3((column - (Columns - 1) / 2f) * 1.2f, 3f - row, 0f);
+                    slot.localPosition = new Vector3((column - (Columns - 1) / 2f) * 1.2f, Rows - row, 0f);
                     slots.Add(slot);
                 }
             }
 
             var buyObject = new GameObject("BuyButton", typeof(RectTransform));
             buyObject.transform.SetParent(mergerObject.transform, false);
-            buyObject.AddComponent<Image>();
+            var buyImage = buyObject.AddComponent<Image>();
             var buyButton = buyObject.AddComponent<Button>();
+            buyButton.targetGraphic = buyImage;
 
             var merger = mergerObject.AddComponent<MergeController>();
             Set(merger, "_slots", slots);
@@ -55,6 +59,7 @@ namespace Example
             // Where the fighting aircraft line up, above the board.
             var formationObject = new GameObject("AircraftFormation");
             formationObject.transform.SetParent(root, false);
+            formationObject.transform.position = new Vector3(view.x, view.y, 0f);
             var formation = formationObject.AddComponent<CameraAnchor>();
 
             var holder = new GameObject("AircraftPrefabs");

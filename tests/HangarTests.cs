@@ -27,6 +27,9 @@ namespace Tests
             TutorialData.Data.Completed = true;
             TutorialData.Save();
             SceneFixture.Restart();
+            // The special offer pops up at the first start of the day.
+            PlayerLoop.Frame();
+            Window.Get<SpecialOfferWindow>().Hide();
         }
 
         private static Vector3 SlotOnScreen(int index)
@@ -63,6 +66,8 @@ namespace Tests
 
         private static void Place(int level, int amount, string box = null)
         {
+            // Reached already, so that no unlock window opens.
+            ShopData.Data.HighestAircraftLevel = Math.Max(ShopData.Data.HighestAircraftLevel, level);
             Hangar.AddAircraftToEmptySlot(Level(level), false, box == null ? null : BoxConfigManager.Instance.GetById(box), amount);
         }
 
@@ -105,6 +110,9 @@ namespace Tests
             Assert.Equal(2, ShopData.Data.HighestAircraftLevel);
             Assert.True(Window.Get<AircraftUnlockWindow>().IsShown);
             Assert.Contains("Firebase SendEventUnlockPlane 2", log);
+            // No dragging while a window is open.
+            Drag(SlotOnScreen(2), SlotOnScreen(5));
+            Assert.Equal(1, InSlot(2).Level);
             Window.Get<AircraftUnlockWindow>().Hide();
 
             Drag(SlotOnScreen(2), SlotOnScreen(1));
@@ -113,7 +121,7 @@ namespace Tests
 
             Drag(SlotOnScreen(2), SlotOnScreen(5));
             Assert.Null(InSlot(2));
-            Assert.Equal(new[] { (2, 1), (1, 5) }, AircraftData.Data.AircraftStates.Select(state => (state.Level, state.Slot.Index)));
+            Assert.Equal(new[] { (1, 5), (2, 1) }, AircraftData.Data.AircraftStates.Select(state => (state.Level, state.Slot.Index)));
             Assert.Empty(PlayerLoop.Exceptions);
         }
 
@@ -122,7 +130,9 @@ namespace Tests
         {
             Place(GlobalConfigManager.Main.MaxLevel, 2);
             Drag(SlotOnScreen(0), SlotOnScreen(1));
+            Assert.Equal(GlobalConfigManager.Main.MaxLevel, InSlot(0).Level);
             Assert.Equal(2, Hangar.Aircrafts.Count);
+            Assert.Empty(PlayerLoop.Exceptions);
         }
 
         [Fact]
@@ -220,6 +230,7 @@ namespace Tests
         public void TheGemMethodSellsAWindowOfLevelsBelowTheHighest(int highest, int[] levels)
         {
             ShopData.Data.HighestAircraftLevel = highest;
+            ShopData.Data.LastFreeUpgradeTime = DateTime.Now.ToString();
             Window.Get<GamePlayWindow>().OnShopClick();
 
             var items = Window.Get<UpgradesWindow>().AircraftShopWindowPanel.Items;
