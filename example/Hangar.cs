@@ -61,6 +61,7 @@ namespace Example
             formationObject.transform.SetParent(root, false);
             formationObject.transform.position = new Vector3(view.x, view.y, 0f);
             var formation = formationObject.AddComponent<CameraAnchor>();
+            Set(formation, "_anchor", new Vector2(0.5f, 0.5f));
 
             var holder = new GameObject("AircraftPrefabs");
             holder.transform.SetParent(root, false);

@@ -150,9 +150,16 @@ namespace Example
             var projectiles = Add<ProjectileController>("ProjectileController", Root);
             Set(projectiles, "_prefabs", new List<ProjectileBehaviour> { Add<ProjectileBehaviour>("Projectile", Prefabs) });
             Add<EnemyController>("EnemyController", Root);
+            // One enemy prefab per EnemyVisualConfig id, found by its Resources path in the sheet.
+            foreach (var enemy in new[] { "small", "medium", "boss" })
+            {
+                Resources.Register("Enemies/" + enemy, Add<EnemyBehaviour>(enemy, Prefabs).gameObject);
+            }
+
             Add<WaveController>("WaveController", Root);
             var boosters = Add<BoosterController>("BoosterController", Root);
-            Set(boosters, "_drop", Inactive(Add<Transform>("BoosterDrop", boosters.transform)).gameObject);
+            // A tap on the flying drop opens the booster window.
+            Set(boosters, "_drop", Inactive(Button("BoosterDrop", boosters.transform, boosters.OnDropClick)).gameObject);
             Add<DamageBoosterManager>("DamageBoosterManager", Root);
             Add<Parallax>("Parallax", Root);
             var sideBar = Add<SideBarMessage>("SideBarMessage", Root);
@@ -252,7 +259,8 @@ namespace Example
             var dialogue = Window<DialogueWindow>(windows);
             Button("TapToClose", dialogue.transform, dialogue.Hide);
             Window<AircraftUnlockWindow>(windows);
-            Window<BoosterWindow>(windows);
+            var booster = Window<BoosterWindow>(windows);
+            booster.ActivationButton = Button("ActivationButton", booster.transform, booster.OnActivationClick);
 
             var gamePlay = Window<GamePlayWindow>(windows);
             gamePlay.ShopButton = Button("ShopButton", gamePlay.transform, gamePlay.OnShopClick);

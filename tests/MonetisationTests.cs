@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Numerics;
 using Adunion;
 using Example;
 using GalaxyMerge.Controllers;
@@ -22,6 +21,8 @@ namespace Tests
     [Collection("Scene")]
     public class MonetisationTests
     {
+        // Past the tutorial: the profile nodes are saved only after step 7 and the offers show from
+        // step 11; the frame after the start shows the queued special offer.
         public MonetisationTests()
         {
             SceneFixture.Start();

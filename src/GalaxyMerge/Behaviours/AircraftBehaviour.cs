@@ -3,7 +3,9 @@ using System.Collections;
 using System.Numerics;
 using AircraftEnums;
 using GalaxyMerge.Configs;
+using GalaxyMerge.Controllers;
 using GalaxyMerge.Managers;
+using GalaxyMerge.Profile;
 using SwiftMerger;
 using UnityEngine;
 using Vector3 = UnityEngine.Vector3;
@@ -13,7 +15,8 @@ namespace GalaxyMerge.Behaviours
     /// <summary>
     /// An aircraft on the merge board or in the fight. Each prefab is one aircraft level; instances
     /// come from AircraftController's pool. A boxed aircraft has its box object shown; it cannot
-    /// merge or fight until a tap opens the box.
+    /// merge or fight until a tap opens the box. A fighting aircraft flies to its place in the
+    /// formation and fires a projectile a second at the first enemy, dealing a second's damage.
     /// </summary>
     public class AircraftBehaviour : MonoBehaviour, IMergeItem
     {
@@ -23,8 +26,11 @@ namespace GalaxyMerge.Behaviours
         [SerializeField] private Transform _ghost;
         [SerializeField] private GameObject _box;
         [SerializeField] private float _mergeAnimationTime = 0.2f;
+        [SerializeField] private float _flightSpeed = 10f;
+        [SerializeField] private string _projectileId = "bullet";
 
         private Transform _cachedTransform;
+        private float _fireTime;
         private bool _isDragging;
         private bool _isMerging;
 
@@ -78,11 +84,39 @@ namespace GalaxyMerge.Behaviours
         public Transform Transform => CachedTransform;
 
         /// <summary>
-        /// Damage per second of an aircraft whose config gives dps.
+        /// The place in the formation, relative to the formation's CameraAnchor.
+        /// </summary>
+        public Vector3 FormationPosition { get; set; }
+
+        /// <summary>
+        /// Damage per second of an aircraft whose config gives dps: the Damage upgrade adds its
+        /// share (0.5 adds half), then the damage booster multiplies.
         /// </summary>
         public static BigInteger GetDPS(BigInteger dps)
         {
-            return dps;
+            var upgrade = UpgradeData.GetCurrentMultiplier(UpgradeConfigManager.Instance.GetByType(UpgradeType.Damage));
+            return (dps + dps.MultiplyByFloat(upgrade)) * DamageBoosterManager.Instance.CurrentMultiplier;
+        }
+
+        private void Update()
+        {
+            if (!IsActivated)
+            {
+                return;
+            }
+
+            CachedTransform.localPosition = Vector3.MoveTowards(CachedTransform.localPosition, FormationPosition, _flightSpeed * Time.deltaTime);
+            _fireTime += Time.deltaTime;
+            var enemies = EnemyController.Instance.ActiveEnemies;
+            if (_fireTime < 1f || enemies.Count == 0)
+            {
+                _fireTime = Mathf.Min(_fireTime, 1f);
+                return;
+            }
+
+            _fireTime -= 1f;
+            var projectile = ProjectileController.Instance.PickProjectile(ProjectileConfigManager.Instance.GetById(_projectileId));
+            projectile.Launch(CachedTransform.position, enemies[0], GetDPS(Config.DPS.GetValue()));
         }
 
         public bool BoxIsActive()

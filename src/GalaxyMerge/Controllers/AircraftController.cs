@@ -21,6 +21,7 @@ namespace GalaxyMerge.Controllers
         [SerializeField] private int _updateOrder = 50;
         [SerializeField] private CameraAnchor _cameraAnchor;
         [SerializeField] private int _maxFightingAircraftsAmount = 5;
+        [SerializeField] private float _formationSpacing = 1.2f;
 
         public List<AircraftBehaviour> Aircrafts { get; } = new List<AircraftBehaviour>();
 
@@ -129,17 +130,27 @@ namespace GalaxyMerge.Controllers
         }
 
         /// <summary>
-        /// Gives every fighting aircraft its place in the formation.
+        /// Gives every fighting aircraft its place in the formation: a row centred on the
+        /// CameraAnchor, which carries them as the merge area slides.
         /// </summary>
         public void AssignAircraftSlots()
         {
+            for (var i = 0; i < ActiveAircrafts.Count; i++)
+            {
+                var aircraft = ActiveAircrafts[i];
+                aircraft.CachedTransform.SetParent(_cameraAnchor.transform);
+                aircraft.FormationPosition = new Vector3((i - (ActiveAircrafts.Count - 1) / 2f) * _formationSpacing, 0f, 0f);
+                DebugDamageInfo.Instance.AddPlane(aircraft);
+            }
         }
 
         /// <summary>
-        /// Reapplies the configs and upgrades to the aircraft after an upgrade.
+        /// The aircraft read their damage (AircraftBehaviour.GetDPS) at every shot; this refreshes
+        /// the developer overlay.
         /// </summary>
         public void UpdateConfigs()
         {
+            DebugDamageInfo.Instance.UpdatePlanes();
         }
 
         public IMergeItem Create(int level, SlotInfo slot)
@@ -185,6 +196,8 @@ namespace GalaxyMerge.Controllers
             if (ActiveAircrafts.Remove((AircraftBehaviour)item))
             {
                 GetState(item.Slot).IsFighting = false;
+                item.Transform.SetParent(Merger.transform);
+                DebugDamageInfo.Instance.RemovePlane((AircraftBehaviour)item);
                 AssignAircraftSlots();
             }
         }

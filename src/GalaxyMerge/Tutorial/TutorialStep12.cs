@@ -95,13 +95,12 @@ namespace GalaxyMerge.Tutorial
             boosterWindow.OnTimeAdded -= CloseDamageBoosterWindow;
             TutorialController.Instance.StopFingerAnim();
             boosterWindow.BlockExit = false;
+            // BossFight runs when the window closes.
+            boosterWindow.OnWindowClosed += BossFight;
             if (boosterWindow.IsShown)
             {
                 boosterWindow.Hide();
             }
-            // BossFight runs when the window closes; if Hide has already closed it above, this
-            // handler may never fire.
-            boosterWindow.OnWindowClosed += BossFight;
         }
         private void BossFight()
         {

@@ -17,6 +17,7 @@ namespace GalaxyMerge.Tutorial
     public class TutorialStep6 : TutorialStep
     {
         private bool completed;
+        private AircraftConfig _freeDropConfig;
 
         public override void OnStepStart()
         {
@@ -33,7 +34,7 @@ namespace GalaxyMerge.Tutorial
             SingletonBehaviour<ShopManager>.Instance.SetLastFreeDropTime(-10f);
             // Adds one free aircraft for the tutorial drop; CompleteStep takes it back at the same
             // level.
-            AircraftConfigManager.Instance.GetByLevel(ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.HighestAircraftLevel).FreeAircraft++;
+            (_freeDropConfig = AircraftConfigManager.Instance.GetByLevel(ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.HighestAircraftLevel)).FreeAircraft++;
         }
 
         private void CompleteStep()
@@ -43,9 +44,7 @@ namespace GalaxyMerge.Tutorial
 
             SwiftRoutine.Start(WaitCoroutine());
             MergeController.Instance.CanDrag = false;
-            // Uses the same highest level as the increment above. If HighestAircraftLevel changed
-            // in between, another level's count is reduced.
-            AircraftConfigManager.Instance.GetByLevel(ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.HighestAircraftLevel).FreeAircraft--;
+            _freeDropConfig.FreeAircraft--;
         }
 
         private IEnumerator WaitCoroutine()
