@@ -1,12 +1,13 @@
 using System;
 using System.Linq;
-using GalaxyMerge.Behaviours;
+using GalaxyMerge.Configs;
 using GalaxyMerge.Controllers;
 using GalaxyMerge.Managers;
 using GalaxyMerge.Profile;
 using GalaxyMerge.View.UI;
 using SwiftMerger;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Vector3 = UnityEngine.Vector3;
 
@@ -20,11 +21,11 @@ namespace Tests
             SceneFixture.Start();
         }
 
-        private static GameObject Finger => TutorialController.Instance.GetComponentInChildren<SpriteRenderer>(true).gameObject;
-
         private static int Step => TutorialData.Data.Step;
 
-        private static void Until(Func<bool> condition, float seconds = 60f)
+        private static Transform Finger => TutorialController.Instance.GetComponentInChildren<SpriteRenderer>(true).transform;
+
+        private static void Until(Func<bool> condition, float seconds = 1500f)
         {
             Assert.True(PlayerLoop.RunUntil(condition, (int)(seconds * 20f), 0.05f), "stuck at step " + Step);
         }
@@ -38,42 +39,44 @@ namespace Tests
             }
         }
 
+        private static void ToBattle(Func<GalaxyMerge.Behaviours.AircraftBehaviour, bool> which)
+        {
+            Drag(AircraftController.Instance.Aircrafts.Single(which).transform.position, new Vector3(0f, 4f, 0f));
+        }
+
         private static void CloseDialogue()
         {
-            Until(() => Window.Get<DialogueWindow>().IsShown, 900f);
+            Until(() => Window.Get<DialogueWindow>().IsShown);
             Window.Get<DialogueWindow>().Hide();
         }
 
         /// <summary>
-        /// The player's inputs of the tutorial's steps, up to the step given.
+        /// Gives the player's inputs of each step until TutorialData.Step reaches step.
         /// </summary>
         private static void PlayTo(int step)
         {
-            while (Step < step)
+            for (var current = Step; current < step; current = Step)
             {
-                var current = Step;
-                Console.WriteLine("step " + current);
                 switch (current)
                 {
                     case 0:
-                        Assert.True(Finger.activeSelf);
+                        Assert.Equal(MergeController.Instance.BuyButton.transform.position, Finger.position);
                         MergeController.Instance.BuyButton.onClick.Invoke();
                         break;
                     case 3:
-                        var aircraft = AircraftController.Instance.Aircrafts[0];
-                        Drag(aircraft.transform.position, new Vector3(0f, 4f, 0f));
+                        ToBattle(aircraft => true);
                         break;
                     case 6:
+                        // The free drop is a level-2 aircraft in a box.
                         Window.Get<AircraftUnlockWindow>().Hide();
                         CloseDialogue();
                         break;
                     case 7:
-                        var boxed = AircraftController.Instance.Aircrafts.Single(a => a.BoxIsActive());
+                        var boxed = AircraftController.Instance.Aircrafts.Single(aircraft => aircraft.BoxIsActive());
                         Drag(boxed.transform.position, boxed.transform.position);
                         break;
                     case 8:
-                        var idle = AircraftController.Instance.Aircrafts.Single(a => !a.IsActivated);
-                        Drag(idle.transform.position, new Vector3(0f, 4f, 0f));
+                        ToBattle(aircraft => !aircraft.IsActivated);
                         CloseDialogue();
                         break;
                     case 9:
@@ -82,39 +85,62 @@ namespace Tests
                         shop.UpgradesButton.onClick.Invoke();
                         shop.UpgradeShopWindowPanel.Items[0].OnBuyClick();
                         shop.Hide();
+                        Assert.Equal(0, UpgradeData.GetUpgradeData(UpgradeConfigManager.Instance.GetByType(UpgradeType.Damage)).Level);
                         break;
                     case 10:
+                        // The boss comes after wave 8; the step ends with its outcome.
                         CloseDialogue();
-                        Until(() => Step > current, 900f);
+                        Until(() => Step > current);
                         CloseDialogue();
                         break;
                     case 11:
                         CloseDialogue();
                         Window.Get<GamePlayWindow>().DamageBoosterButton.onClick.Invoke();
                         Window.Get<DamageBoosterWindow>().OnBuyForGemsClick();
+                        Until(() => !Window.Get<DamageBoosterWindow>().IsShown);
                         break;
                     case 12:
-                        BoosterData.Data.LastSpawnTime = DateTime.Now.AddHours(-1).ToString();
+                        // The booster drop comes a minute (of the clock) after the last one.
+                        BoosterData.Data.LastSpawnTime = DateTime.Now.AddMinutes(-1).ToString();
                         CloseDialogue();
-                        BoosterController.Instance.Drop.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+                        BoosterController.Instance.Drop.GetComponent<Button>().onClick.Invoke();
                         Window.Get<BoosterWindow>().ActivationButton.onClick.Invoke();
                         break;
                 }
 
-                Until(() => Step > current, 900f); Console.WriteLine("wave " + WaveData.Data.CurrentWave.GetValue() + " t " + Time.time + " fighting " + AircraftController.Instance.ActiveAircrafts.Count);
+                Until(() => Step > current);
             }
         }
 
         [Fact]
-        public void Probe()
+        public void ANewProfilePlaysTheWholeTutorialAndEndsWithTheHintsOn()
         {
-            Assert.Equal(0, Step);
             Assert.False(Window.Get<GamePlayWindow>().ShopButton.gameObject.activeSelf);
-            WaveController.Instance.OnWaveCompleted += w => Console.WriteLine("completed " + w.Index + " t " + Time.time);
-            WaveController.Instance.OnWaveFailed += w => Console.WriteLine("failed " + w.Index + " t " + Time.time);
-            Window.OnWindowShownGlobal += w => Console.WriteLine("shown " + w.GetType().Name + " t " + Time.time);
-            Window.OnWindowHiddenGlobal += w => Console.WriteLine("hidden " + w.GetType().Name + " t " + Time.time);
             PlayTo(13);
+            Assert.True(TutorialData.Data.Completed);
+            Assert.True(Window.Get<GamePlayWindow>().DailyLoginButton.gameObject.activeSelf);
+
+            // Idle for 6 seconds, the hint points at the buy button.
+            Assert.False(Finger.gameObject.activeSelf);
+            PlayerLoop.RunFor(6.5f);
+            Assert.True(Finger.gameObject.activeSelf);
+            Assert.Equal(MergeController.Instance.BuyButton.transform.position, Finger.position);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(7, 0)]
+        [InlineData(8, 8)]
+        public void ARestartResumesAtTheSavedStepOnlyAfterStep8(int played, int resumed)
+        {
+            PlayTo(played);
+            var log = SceneFixture.Log(() => Application.Pause(true));
+            Assert.Contains("SendEventTutorialStepLeftGame " + played, log);
+
+            SceneFixture.Restart();
+            Assert.Equal(resumed, Step);
+            Assert.Equal(resumed == 0 ? 0 : 2, AircraftController.Instance.Aircrafts.Count);
+            PlayTo(resumed + 1);
             Assert.Empty(PlayerLoop.Exceptions);
         }
     }
