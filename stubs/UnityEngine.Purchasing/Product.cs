@@ -12,21 +12,17 @@ namespace UnityEngine.Purchasing
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        PurchasingUnavailable
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ProductUnavailable
+        PurchasingUnavailable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete = 0,
-        Pending = 1
+        Complete = 0
     }
 
     public class ProductDefinition
@@ -45,20 +41,8 @@ namespace UnityEngine.Purchasing
 
     public class ProductMetadata
     {
-        public ProductMetadata()
-            : this("", "", 0m)
-        {
-        }
-
-        public ProductMetadata(string priceString, string currencyCode, decimal price)
-        {
-            localizedPriceString = priceString;
-            isoCurrencyCode = currencyCode;
-            localizedPrice = price;
-        }
-
-        public string localizedPriceString { get; }
-        public string isoCurrencyCode { get; }
+        public string localizedPriceString { get; } = "";
+        public string isoCurrencyCode { get; } = "";
         public decimal localizedPrice { get; }
     }
 
@@ -72,12 +56,9 @@ namespace UnityEngine.Purchasing
 
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
-        public bool availableToPurchase => true;
 
-        // No store issues receipts or transactions here.
-        public string receipt => null;
-        public string transactionID => null;
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
+        // No store issues receipts here.
+        public bool hasReceipt => false;
     }
 
     public class ProductCollection
@@ -105,11 +86,5 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        public PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
-
-        public Product purchasedProduct { get; }
     }
 }
