@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using GalaxyMerge.Behaviours;
 using GalaxyMerge.Controllers;
 using GalaxyMerge.Utils;
@@ -30,7 +29,7 @@ namespace Example
             var boardAnchor = new GameObject("CameraAnchor");
             boardAnchor.transform.SetParent(root, false);
             boardAnchor.transform.position = new Vector3(view.x, view.y - camera.orthographicSize, 0f);
-            Set(boardAnchor.AddComponent<CameraAnchor>(), "_anchor", new Vector2(0.5f, 0f));
+            Scene.Set(boardAnchor.AddComponent<CameraAnchor>(), "_anchor", new Vector2(0.5f, 0f));
 
             var mergerObject = new GameObject("Merger");
             mergerObject.transform.SetParent(boardAnchor.transform, false);
@@ -52,16 +51,22 @@ namespace Example
             var buyButton = buyObject.AddComponent<Button>();
             buyButton.targetGraphic = buyImage;
 
+            // Beside the bottom row, where a dragged aircraft is sold.
+            var sellZone = new GameObject("SellZone").transform;
+            sellZone.SetParent(mergerObject.transform, false);
+            sellZone.localPosition = new Vector3((Columns + 1) / 2f * 1.2f, 1f, 0f);
+
             var merger = mergerObject.AddComponent<MergeController>();
-            Set(merger, "_slots", slots);
-            Set(merger, "_buyButton", buyButton);
+            Scene.Set(merger, "_slots", slots);
+            Scene.Set(merger, "_buyButton", buyButton);
+            Scene.Set(merger, "_sellZone", sellZone);
 
             // Where the fighting aircraft line up, above the board.
             var formationObject = new GameObject("AircraftFormation");
             formationObject.transform.SetParent(root, false);
             formationObject.transform.position = new Vector3(view.x, view.y, 0f);
             var formation = formationObject.AddComponent<CameraAnchor>();
-            Set(formation, "_anchor", new Vector2(0.5f, 0.5f));
+            Scene.Set(formation, "_anchor", new Vector2(0.5f, 0.5f));
 
             var holder = new GameObject("AircraftPrefabs");
             holder.transform.SetParent(root, false);
@@ -75,8 +80,8 @@ namespace Example
             var controllerObject = new GameObject("AircraftController");
             controllerObject.transform.SetParent(root, false);
             var controller = controllerObject.AddComponent<AircraftController>();
-            Set(controller, "_cameraAnchor", formation);
-            Set(controller, "_prefabs", prefabs);
+            Scene.Set(controller, "_cameraAnchor", formation);
+            Scene.Set(controller, "_prefabs", prefabs);
             buyButton.onClick.AddListener(controller.OnBuyClick);
         }
 
@@ -95,28 +100,12 @@ namespace Example
             box.SetActive(false);
 
             var aircraft = prefab.AddComponent<AircraftBehaviour>();
-            Set(aircraft, "_level", level);
-            Set(aircraft, "_smallSprite", new Sprite());
-            Set(aircraft, "_bigSprite", new Sprite());
-            Set(aircraft, "_ghost", ghost.transform);
-            Set(aircraft, "_box", box);
+            Scene.Set(aircraft, "_level", level);
+            Scene.Set(aircraft, "_smallSprite", new Sprite());
+            Scene.Set(aircraft, "_bigSprite", new Sprite());
+            Scene.Set(aircraft, "_ghost", ghost.transform);
+            Scene.Set(aircraft, "_box", box);
             return aircraft;
-        }
-
-        /// <summary>
-        /// Sets a serialized field, declared on the target's type or a base type.
-        /// </summary>
-        private static void Set(object target, string field, object value)
-        {
-            for (var type = target.GetType(); type != null; type = type.BaseType)
-            {
-                var info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (info != null)
-                {
-                    info.SetValue(target, value);
-                    return;
-                }
-            }
         }
     }
 }

@@ -100,6 +100,26 @@ namespace Tests
         }
 
         [Fact]
+        public void DraggingOntoTheSellZoneSellsAnIdleAircraftButNotABoxedOne()
+        {
+            Place(3, 1);
+            Place(3, 1, "GoldBox");
+            ShopManager.Instance.Gold = 0;
+            var sellZone = Camera.main.WorldToScreenPoint(MergeController.Instance.GetComponentsInChildren<Transform>(true).Single(t => t.name == "SellZone").position);
+
+            Drag(SlotOnScreen(1), sellZone);
+            Assert.Equal(3, InSlot(1).Level);
+            Assert.Equal(BigInteger.Zero, ShopManager.Instance.Gold);
+
+            Drag(SlotOnScreen(0), sellZone);
+            Assert.Null(InSlot(0));
+            Assert.Single(AircraftData.Data.AircraftStates);
+            Assert.Equal(AircraftData.GetCurrentGoldPrice(Level(3)).MultiplyByFloat(GlobalConfigManager.Main.AircraftSellingPercentage),
+                ShopManager.Instance.Gold);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
+        [Fact]
         public void DraggingOntoTheSameLevelMergesAndOntoAnotherLevelDoesNot()
         {
             Place(1, 3);

@@ -8,7 +8,7 @@ namespace SwiftMerger
     /// <summary>
     /// The merge board: its slots, its items and dragging them with the pointer. A release onto an
     /// item of the same level merges the two, onto an empty slot moves the item, above the board
-    /// activates it; anywhere else the item goes back to its slot. A tap opens a boxed item
+    /// activates it, onto the sell zone sells it; anywhere else the item goes back to its slot. A tap opens a boxed item
     /// (IMergerListener.Unlock) or brings an activated one back to its slot. Init hands in the
     /// listener and the items' factory.
     /// </summary>
@@ -25,6 +25,11 @@ namespace SwiftMerger
         /// World size of a slot and of an item: a press within half of it picks the item.
         /// </summary>
         [SerializeField] private float _slotSize = 1f;
+
+        /// <summary>
+        /// A release within a slot size of it sells the item, when the listener allows it.
+        /// </summary>
+        [SerializeField] private Transform _sellZone;
 
         private readonly List<IMergeItem> _items = new List<IMergeItem>();
         private IMergerListener _listener;
@@ -197,6 +202,10 @@ namespace SwiftMerger
             if (position.y > GetBoardTop())
             {
                 Activate(item);
+            }
+            else if (IsWithinSlotSize(_sellZone.position, position) && _listener.CanSell(item))
+            {
+                _listener.SellItem(item);
             }
             else if (index >= 0 && other == null)
             {

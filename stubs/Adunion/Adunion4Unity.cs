@@ -30,14 +30,12 @@ namespace Adunion
         // resets after that video.
         public static bool NextVideoSkipped { get; set; }
 
-        // Stand-in only: how many rewarded videos and interstitials were shown.
-        public static int VideosShown { get; set; }
+        // Stand-in only: how many interstitials were shown.
         public static int InterstitialsShown { get; set; }
 
         public void ShowVideoAd(string adId)
         {
             Debug.Log("Adunion: video ad " + adId);
-            VideosShown++;
             bool finished = !NextVideoSkipped;
             NextVideoSkipped = false;
             if (_runner == null)

@@ -2,18 +2,12 @@
 // tests call OnPointerClick themselves).
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler
+    public interface IPointerClickHandler
     {
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
     }
 
     // Unity's takes an EventSystem in its constructor; this one needs none.
     public class PointerEventData
     {
-        public Vector2 position { get; set; }
     }
 }

@@ -12,12 +12,10 @@ namespace UnityEngine.Purchasing
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable
     }
 
     public enum PurchaseProcessingResult
@@ -27,13 +25,6 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
-        {
-            this.id = id;
-            this.storeSpecificId = storeSpecificId;
-            this.type = type;
-        }
-
         public string id { get; }
         public string storeSpecificId { get; }
         public ProductType type { get; }
@@ -48,12 +39,6 @@ namespace UnityEngine.Purchasing
 
     public class Product
     {
-        public Product(ProductDefinition definition, ProductMetadata metadata)
-        {
-            this.definition = definition;
-            this.metadata = metadata;
-        }
-
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
 
@@ -63,11 +48,6 @@ namespace UnityEngine.Purchasing
 
     public class ProductCollection
     {
-        public ProductCollection(Product[] all)
-        {
-            this.all = all;
-        }
-
         public Product[] all { get; }
 
         public Product WithID(string id)

@@ -7,9 +7,7 @@ namespace UnityEngine.Purchasing
 {
     public enum Result
     {
-        True,
-        False,
-        Unsupported
+        False = 1
     }
 
     public class SubscriptionInfo

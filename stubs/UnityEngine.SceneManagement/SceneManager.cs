@@ -43,10 +43,5 @@ namespace UnityEngine.SceneManagement
             });
             return operation;
         }
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            LoadSceneAsync(sceneBuildIndex);
-        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI's graphics (Graphic, MaskableGraphic, Image): they only hold their values;
+// Stand-in for Unity UI's graphics (Graphic, Image): they only hold their values;
 // nothing is drawn.
 
 namespace UnityEngine.UI
@@ -19,11 +19,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         private float _fillAmount = 1f;
 

@@ -8,16 +8,12 @@ namespace UnityEngine.UI
         public float verticalNormalizedPosition { get; set; }
     }
 
-    public abstract class HorizontalOrVerticalLayoutGroup : Behaviour
+    public class VerticalLayoutGroup : Behaviour
     {
         public float spacing { get; set; }
     }
 
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    public class HorizontalLayoutGroup : Behaviour
     {
     }
 }

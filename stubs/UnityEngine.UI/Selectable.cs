@@ -9,18 +9,6 @@ namespace UnityEngine.UI
     {
         public Color normalColor { get; set; }
         public Color disabledColor { get; set; }
-
-        public static ColorBlock defaultColorBlock
-        {
-            get
-            {
-                return new ColorBlock
-                {
-                    normalColor = new Color(1f, 1f, 1f, 1f),
-                    disabledColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 0.5f)
-                };
-            }
-        }
     }
 
     public class Selectable : Behaviour
@@ -30,7 +18,11 @@ namespace UnityEngine.UI
 
         public bool interactable { get; set; } = true;
 
-        public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
+        public ColorBlock colors { get; set; } = new ColorBlock
+        {
+            normalColor = new Color(1f, 1f, 1f, 1f),
+            disabledColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 0.5f)
+        };
 
         public Image image
         {
@@ -47,39 +39,19 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public UnityEvent onClick { get; set; } = new UnityEvent();
     }
 
     public class Slider : Selectable
     {
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
         private float _value;
 
-        public float minValue { get; set; }
         public float maxValue { get; set; } = 1f;
-
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
         public virtual float value
         {
             get { return _value; }
-            set
-            {
-                float newValue = value < minValue ? minValue : value > maxValue ? maxValue : value;
-                if (newValue == _value)
-                {
-                    return;
-                }
-                _value = newValue;
-                onValueChanged.Invoke(newValue);
-            }
+            set { _value = value < 0f ? 0f : value > maxValue ? maxValue : value; }
         }
     }
 }

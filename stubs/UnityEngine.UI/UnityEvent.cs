@@ -5,8 +5,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public class UnityEvent
     {
         private UnityAction _calls;
@@ -16,34 +14,9 @@ namespace UnityEngine.Events
             _calls += call;
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            _calls -= call;
-        }
-
         public void Invoke()
         {
             _calls?.Invoke();
-        }
-    }
-
-    public class UnityEvent<T0>
-    {
-        private UnityAction<T0> _calls;
-
-        public void AddListener(UnityAction<T0> call)
-        {
-            _calls += call;
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            _calls -= call;
-        }
-
-        public void Invoke(T0 arg0)
-        {
-            _calls?.Invoke(arg0);
         }
     }
 }

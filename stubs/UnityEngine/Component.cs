@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine's Component, Behaviour, Transform and RectTransform (the host engine is not
 // rebuilt; this runs what the engine runs). Transforms keep position and scale; rotation angles are
 // only stored and do not move children.
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -32,53 +30,46 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
+
+        // Depth first from this object; inactive objects are skipped unless includeInactive.
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            T[] found = _gameObject.GetComponentsInChildren<T>(includeInactive);
+            return found.Length > 0 ? found[0] : default(T);
+        }
+
+        // This object, then its parents; as in Unity, only active objects count.
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = _gameObject._transform; t != null; t = t._parent)
+            {
+                if (t._gameObject.activeInHierarchy)
+                {
+                    T found = t._gameObject.GetComponent<T>();
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
+            }
+            return default(T);
+        }
     }
 
     // Unity messages (Awake, OnEnable, Start, Update, ...) are delivered to every Behaviour that declares them.
     public class Behaviour : Component
     {
-        internal bool _enabled = true;
         internal bool _awoken;
         internal bool _started;
 
         // True between OnEnable and OnDisable: the behaviour is enabled on an active object.
         internal bool _live;
-
-        public bool enabled
-        {
-            get { return _enabled; }
-            set
-            {
-                if (_enabled == value)
-                {
-                    return;
-                }
-                _enabled = value;
-                if (_awoken && !_destroyed && _gameObject.activeInHierarchy)
-                {
-                    if (value)
-                    {
-                        Scene.Enable(this);
-                    }
-                    else
-                    {
-                        Scene.Disable(this);
-                    }
-                }
-            }
-        }
-
-        public bool isActiveAndEnabled { get { return _enabled && _gameObject.activeInHierarchy; } }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
@@ -91,8 +82,6 @@ namespace UnityEngine
             get { return _parent; }
             set { SetParent(value); }
         }
-
-        public int childCount { get { return _children.Count; } }
 
         public Transform GetChild(int index)
         {
@@ -109,12 +98,6 @@ namespace UnityEngine
         {
             get { return _localScale; }
             set { _localScale = value; }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return _localEulerAngles; }
-            set { _localEulerAngles = value; }
         }
 
         // World position: the parent's position plus the local position scaled by the parent's scale.
@@ -161,29 +144,6 @@ namespace UnityEngine
                 _localScale = _parent == null ? worldScale : Divide(worldScale, _parent.lossyScale);
                 eulerAngles = worldAngles;
             }
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (_parent != null)
-            {
-                _parent._children.Remove(this);
-                _parent._children.Add(this);
-            }
-        }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (_parent != null)
-            {
-                _parent._children.Remove(this);
-                _parent._children.Insert(Mathf.Clamp(index, 0, _parent._children.Count), this);
-            }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return new List<Transform>(_children).GetEnumerator();
         }
 
         // Moves this transform under parent (null: the scene root) with no messages and no pose change.

@@ -1,31 +1,14 @@
-// Stand-in for UnityEngine's built-in components: Renderer, SpriteRenderer, Camera, CanvasGroup,
+// Stand-in for UnityEngine's built-in components: SpriteRenderer, Camera, CanvasGroup,
 // Animator, AudioSource and ParticleSystem (the host engine is not rebuilt; nothing is drawn or played,
 // these keep the state that the scripts set and read).
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Renderer : Component
+    public sealed class SpriteRenderer : Component
     {
-        private bool _enabled = true;
+        private Color _color = new Color(1f, 1f, 1f, 1f);
 
-        public bool enabled
-        {
-            get { return _enabled; }
-            set { _enabled = value; }
-        }
-    }
-
-    public sealed class SpriteRenderer : Renderer
-    {
-        private Sprite _sprite;
-        private Color _color = Color.white;
-
-        public Sprite sprite
-        {
-            get { return _sprite; }
-            set { _sprite = value; }
-        }
+        public Sprite sprite { get; set; }
 
         public Color color
         {
@@ -38,7 +21,6 @@ namespace UnityEngine
     // Screen.width x Screen.height pixels with (0, 0) at the bottom left.
     public sealed class Camera : Behaviour
     {
-        private bool _orthographic = true;
         private float _orthographicSize = 5f;
 
         // The first enabled Camera on an active object.
@@ -49,19 +31,13 @@ namespace UnityEngine
                 foreach (Behaviour behaviour in Scene.Behaviours)
                 {
                     Camera camera = behaviour as Camera;
-                    if (camera != null && !camera._destroyed && camera.isActiveAndEnabled)
+                    if (camera != null && !camera._destroyed && camera._gameObject.activeInHierarchy)
                     {
                         return camera;
                     }
                 }
                 return null;
             }
-        }
-
-        public bool orthographic
-        {
-            get { return _orthographic; }
-            set { _orthographic = value; }
         }
 
         public float orthographicSize
@@ -94,8 +70,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         private float _alpha = 1f;
-        private bool _blocksRaycasts = true;
-        private bool _interactable = true;
 
         public float alpha
         {
@@ -103,33 +77,14 @@ namespace UnityEngine
             set { _alpha = Mathf.Clamp01(value); }
         }
 
-        public bool blocksRaycasts
-        {
-            get { return _blocksRaycasts; }
-            set { _blocksRaycasts = value; }
-        }
-
-        public bool interactable
-        {
-            get { return _interactable; }
-            set { _interactable = value; }
-        }
+        public bool blocksRaycasts { get; set; }
     }
 
-    // Plays no animation: it keeps the parameters that the scripts set.
+    // Plays no animation: nothing reads the parameters that the scripts set.
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-
         public void SetBool(string name, bool value)
         {
-            _bools[name] = value;
-        }
-
-        public bool GetBool(string name)
-        {
-            bool value;
-            return _bools.TryGetValue(name, out value) && value;
         }
     }
 
@@ -138,9 +93,6 @@ namespace UnityEngine
     {
         private AudioClip _clip;
         private bool _loop;
-        private bool _playOnAwake = true;
-        private float _volume = 1f;
-        private bool _mute;
         private bool _playing;
 
         public AudioClip clip
@@ -155,23 +107,8 @@ namespace UnityEngine
             set { _loop = value; }
         }
 
-        public bool playOnAwake
-        {
-            get { return _playOnAwake; }
-            set { _playOnAwake = value; }
-        }
-
-        public float volume
-        {
-            get { return _volume; }
-            set { _volume = Mathf.Clamp01(value); }
-        }
-
-        public bool mute
-        {
-            get { return _mute; }
-            set { _mute = value; }
-        }
+        public bool playOnAwake { get; set; }
+        public float volume { get; set; }
 
         public bool isPlaying { get { return _playing && _loop && _clip != null; } }
 
@@ -211,10 +148,6 @@ namespace UnityEngine
             {
                 system._playing = false;
             }
-        }
-
-        public void Clear(bool withChildren = true)
-        {
         }
 
         private ParticleSystem[] Systems(bool withChildren)

@@ -14,11 +14,6 @@ namespace UnityEngine
         internal bool _activeSelf = true;
         internal bool _dontDestroyOnLoad;
 
-        public GameObject()
-            : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
             : this(name, false)
         {
@@ -112,43 +107,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component component in _components)
-            {
-                if (type.IsInstanceOfType(component))
-                {
-                    return component;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> result = new List<T>();
-            foreach (Component component in _components)
-            {
-                if (component is T)
-                {
-                    result.Add((T)(object)component);
-                }
-            }
-            return result.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
-        // Depth first from this object; inactive objects are skipped unless includeInactive.
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] found = GetComponentsInChildren<T>(includeInactive);
-            return found.Length > 0 ? found[0] : default(T);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponentsInChildren<T>(false);
@@ -171,23 +129,6 @@ namespace UnityEngine
                 }
             }
             return result.ToArray();
-        }
-
-        // This object, then its parents; as in Unity, only active objects count.
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = _transform; t != null; t = t._parent)
-            {
-                if (t._gameObject.activeInHierarchy)
-                {
-                    T found = t._gameObject.GetComponent<T>();
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
-            }
-            return default(T);
         }
 
         private void ReplaceTransform(Transform replacement)

@@ -36,34 +36,14 @@ namespace UnityEngine
             }
         }
 
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine coroutine in Scene.Coroutines)
-            {
-                if (coroutine._owner == this)
-                {
-                    coroutine._done = true;
-                }
-            }
-        }
-
         // Calls the named parameterless method after time seconds of scaled time.
         public void Invoke(string methodName, float time)
         {
             Scene.Invokes.Add(new Scene.PendingInvoke(this, methodName, Time.time + time));
         }
-
-        public void CancelInvoke()
-        {
-            Scene.Invokes.RemoveAll(invoke => invoke.Owner == this);
-        }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float _seconds;
 
@@ -73,63 +53,16 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float _seconds;
-        private float _until = -1f;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            _seconds = time;
-        }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (_until < 0f)
-                {
-                    _until = Time.realtimeSinceStartup + _seconds;
-                }
-                if (Time.realtimeSinceStartup < _until)
-                {
-                    return true;
-                }
-                _until = -1f;
-                return false;
-            }
-        }
-    }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current { get { return null; } }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
-        }
-    }
-
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal bool _isDone;
 
         internal AsyncOperation()
         {
         }
-
-        public bool isDone { get { return _isDone; } }
-        public float progress { get { return _isDone ? 1f : 0f; } }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour _owner;
         internal bool _done;
@@ -163,11 +96,7 @@ namespace UnityEngine
                 }
                 if (_waitFor is AsyncOperation)
                 {
-                    return ((AsyncOperation)_waitFor).isDone;
-                }
-                if (_waitFor is CustomYieldInstruction)
-                {
-                    return !((CustomYieldInstruction)_waitFor).keepWaiting;
+                    return ((AsyncOperation)_waitFor)._isDone;
                 }
                 return true;
             }
@@ -200,7 +129,7 @@ namespace UnityEngine
                     continue;
                 }
                 object current = top.Current;
-                if (current is IEnumerator && !(current is CustomYieldInstruction))
+                if (current is IEnumerator)
                 {
                     _stack.Push((IEnumerator)current);
                     continue;

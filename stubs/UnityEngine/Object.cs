@@ -33,30 +33,12 @@ namespace UnityEngine
             _name = value;
         }
 
-        public int GetInstanceID()
-        {
-            return _instanceId;
-        }
-
+        // Takes effect at the end of the frame.
         public static void Destroy(Object obj)
         {
-            Destroy(obj, 0f);
-        }
-
-        // Takes effect at the end of the frame (or of the frame in which t seconds have passed).
-        public static void Destroy(Object obj, float t)
-        {
             if (!IsNull(obj))
             {
-                Scene.ScheduleDestroy(obj, t);
-            }
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!IsNull(obj))
-            {
-                Scene.DestroyNow(obj);
+                Scene.ScheduleDestroy(obj);
             }
         }
 
@@ -158,11 +140,6 @@ namespace UnityEngine
             return _instanceId;
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
-        }
-
         internal static bool IsNull(Object obj)
         {
             return ReferenceEquals(obj, null) || obj._destroyed;
@@ -174,12 +151,7 @@ namespace UnityEngine
     {
         public static T CreateInstance<T>() where T : ScriptableObject
         {
-            return (T)CreateInstance(typeof(T));
-        }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(type, true);
+            T instance = (T)Activator.CreateInstance(typeof(T), true);
             Serialization.FillDefaults(instance);
             Messages.Send(instance, "Awake");
             Messages.Send(instance, "OnEnable");
@@ -201,22 +173,12 @@ namespace UnityEngine
     {
         private readonly string _text;
 
-        public TextAsset()
-            : this("")
-        {
-        }
-
         public TextAsset(string text)
         {
             _text = text;
         }
 
         public string text { get { return _text; } }
-
-        public override string ToString()
-        {
-            return _text;
-        }
     }
 
     // Stand-in: text assets are read from <AppContext.BaseDirectory>/Resources/<path>.(txt|csv|json|tsv);
@@ -231,11 +193,6 @@ namespace UnityEngine
         public static void Register(string path, Object asset)
         {
             _registry[path] = asset;
-        }
-
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
         }
 
         public static T Load<T>(string path) where T : Object

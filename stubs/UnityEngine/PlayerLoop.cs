@@ -10,7 +10,7 @@ using System.Reflection.Emit;
 namespace UnityEngine
 {
     // Stand-in only. A frame: advance Time, read Input, finish pending scene loads, Start, FixedUpdate
-    // (every Time.fixedDeltaTime of scaled time), Update, due Invokes, coroutines, LateUpdate, then the
+    // (every fixed step of scaled time), Update, due Invokes, coroutines, LateUpdate, then the
     // destroys that are due. An exception thrown by a script is logged, kept in Exceptions and the
     // frame goes on.
     public static class PlayerLoop
@@ -18,9 +18,6 @@ namespace UnityEngine
         // Every exception that a script threw (Awake, Update, a coroutine, ...). Reset does not clear
         // it: clear it where a test starts.
         public static readonly List<Exception> Exceptions = new List<Exception>();
-
-        // Raised at the end of Reset: game-side code or tests hook it to clear their own statics.
-        public static event Action OnReset;
 
         // Set by Application.Quit; Run, RunFor and RunUntil stop early once it is set.
         public static bool IsQuitRequested { get; internal set; }
@@ -102,8 +99,8 @@ namespace UnityEngine
         // Simulates a fresh start of the app: destroys every object (OnDisable and OnDestroy run,
         // DontDestroyOnLoad ones too), drops coroutines, invokes and pending loads, resets Time, Input,
         // the quit flag and the Resources registry, resets the script assemblies' statics as a domain
-        // reload does, reloads PlayerPrefs from its file, then raises OnReset. Registered scene
-        // builders, Screen and Application settings are kept.
+        // reload does and reloads PlayerPrefs from its file. Registered scene builders and
+        // Application settings are kept.
         public static void Reset()
         {
             foreach (GameObject go in Scene.GameObjects.ToArray())
@@ -121,10 +118,6 @@ namespace UnityEngine
             Resources.Reset();
             IsQuitRequested = false;
             PlayerPrefs.Reload();
-            if (OnReset != null)
-            {
-                OnReset();
-            }
         }
 
         // As Unity reloads the scripting domain when play mode starts: every static field of the script
@@ -211,18 +204,12 @@ namespace UnityEngine
             }
         }
 
-        private sealed class PendingDestroy
-        {
-            public Object Target;
-            public float Due;
-        }
-
         internal static readonly List<GameObject> GameObjects = new List<GameObject>();
         internal static readonly List<Behaviour> Behaviours = new List<Behaviour>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         internal static readonly List<PendingInvoke> Invokes = new List<PendingInvoke>();
         internal static readonly List<Action> PendingLoads = new List<Action>();
-        private static readonly List<PendingDestroy> _destroys = new List<PendingDestroy>();
+        private static readonly List<Object> _destroys = new List<Object>();
 
         internal static void Register(GameObject go)
         {
@@ -319,7 +306,7 @@ namespace UnityEngine
                 {
                     Awaken(behaviour);
                 }
-                else if (behaviour._enabled)
+                else
                 {
                     Enable(behaviour);
                 }
@@ -339,12 +326,12 @@ namespace UnityEngine
             }
         }
 
-        // Awake, then OnEnable if the behaviour is enabled (the object is active).
+        // Awake, then OnEnable if the object is still active.
         internal static void Awaken(Behaviour behaviour)
         {
             behaviour._awoken = true;
             Messages.Send(behaviour, "Awake");
-            if (behaviour._enabled && !behaviour._destroyed && behaviour._gameObject.activeInHierarchy)
+            if (!behaviour._destroyed && behaviour._gameObject.activeInHierarchy)
             {
                 Enable(behaviour);
             }
@@ -391,18 +378,18 @@ namespace UnityEngine
             }
         }
 
-        internal static void ScheduleDestroy(Object target, float delay)
+        internal static void ScheduleDestroy(Object target)
         {
-            _destroys.Add(new PendingDestroy { Target = target, Due = Time.time + delay });
+            _destroys.Add(target);
         }
 
         internal static void RunDueDestroys()
         {
-            List<PendingDestroy> due = _destroys.FindAll(d => d.Due <= Time.time);
-            _destroys.RemoveAll(d => d.Due <= Time.time);
-            foreach (PendingDestroy destroy in due)
+            Object[] due = _destroys.ToArray();
+            _destroys.Clear();
+            foreach (Object target in due)
             {
-                DestroyNow(destroy.Target);
+                DestroyNow(target);
             }
         }
 

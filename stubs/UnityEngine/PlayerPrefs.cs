@@ -25,40 +25,24 @@ namespace UnityEngine
             }
         }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static string GetString(string key) { return GetString(key, ""); }
-
-        public static int GetInt(string key, int defaultValue)
+        public static int GetInt(string key)
         {
             object value;
-            return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
+            return Values.TryGetValue(key, out value) && value is int ? (int)value : 0;
         }
 
-        public static float GetFloat(string key, float defaultValue)
+        public static string GetString(string key)
         {
             object value;
-            return Values.TryGetValue(key, out value) && value is float ? (float)value : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue)
-        {
-            object value;
-            return Values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
+            return Values.TryGetValue(key, out value) && value is string ? (string)value : "";
         }
 
         public static void SetInt(string key, int value) { Values[key] = value; }
-        public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value; }
 
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
         }
 
         public static void DeleteAll()

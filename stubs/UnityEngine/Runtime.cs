@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Time, Input, KeyCode, Application, RuntimePlatform, Debug and Screen (the
 // host engine is not rebuilt; the player loop advances the clock, and the host or the tests set the
-// input, the screen size and the data folder through the stand-in methods marked below).
+// input and the data folder through the stand-in methods marked below).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,25 +8,22 @@ using System.IO;
 namespace UnityEngine
 {
     // Simulated time: PlayerLoop.Frame advances it by its deltaTime (scaled by timeScale for time and
-    // deltaTime); realtimeSinceStartup is the unscaled simulated time. Inside FixedUpdate deltaTime is
-    // fixedDeltaTime, as in Unity.
+    // deltaTime); unscaledTime is the unscaled simulated time. Inside FixedUpdate deltaTime is the
+    // fixed step, as in Unity.
     public static class Time
     {
+        private const float FixedDeltaTime = 0.02f;
         private static float _time;
         private static float _deltaTime;
         private static float _unscaledTime;
-        private static float _unscaledDeltaTime;
         private static float _timeScale = 1f;
-        private static float _fixedDeltaTime = 0.02f;
         private static float _fixedAccumulator;
         private static int _frameCount;
         internal static bool _inFixedStep;
 
         public static float time { get { return _time; } }
-        public static float deltaTime { get { return _inFixedStep ? _fixedDeltaTime : _deltaTime; } }
+        public static float deltaTime { get { return _inFixedStep ? FixedDeltaTime : _deltaTime; } }
         public static float unscaledTime { get { return _unscaledTime; } }
-        public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
-        public static float realtimeSinceStartup { get { return _unscaledTime; } }
         public static int frameCount { get { return _frameCount; } }
 
         public static float timeScale
@@ -35,16 +32,9 @@ namespace UnityEngine
             set { _timeScale = value; }
         }
 
-        public static float fixedDeltaTime
-        {
-            get { return _fixedDeltaTime; }
-            set { _fixedDeltaTime = value; }
-        }
-
         internal static void BeginFrame(float frameStep)
         {
             _frameCount++;
-            _unscaledDeltaTime = frameStep;
             _unscaledTime += frameStep;
             _deltaTime = frameStep * _timeScale;
             _time += _deltaTime;
@@ -55,9 +45,9 @@ namespace UnityEngine
         internal static int TakeFixedSteps()
         {
             int steps = 0;
-            while (_fixedDeltaTime > 0f && _fixedAccumulator >= _fixedDeltaTime - 1e-6f)
+            while (_fixedAccumulator >= FixedDeltaTime - 1e-6f)
             {
-                _fixedAccumulator -= _fixedDeltaTime;
+                _fixedAccumulator -= FixedDeltaTime;
                 steps++;
             }
             return steps;
@@ -68,9 +58,7 @@ namespace UnityEngine
             _time = 0f;
             _deltaTime = 0f;
             _unscaledTime = 0f;
-            _unscaledDeltaTime = 0f;
             _timeScale = 1f;
-            _fixedDeltaTime = 0.02f;
             _fixedAccumulator = 0f;
             _frameCount = 0;
             _inFixedStep = false;
@@ -79,21 +67,10 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
         Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325
+        D = 100,
+        O = 111,
+        R = 114
     }
 
     // The state is set by the host or the tests with SetKey and SetMouse (stand-in only) and read at
@@ -102,9 +79,7 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _pressed = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> _released = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> _up = new HashSet<KeyCode>();
         private static Vector3 _mousePosition;
         private static bool _mouseHeld;
         private static bool _mousePressed;
@@ -122,9 +97,9 @@ namespace UnityEngine
             {
                 _pressed.Add(key);
             }
-            else if (!down && _held.Remove(key))
+            else if (!down)
             {
-                _released.Add(key);
+                _held.Remove(key);
             }
         }
 
@@ -148,17 +123,13 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return _held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
-        public static bool GetMouseButton(int button) { return button == 0 && _mouseHeld; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && _mouseDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && _mouseUp; }
 
         internal static void BeginFrame()
         {
             _down.UnionWith(_pressed);
-            _up.UnionWith(_released);
             _pressed.Clear();
-            _released.Clear();
             _mouseDown = _mousePressed;
             _mouseUp = _mouseReleased;
             _mousePressed = false;
@@ -168,7 +139,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             _down.Clear();
-            _up.Clear();
             _mouseDown = false;
             _mouseUp = false;
         }
@@ -177,7 +147,6 @@ namespace UnityEngine
         {
             _held.Clear();
             _pressed.Clear();
-            _released.Clear();
             EndFrame();
             _mousePosition = Vector3.zero;
             _mouseHeld = false;
@@ -188,13 +157,9 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        Android = 11
     }
 
     // The stand-in plays an Android device.
@@ -204,7 +169,6 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
         public static string version { get { return "1.0"; } }
         public static string identifier { get { return "com.example.game"; } }
         public static int targetFrameRate { get; set; }
@@ -259,11 +223,6 @@ namespace UnityEngine
             Console.Out.WriteLine(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.Out.WriteLine("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             Console.Error.WriteLine("Error: " + message);
@@ -275,19 +234,10 @@ namespace UnityEngine
         }
     }
 
+    // The simulated screen: 1080 x 1920 pixels.
     public static class Screen
     {
-        private static int _width = 1080;
-        private static int _height = 1920;
-
-        public static int width { get { return _width; } }
-        public static int height { get { return _height; } }
-
-        // Stand-in: sets the simulated screen size in pixels (default 1080 x 1920).
-        public static void SetResolution(int width, int height)
-        {
-            _width = width;
-            _height = height;
-        }
+        public static int width { get { return 1080; } }
+        public static int height { get { return 1920; } }
     }
 }

@@ -26,11 +26,6 @@ namespace UnityEngine
             return JsonConvert.DeserializeObject<T>(json, Settings);
         }
 
-        public static string ToJson(object obj)
-        {
-            return JsonConvert.SerializeObject(obj, Settings);
-        }
-
         private sealed class UnityContractResolver : DefaultContractResolver
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
@@ -295,10 +290,6 @@ namespace UnityEngine
                 if (pair.Key is Component && !(pair.Key is Transform))
                 {
                     Serialization.CopyFields(pair.Key, pair.Value, map);
-                    if (pair.Key is Behaviour)
-                    {
-                        ((Behaviour)pair.Value)._enabled = ((Behaviour)pair.Key)._enabled;
-                    }
                 }
             }
             if (parent != null)
@@ -308,7 +299,7 @@ namespace UnityEngine
             else
             {
                 root._transform.localPosition = source._transform.position;
-                root._transform.localEulerAngles = source._transform.eulerAngles;
+                root._transform.eulerAngles = source._transform.eulerAngles;
             }
             Scene.RegisterTree(root);
             return map[original];
