@@ -16,9 +16,9 @@ namespace Example
     /// </summary>
     public static class Hangar
     {
-        public const int LevelCount = 15;
-        public const int Columns = 4;
-        public const int Rows = 3;
+        private const int LevelCount = 15;
+        private const int Columns = 4;
+        private const int Rows = 3;
 
         public static void Build(Transform root)
         {
@@ -26,60 +26,48 @@ namespace Example
             // merge area slides it from there (ManualFlightController).
             var camera = root.GetComponentInChildren<Camera>(true);
             var view = camera.transform.position;
-            var boardAnchor = new GameObject("CameraAnchor");
-            boardAnchor.transform.SetParent(root, false);
+            var boardAnchor = Scene.Add<CameraAnchor>("CameraAnchor", root);
             boardAnchor.transform.position = new Vector3(view.x, view.y - camera.orthographicSize, 0f);
-            Scene.Set(boardAnchor.AddComponent<CameraAnchor>(), "_anchor", new Vector2(0.5f, 0f));
+            Scene.Set(boardAnchor, "_anchor", new Vector2(0.5f, 0f));
 
-            var mergerObject = new GameObject("Merger");
-            mergerObject.transform.SetParent(boardAnchor.transform, false);
+            var board = Scene.Add<Transform>("Merger", boardAnchor.transform);
             var slots = new List<Transform>();
             for (var row = 0; row < Rows; row++)
             {
                 for (var column = 0; column < Columns; column++)
                 {
-                    var slot = new GameObject("Slot" + slots.Count).transform;
-                    slot.SetParent(mergerObject.transform, false);
+                    var slot = Scene.Add<Transform>("Slot" + slots.Count, board);
                     slot.localPosition = new Vector3((column - (Columns - 1) / 2f) * 1.2f, Rows - row, 0f);
                     slots.Add(slot);
                 }
             }
 
-            var buyObject = new GameObject("BuyButton", typeof(RectTransform));
-            buyObject.transform.SetParent(mergerObject.transform, false);
-            var buyImage = buyObject.AddComponent<Image>();
-            var buyButton = buyObject.AddComponent<Button>();
-            buyButton.targetGraphic = buyImage;
+            var buyButton = Scene.Add<Button>("BuyButton", board);
+            buyButton.targetGraphic = buyButton.gameObject.AddComponent<Image>();
 
             // Beside the bottom row, where a dragged aircraft is sold.
-            var sellZone = new GameObject("SellZone").transform;
-            sellZone.SetParent(mergerObject.transform, false);
+            var sellZone = Scene.Add<Transform>("SellZone", board);
             sellZone.localPosition = new Vector3((Columns + 1) / 2f * 1.2f, 1f, 0f);
 
-            var merger = mergerObject.AddComponent<MergeController>();
+            var merger = board.gameObject.AddComponent<MergeController>();
             Scene.Set(merger, "_slots", slots);
             Scene.Set(merger, "_buyButton", buyButton);
             Scene.Set(merger, "_sellZone", sellZone);
 
             // Where the fighting aircraft line up, above the board.
-            var formationObject = new GameObject("AircraftFormation");
-            formationObject.transform.SetParent(root, false);
-            formationObject.transform.position = new Vector3(view.x, view.y, 0f);
-            var formation = formationObject.AddComponent<CameraAnchor>();
+            var formation = Scene.Add<CameraAnchor>("AircraftFormation", root);
+            formation.transform.position = new Vector3(view.x, view.y, 0f);
             Scene.Set(formation, "_anchor", new Vector2(0.5f, 0.5f));
 
-            var holder = new GameObject("AircraftPrefabs");
-            holder.transform.SetParent(root, false);
-            holder.SetActive(false);
+            var holder = Scene.Add<Transform>("AircraftPrefabs", root);
+            holder.gameObject.SetActive(false);
             var prefabs = new List<AircraftBehaviour>();
             for (var level = 1; level <= LevelCount; level++)
             {
-                prefabs.Add(CreatePrefab(level, holder.transform));
+                prefabs.Add(CreatePrefab(level, holder));
             }
 
-            var controllerObject = new GameObject("AircraftController");
-            controllerObject.transform.SetParent(root, false);
-            var controller = controllerObject.AddComponent<AircraftController>();
+            var controller = Scene.Add<AircraftController>("AircraftController", root);
             Scene.Set(controller, "_cameraAnchor", formation);
             Scene.Set(controller, "_prefabs", prefabs);
             buyButton.onClick.AddListener(controller.OnBuyClick);
@@ -87,16 +75,10 @@ namespace Example
 
         private static AircraftBehaviour CreatePrefab(int level, Transform holder)
         {
-            var prefab = new GameObject("Aircraft" + level);
-            prefab.transform.SetParent(holder, false);
-            prefab.AddComponent<SpriteRenderer>();
-            var ghost = new GameObject("Ghost");
-            ghost.transform.SetParent(prefab.transform, false);
-            ghost.AddComponent<SpriteRenderer>();
+            var prefab = Scene.Add<SpriteRenderer>("Aircraft" + level, holder).gameObject;
+            var ghost = Scene.Add<SpriteRenderer>("Ghost", prefab.transform).gameObject;
             ghost.SetActive(false);
-            var box = new GameObject("Box");
-            box.transform.SetParent(prefab.transform, false);
-            box.AddComponent<SpriteRenderer>();
+            var box = Scene.Add<SpriteRenderer>("Box", prefab.transform).gameObject;
             box.SetActive(false);
 
             var aircraft = prefab.AddComponent<AircraftBehaviour>();

@@ -29,37 +29,11 @@ namespace Example
     {
         private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        /// <summary>
-        /// The object that holds the whole scene.
-        /// </summary>
-        public static Transform Root { get; private set; }
+        // The object that holds the whole scene.
+        private static Transform Root { get; set; }
 
-        /// <summary>
-        /// The inactive holder of the prefabs (shop items, stars, rewards, wave items, ...).
-        /// </summary>
-        public static Transform Prefabs { get; private set; }
-
-        /// <summary>
-        /// A fresh start of the app keeping its data in persistentPath: the previous scene is
-        /// destroyed, the statics reset, the exceptions cleared and the scene built again.
-        /// </summary>
-        public static void Start(string persistentPath)
-        {
-            PlayerLoop.Reset();
-            Application.persistentDataPath = persistentPath;
-            PlayerLoop.Exceptions.Clear();
-            Build();
-        }
-
-        /// <summary>
-        /// The app quits (the scene is destroyed, the profile saved) and starts again on the same
-        /// data.
-        /// </summary>
-        public static void Restart()
-        {
-            PlayerLoop.Reset();
-            Build();
-        }
+        // The inactive holder of the prefabs (shop items, stars, rewards, wave items, ...).
+        private static Transform Prefabs { get; set; }
 
         public static void Build()
         {
@@ -310,7 +284,7 @@ namespace Example
             where TW : Window where TI : Component
         {
             var window = Window<TW>(windows);
-            ShopList(window, typeof(TW).Name, Item<TI>(purchaseMethods));
+            ShopList(window, Item<TI>(purchaseMethods));
             return window;
         }
 
@@ -318,11 +292,11 @@ namespace Example
             where TP : Component where TI : Component
         {
             var panel = Inactive(Add<TP>(name, window.transform));
-            ShopList(panel, name, Item<TI>(purchaseMethods));
+            ShopList(panel, Item<TI>(purchaseMethods));
             return panel;
         }
 
-        private static void ShopList(Component owner, string name, Component itemPrefab)
+        private static void ShopList(Component owner, Component itemPrefab)
         {
             var scroll = Add<ScrollRect>("Scroll", owner.transform);
             var list = Add<VerticalLayoutGroup>("Items", scroll.transform);
@@ -353,20 +327,17 @@ namespace Example
         /// <summary>
         /// A button (with its image) whose click calls onClick, as a scene's button would.
         /// </summary>
-        public static Button Button(string name, Transform parent, UnityAction onClick)
+        private static Button Button(string name, Transform parent, UnityAction onClick)
         {
-            var button = Add<Button>(name, parent);
-            button.targetGraphic = button.gameObject.AddComponent<Image>();
-            return Click(button, onClick);
+            return Click(Add<Button>(name, parent), onClick);
         }
 
+        /// <summary>
+        /// Gives button its image and has its click call onClick.
+        /// </summary>
         private static Button Click(Button button, UnityAction onClick)
         {
-            if (button.targetGraphic == null)
-            {
-                button.targetGraphic = button.gameObject.AddComponent<Image>();
-            }
-
+            button.targetGraphic = button.gameObject.AddComponent<Image>();
             button.onClick.AddListener(onClick);
             return button;
         }
@@ -392,7 +363,7 @@ namespace Example
             return (T)Add(typeof(T), name, parent);
         }
 
-        public static Component Add(Type type, string name, Transform parent)
+        private static Component Add(Type type, string name, Transform parent)
         {
             var gameObject = new GameObject(name, typeof(RectTransform));
             gameObject.transform.SetParent(parent, false);

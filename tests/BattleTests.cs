@@ -13,6 +13,7 @@ using GalaxyMerge.Visuals;
 using SwiftMerger;
 using UnityEngine;
 using Xunit;
+using static Tests.SceneFixture;
 using Vector3 = UnityEngine.Vector3;
 
 namespace Tests
@@ -28,14 +29,8 @@ namespace Tests
 
         public BattleTests()
         {
-            // Past the tutorial, as in HangarTests; the first wave starts WaveStartDelay seconds in.
-            SceneFixture.Start();
-            TutorialData.Data.Step = 100;
-            TutorialData.Data.Completed = true;
-            TutorialData.Save();
-            SceneFixture.Restart();
-            PlayerLoop.Frame();
-            Window.Get<SpecialOfferWindow>().Hide();
+            // The first wave starts WaveStartDelay seconds in.
+            StartPastTutorial();
             Waves.OnWaveStarted += wave => _events.Add("started " + wave.Index);
             Waves.OnWaveCompleted += wave => _events.Add("completed " + wave.Index);
             Waves.OnWaveFailed += wave => _events.Add("failed " + wave.Index);
@@ -46,22 +41,6 @@ namespace Tests
         {
             WaveData.Data.CurrentWave = new SerializedBigInteger(number);
             WaveData.Data.WaveIndex = number % 10;
-        }
-
-        // Places an aircraft of the level and drags it above the board.
-        private static AircraftBehaviour Fight(int level)
-        {
-            ShopData.Data.HighestAircraftLevel = Math.Max(ShopData.Data.HighestAircraftLevel, level);
-            Hangar.AddAircraftToEmptySlot(AircraftConfigManager.Instance.GetByLevel(level), false, null, 1);
-            var aircraft = Hangar.Aircrafts.Last();
-            foreach (var (position, pressed) in new[] { (aircraft.transform.position, true), (new Vector3(0f, 4f, 0f), true), (new Vector3(0f, 4f, 0f), false) })
-            {
-                Input.SetMouse(Camera.main.WorldToScreenPoint(position), pressed);
-                PlayerLoop.Frame();
-            }
-
-            Assert.Contains(aircraft, Hangar.ActiveAircrafts);
-            return aircraft;
         }
 
         [Fact]
@@ -187,9 +166,7 @@ namespace Tests
             Assert.Equal(-3f, Hangar.CameraAnchor.transform.position.y, 3);
             Assert.Equal(Hangar.CameraAnchor.transform.position, aircraft.transform.position);
 
-            Input.SetKey(KeyCode.O, true);
-            PlayerLoop.Frame();
-            Input.SetKey(KeyCode.O, false);
+            Press(KeyCode.O);
             PlayerLoop.RunFor(1f);
             Assert.True(ManualFlightController.Instance.IsMergeAreaVisible);
             Assert.Equal(boardY, board.position.y, 3);
@@ -205,18 +182,16 @@ namespace Tests
         {
             foreach (var level in levels)
             {
-                ShopData.Data.HighestAircraftLevel = Math.Max(ShopData.Data.HighestAircraftLevel, level);
-                Hangar.AddAircraftToEmptySlot(AircraftConfigManager.Instance.GetByLevel(level), false, null, 1);
+                Place(level);
             }
 
-            var finger = TutorialController.Instance.GetComponentInChildren<SpriteRenderer>(true).transform;
             IngameAssistLogic.Instance.ActivateAssistLogic(true);
             PlayerLoop.RunFor(5.9f);
-            Assert.False(finger.gameObject.activeSelf);
-            Assert.True(PlayerLoop.RunUntil(() => finger.gameObject.activeSelf, 12));
+            Assert.False(Finger.gameObject.activeSelf);
+            Assert.True(PlayerLoop.RunUntil(() => Finger.gameObject.activeSelf, 12));
             // The finger starts at the target.
             var target = slot < 0 ? MergeController.Instance.BuyButton.transform : Hangar.Aircrafts[slot].transform;
-            Assert.InRange(Vector3.Distance(target.position, finger.position), 0f, 0.1f);
+            Assert.InRange(Vector3.Distance(target.position, Finger.position), 0f, 0.1f);
             Assert.Empty(PlayerLoop.Exceptions);
         }
     }

@@ -59,8 +59,7 @@ namespace Tests
         [Fact]
         public void LoadingReadsEveryShippedSheetReportsProgressThenFinishes()
         {
-            PlayerLoop.Reset();
-            PlayerLoop.Exceptions.Clear();
+            SceneFixture.Reset();
             var shares = new List<float>();
             var events = new List<string>();
             Action<float> onProgress = share => shares.Add(share);

@@ -1,9 +1,8 @@
 using System;
-using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
+using Example;
 using GalaxyMerge.Managers;
 using GalaxyMerge.View.UI;
 using TMPro;
@@ -22,9 +21,7 @@ namespace Tests
 
         public DownloadTests()
         {
-            PlayerLoop.Reset();
-            PlayerLoop.Exceptions.Clear();
-            Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+            SceneFixture.Reset();
 
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -38,11 +35,11 @@ namespace Tests
             var go = new GameObject("DownloadButton");
             _button = go.AddComponent<DownloadButton>();
             _info = new GameObject("Info").AddComponent<TextMeshProUGUI>();
-            Set("_loadingImg", new GameObject("Loading").transform);
-            Set("_successImg", new GameObject("Success").transform);
-            Set("_errorImg", new GameObject("Error").transform);
-            Set("_downloadable", _manager);
-            Set("_infoText", _info);
+            Scene.Set(_button, "_loadingImg", new GameObject("Loading").transform);
+            Scene.Set(_button, "_successImg", new GameObject("Success").transform);
+            Scene.Set(_button, "_errorImg", new GameObject("Error").transform);
+            Scene.Set(_button, "_downloadable", _manager);
+            Scene.Set(_button, "_infoText", _info);
             PlayerLoop.Frame();
         }
 
@@ -71,11 +68,6 @@ namespace Tests
             Assert.Equal("error..", _info.text);
             Assert.Equal(new[] { "w1", "w2" }, _manager.Items.ConvertAll(item => item.Id));
             Assert.Empty(PlayerLoop.Exceptions);
-        }
-
-        private void Set(string field, object value)
-        {
-            typeof(DownloadButton).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(_button, value);
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Numerics;
-using Example;
 using GalaxyMerge.Behaviours;
 using GalaxyMerge.Configs;
 using GalaxyMerge.Controllers;
@@ -10,12 +9,11 @@ using GalaxyMerge.Model;
 using GalaxyMerge.Profile;
 using GalaxyMerge.UI;
 using GalaxyMerge.View.UI;
-using SwiftMerger;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Vector3 = UnityEngine.Vector3;
+using static Tests.SceneFixture;
 
 namespace Tests
 {
@@ -24,51 +22,14 @@ namespace Tests
     {
         public EconomyTests()
         {
-            // Past the tutorial, so that it locks nothing and the profile is saved.
-            SceneFixture.Start();
-            TutorialData.Data.Step = 100;
-            TutorialData.Data.Completed = true;
-            TutorialData.Save();
-            SceneFixture.Restart();
-            // The special offer pops up at the first start of the day.
-            PlayerLoop.Frame();
-            Window.Get<SpecialOfferWindow>().Hide();
+            StartPastTutorial();
         }
 
         private static GlobalConfig Global => GlobalConfigManager.Main;
 
-        private static AircraftConfig Level1 => AircraftConfigManager.Instance.GetByLevel(1);
+        private static AircraftConfig Level1 => Level(1);
 
         private static BigInteger Dps => AircraftBehaviour.GetDPS(Level1.DPS.GetValue());
-
-        /// <summary>
-        /// The app quits, shift changes its saved profile while it is closed, and it starts again.
-        /// </summary>
-        private static void RestartAfter(Action shift)
-        {
-            PlayerLoop.Reset();
-            shift();
-            ProfileManager.Save();
-            Scene.Build();
-            Assert.True(PlayerLoop.RunUntil(() => GlobalController.Instance.Initialized, 600));
-        }
-
-        /// <summary>
-        /// A level-1 aircraft dragged from the board into the fight.
-        /// </summary>
-        private static void SendToFight()
-        {
-            AircraftController.Instance.AddAircraftToEmptySlot(Level1, false, null, 1);
-            var slot = MergeController.Instance.GetSlotPosition(AircraftController.Instance.Aircrafts[0].Slot);
-            var above = Camera.main.WorldToScreenPoint(new Vector3(0f, 4f, 0f));
-            Input.SetMouse(Camera.main.WorldToScreenPoint(slot), true);
-            PlayerLoop.Frame();
-            Input.SetMouse(above, true);
-            PlayerLoop.Frame();
-            Input.SetMouse(above, false);
-            PlayerLoop.Frame();
-            Assert.Single(AircraftController.Instance.ActiveAircrafts);
-        }
 
         private static string Text(Component item, string name)
         {
@@ -121,7 +82,7 @@ namespace Tests
         [Fact]
         public void ATimewarpPaysTheFightingAircraftsDpsForItsHoursForGems()
         {
-            SendToFight();
+            Fight(1);
             Window.Get<GamePlayWindow>().TimewarpButton.onClick.Invoke();
             var item = Window.Get<TimewarpShopWindowPanel>().Items[0];
             Assert.Equal(1f, item.Item.Hours);
@@ -142,9 +103,9 @@ namespace Tests
         [Fact]
         public void OfflineEarningsPayTheTimeAwayAtStartAndOnResumeUpToTheCapAndDoubleForGemsOrAnAd()
         {
-            SendToFight();
+            Fight(1);
             var gold = ShopManager.Instance.Gold;
-            RestartAfter(() =>
+            SceneFixture.Restart(() =>
             {
                 ShopData.Data.LastSessionTime = DateTime.Now.AddHours(-2).ToString();
                 ShopData.Save();
@@ -208,9 +169,7 @@ namespace Tests
                 return (ShopManager.Instance.Gems - gems, ShopManager.Instance.Gold - gold);
             }
 
-            Input.SetKey(KeyCode.D, true);
-            PlayerLoop.Frame();
-            Input.SetKey(KeyCode.D, false);
+            Press(KeyCode.D);
             Assert.True(panel.IsShown);
             Assert.Equal((5 + 1, BigInteger.Zero), Claim(0));
             Assert.Equal(1, DailyLoginData.Data.CurrentStreak);
@@ -317,7 +276,7 @@ namespace Tests
             SceneFixture.Restart();
             Assert.Equal(booster.Config.Id, BoosterController.Instance.GetActiveBoosters(BoosterType.AircraftGoldDiscount).Single().Config.Id);
 
-            RestartAfter(() =>
+            SceneFixture.Restart(() =>
             {
                 BoosterData.Data.ActiveBoosters[0].ActivationTime = DateTime.Now.AddSeconds(-booster.Config.Duration).ToString();
                 BoosterData.Save();

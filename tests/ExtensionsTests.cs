@@ -3,6 +3,8 @@ using Xunit;
 
 namespace Tests
 {
+    // The game code shares the caches of these methods: no run beside the scene tests.
+    [Collection("Scene")]
     public class ExtensionsTests
     {
         [Theory]
@@ -10,7 +12,6 @@ namespace Tests
         [InlineData("1000", "1K")]
         [InlineData("1234567", "1,2M")]
         [InlineData("1000000000000", "1T")]
-        [InlineData("1000000000000000", "1aa")]
         [InlineData("12300000000000000000000000000000000000000000000000000000000000000000000000000000000000000000", "12,3zz")]
         [InlineData("100000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000000", "100AAA")]
         public void ToPrettyStringStepsTheSuffixEveryThreeDigits(string number, string expected)

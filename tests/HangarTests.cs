@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Numerics;
 using GalaxyMerge.Behaviours;
-using GalaxyMerge.Configs;
 using GalaxyMerge.Controllers;
 using GalaxyMerge.Managers;
 using GalaxyMerge.Profile;
@@ -10,6 +9,7 @@ using GalaxyMerge.View.UI;
 using SwiftMerger;
 using UnityEngine;
 using Xunit;
+using static Tests.SceneFixture;
 using Vector3 = UnityEngine.Vector3;
 
 namespace Tests
@@ -21,54 +21,17 @@ namespace Tests
 
         public HangarTests()
         {
-            // Past the tutorial, so that it locks nothing and the profile is saved.
-            SceneFixture.Start();
-            TutorialData.Data.Step = 100;
-            TutorialData.Data.Completed = true;
-            TutorialData.Save();
-            SceneFixture.Restart();
-            // The special offer pops up at the first start of the day.
-            PlayerLoop.Frame();
-            Window.Get<SpecialOfferWindow>().Hide();
+            StartPastTutorial();
         }
 
-        private static Vector3 SlotOnScreen(int index)
+        private static Vector3 Slot(int index)
         {
-            return Camera.main.WorldToScreenPoint(MergeController.Instance.GetSlotPosition(new SlotInfo { Index = index }));
-        }
-
-        private static Vector3 AboveTheBoard => Camera.main.WorldToScreenPoint(new Vector3(0f, 4f, 0f));
-
-        private static void Drag(Vector3 from, Vector3 to)
-        {
-            Input.SetMouse(from, true);
-            PlayerLoop.Frame();
-            Input.SetMouse(to, true);
-            PlayerLoop.Frame();
-            Input.SetMouse(to, false);
-            PlayerLoop.Frame();
-        }
-
-        private static void Tap(Vector3 at)
-        {
-            Drag(at, at);
-        }
-
-        private static AircraftConfig Level(int level)
-        {
-            return AircraftConfigManager.Instance.GetByLevel(level);
+            return MergeController.Instance.GetSlotPosition(new SlotInfo { Index = index });
         }
 
         private static AircraftBehaviour InSlot(int index)
         {
             return Hangar.Aircrafts.SingleOrDefault(aircraft => aircraft.Slot.Index == index);
-        }
-
-        private static void Place(int level, int amount, string box = null)
-        {
-            // Reached already, so that no unlock window opens.
-            ShopData.Data.HighestAircraftLevel = Math.Max(ShopData.Data.HighestAircraftLevel, level);
-            Hangar.AddAircraftToEmptySlot(Level(level), false, box == null ? null : BoxConfigManager.Instance.GetById(box), amount);
         }
 
         [Fact]
@@ -105,13 +68,13 @@ namespace Tests
             Place(3, 1);
             Place(3, 1, "GoldBox");
             ShopManager.Instance.Gold = 0;
-            var sellZone = Camera.main.WorldToScreenPoint(MergeController.Instance.GetComponentsInChildren<Transform>(true).Single(t => t.name == "SellZone").position);
+            var sellZone = MergeController.Instance.GetComponentsInChildren<Transform>(true).Single(t => t.name == "SellZone").position;
 
-            Drag(SlotOnScreen(1), sellZone);
+            Drag(Slot(1), sellZone);
             Assert.Equal(3, InSlot(1).Level);
             Assert.Equal(BigInteger.Zero, ShopManager.Instance.Gold);
 
-            Drag(SlotOnScreen(0), sellZone);
+            Drag(Slot(0), sellZone);
             Assert.Null(InSlot(0));
             Assert.Single(AircraftData.Data.AircraftStates);
             Assert.Equal(AircraftData.GetCurrentGoldPrice(Level(3)).MultiplyByFloat(GlobalConfigManager.Main.AircraftSellingPercentage),
@@ -124,22 +87,22 @@ namespace Tests
         {
             Place(1, 3);
 
-            var log = SceneFixture.Log(() => Drag(SlotOnScreen(0), SlotOnScreen(1)));
+            var log = SceneFixture.Log(() => Drag(Slot(0), Slot(1)));
             Assert.Null(InSlot(0));
             Assert.Equal(2, InSlot(1).Level);
             Assert.Equal(2, ShopData.Data.HighestAircraftLevel);
             Assert.True(Window.Get<AircraftUnlockWindow>().IsShown);
             Assert.Contains("Firebase SendEventUnlockPlane 2", log);
             // No dragging while a window is open.
-            Drag(SlotOnScreen(2), SlotOnScreen(5));
+            Drag(Slot(2), Slot(5));
             Assert.Equal(1, InSlot(2).Level);
             Window.Get<AircraftUnlockWindow>().Hide();
 
-            Drag(SlotOnScreen(2), SlotOnScreen(1));
+            Drag(Slot(2), Slot(1));
             Assert.Equal(1, InSlot(2).Level);
             Assert.Equal(2, InSlot(1).Level);
 
-            Drag(SlotOnScreen(2), SlotOnScreen(5));
+            Drag(Slot(2), Slot(5));
             Assert.Null(InSlot(2));
             Assert.Equal(new[] { (1, 5), (2, 1) }, AircraftData.Data.AircraftStates.Select(state => (state.Level, state.Slot.Index)));
             Assert.Empty(PlayerLoop.Exceptions);
@@ -149,7 +112,7 @@ namespace Tests
         public void NoMergeBeyondTheMaxLevel()
         {
             Place(GlobalConfigManager.Main.MaxLevel, 2);
-            Drag(SlotOnScreen(0), SlotOnScreen(1));
+            Drag(Slot(0), Slot(1));
             Assert.Equal(GlobalConfigManager.Main.MaxLevel, InSlot(0).Level);
             Assert.Equal(2, Hangar.Aircrafts.Count);
             Assert.Empty(PlayerLoop.Exceptions);
@@ -162,17 +125,17 @@ namespace Tests
             var opened = 0;
             InSlot(0).OnBoxOpened += () => opened++;
 
-            Drag(SlotOnScreen(0), SlotOnScreen(1));
-            Drag(SlotOnScreen(1), AboveTheBoard);
+            Drag(Slot(0), Slot(1));
+            Drag(Slot(1), AboveTheBoard);
             Assert.Equal(2, Hangar.Aircrafts.Count);
             Assert.Empty(Hangar.ActiveAircrafts);
 
-            Tap(SlotOnScreen(0));
-            Tap(SlotOnScreen(1));
+            Tap(Slot(0));
+            Tap(Slot(1));
             Assert.Equal(1, opened);
             Assert.False(InSlot(0).BoxIsActive());
 
-            Drag(SlotOnScreen(0), SlotOnScreen(1));
+            Drag(Slot(0), Slot(1));
             Assert.Equal(2, InSlot(1).Level);
             Assert.Empty(PlayerLoop.Exceptions);
         }
@@ -186,7 +149,7 @@ namespace Tests
 
             for (int i = 0; i <= Hangar.MaxFightingAircraftsAmount; i++)
             {
-                Drag(SlotOnScreen(i), AboveTheBoard);
+                Drag(Slot(i), AboveTheBoard);
             }
 
             Assert.Equal(Hangar.MaxFightingAircraftsAmount, activated);
@@ -194,7 +157,7 @@ namespace Tests
             Assert.False(InSlot(Hangar.MaxFightingAircraftsAmount).IsActivated);
             Assert.True(AircraftData.Data.AircraftStates.Single(state => state.Slot.Index == 0).IsFighting);
 
-            Tap(Camera.main.WorldToScreenPoint(InSlot(0).transform.position));
+            Tap(InSlot(0).transform.position);
             Assert.Equal(Hangar.MaxFightingAircraftsAmount - 1, Hangar.ActiveAircrafts.Count);
             Assert.False(AircraftData.Data.AircraftStates.Single(state => state.Slot.Index == 0).IsFighting);
             Assert.Equal(MergeController.Instance.GetSlotPosition(InSlot(0).Slot), InSlot(0).transform.position);
@@ -218,8 +181,8 @@ namespace Tests
             Assert.Equal(12, Hangar.Aircrafts.Count);
             Assert.Equal(1, GlobalData.Data.NotClaimedBoxes);
 
-            Tap(SlotOnScreen(0));
-            Drag(SlotOnScreen(1), SlotOnScreen(0));
+            Tap(Slot(0));
+            Drag(Slot(1), Slot(0));
             PlayerLoop.Frame();
             Assert.Equal(0, GlobalData.Data.NotClaimedBoxes);
             Assert.True(InSlot(1).BoxIsActive());
@@ -230,8 +193,8 @@ namespace Tests
         public void TheBoardSurvivesASaveAndAFreshLoad()
         {
             Place(3, 2);
-            Drag(SlotOnScreen(1), SlotOnScreen(7));
-            Drag(SlotOnScreen(0), AboveTheBoard);
+            Drag(Slot(1), Slot(7));
+            Drag(Slot(0), AboveTheBoard);
             GlobalController.Instance.SaveProfile();
 
             SceneFixture.Restart();

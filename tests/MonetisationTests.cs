@@ -21,17 +21,11 @@ namespace Tests
     [Collection("Scene")]
     public class MonetisationTests
     {
-        // Past the tutorial: the profile nodes are saved only after step 7 and the offers show from
-        // step 11; the frame after the start shows the queued special offer.
+        // Past the tutorial (the offers show from step 11), with the special offer that pops up at this
+        // start left open.
         public MonetisationTests()
         {
-            SceneFixture.Start();
-            TutorialData.Data.Step = 100;
-            TutorialData.Data.Completed = true;
-            TutorialData.Save();
-            Adunion4Unity.NextVideoSkipped = false;
-            SceneFixture.Restart();
-            PlayerLoop.Frame();
+            SceneFixture.StartPastTutorial(false);
         }
 
         [Fact]
@@ -184,18 +178,14 @@ namespace Tests
             Assert.Empty(PlayerLoop.Exceptions);
         }
 
+        // The finished videos' rewards are in the tests of their windows.
         [Theory]
-        [InlineData(AdPlaces.Timewarp, true)]
-        [InlineData(AdPlaces.Timewarp, false)]
-        [InlineData(AdPlaces.FreePlaneUpgrade, true)]
-        [InlineData(AdPlaces.FreePlaneUpgrade, false)]
-        [InlineData(AdPlaces.DamageBooster, true)]
-        [InlineData(AdPlaces.DamageBooster, false)]
-        [InlineData(AdPlaces.TimeBooster, true)]
-        [InlineData(AdPlaces.TimeBooster, false)]
-        [InlineData(AdPlaces.FreePlane, true)]
-        [InlineData(AdPlaces.FreePlane, false)]
-        public void EveryRewardedAdRewardsAFinishedVideoAndNotASkippedOne(AdPlaces place, bool finished)
+        [InlineData(AdPlaces.Timewarp)]
+        [InlineData(AdPlaces.FreePlaneUpgrade)]
+        [InlineData(AdPlaces.DamageBooster)]
+        [InlineData(AdPlaces.TimeBooster)]
+        [InlineData(AdPlaces.FreePlane)]
+        public void ASkippedRewardedAdRewardsNothing(AdPlaces place)
         {
             Window.HideActiveWindows();
             Func<object> reward;
@@ -245,10 +235,10 @@ namespace Tests
             }
 
             unrewarded = unrewarded ?? reward();
-            Adunion4Unity.NextVideoSkipped = !finished;
+            Adunion4Unity.NextVideoSkipped = true;
             watch();
             PlayerLoop.Run(3);
-            Assert.Equal(finished, !Equals(unrewarded, reward()));
+            Assert.Equal(unrewarded, reward());
             Assert.Empty(PlayerLoop.Exceptions);
         }
     }

@@ -33,14 +33,14 @@ namespace Tests
         public void NextStartLoadsTheSavedProfileAndTheWipeFlagWipesIt()
         {
             // Past the tutorial, as ProfileNode.Save keeps changes in memory before step 8.
-            TutorialData.Data.Step = 100;
-            TutorialData.Data.Completed = true;
-            TutorialData.Save();
-            ShopManager.Instance.Gold = 12345;
+            SceneFixture.CompleteTutorial();
+            // Beyond any machine number: the saved digits must come back whole.
+            var gold = BigInteger.Parse("123456789012345678901234567890");
+            ShopManager.Instance.Gold = gold;
 
             SceneFixture.Restart();
             Assert.Equal(100, TutorialData.Data.Step);
-            Assert.Equal(new BigInteger(12345), ShopManager.Instance.Gold);
+            Assert.Equal(gold, ShopManager.Instance.Gold);
 
             PlayerPrefs.SetInt("wipe", 1);
             SceneFixture.Restart();
@@ -100,9 +100,7 @@ namespace Tests
         [Fact]
         public void RateUsFillsTheStarsAndAHighVoteRatesAndOpensTheStore()
         {
-            Input.SetKey(KeyCode.R, true);
-            PlayerLoop.Frame();
-            Input.SetKey(KeyCode.R, false);
+            SceneFixture.Press(KeyCode.R);
             var rateUs = Window.Get<RateUsWindow>();
             var stars = rateUs.GetComponentsInChildren<Star>();
             Assert.True(rateUs.IsShown);

@@ -9,7 +9,7 @@ using SwiftMerger;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Vector3 = UnityEngine.Vector3;
+using static Tests.SceneFixture;
 
 namespace Tests
 {
@@ -23,25 +23,14 @@ namespace Tests
 
         private static int Step => TutorialData.Data.Step;
 
-        private static Transform Finger => TutorialController.Instance.GetComponentInChildren<SpriteRenderer>(true).transform;
-
         private static void Until(Func<bool> condition, float seconds = 1500f)
         {
             Assert.True(PlayerLoop.RunUntil(condition, (int)(seconds * 20f), 0.05f), "stuck at step " + Step);
         }
 
-        private static void Drag(Vector3 from, Vector3 to)
-        {
-            foreach (var (position, pressed) in new[] { (from, true), (to, true), (to, false) })
-            {
-                Input.SetMouse(Camera.main.WorldToScreenPoint(position), pressed);
-                PlayerLoop.Frame();
-            }
-        }
-
         private static void ToBattle(Func<GalaxyMerge.Behaviours.AircraftBehaviour, bool> which)
         {
-            Drag(AircraftController.Instance.Aircrafts.Single(which).transform.position, new Vector3(0f, 4f, 0f));
+            Drag(AircraftController.Instance.Aircrafts.Single(which).transform.position, AboveTheBoard);
         }
 
         private static void CloseDialogue()

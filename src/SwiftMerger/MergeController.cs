@@ -8,9 +8,9 @@ namespace SwiftMerger
     /// <summary>
     /// The merge board: its slots, its items and dragging them with the pointer. A release onto an
     /// item of the same level merges the two, onto an empty slot moves the item, above the board
-    /// activates it, onto the sell zone sells it; anywhere else the item goes back to its slot. A tap opens a boxed item
-    /// (IMergerListener.Unlock) or brings an activated one back to its slot. Init hands in the
-    /// listener and the items' factory.
+    /// activates it, onto the sell zone sells it; anywhere else the item goes back to its slot. A
+    /// tap opens a boxed item (IMergerListener.Unlock) or brings an activated one back to its slot.
+    /// Init hands in the listener and the items' factory.
     /// </summary>
     public class MergeController : SingletonBehaviour<MergeController>
     {
@@ -65,11 +65,6 @@ namespace SwiftMerger
             item.Transform.position = GetSlotPosition(slot);
             _items.Add(item);
             return item;
-        }
-
-        public void RemoveItem(IMergeItem item)
-        {
-            _items.Remove(item);
         }
 
         public Vector3 GetSlotPosition(SlotInfo slot)
@@ -205,6 +200,7 @@ namespace SwiftMerger
             }
             else if (IsWithinSlotSize(_sellZone.position, position) && _listener.CanSell(item))
             {
+                _items.Remove(item);
                 _listener.SellItem(item);
             }
             else if (index >= 0 && other == null)

@@ -7,13 +7,7 @@ namespace TMPro
 {
     public abstract class TMP_Text : Graphic
     {
-        private string _text;
-
-        public virtual string text
-        {
-            get { return _text; }
-            set { _text = value; }
-        }
+        public virtual string text { get; set; }
     }
 
     public class TextMeshPro : TMP_Text

@@ -59,7 +59,7 @@ namespace UnityEngine.Purchasing
             _product = product;
         }
 
-        // Without a receipt there is no subscription to report.
+        // No product has a receipt here: the info always reports no subscription.
         public SubscriptionInfo getSubscriptionInfo()
         {
             return new SubscriptionInfo(_product.definition.storeSpecificId);

@@ -22,7 +22,7 @@ namespace UnityEngine.SceneManagement
             AsyncOperation operation = new AsyncOperation();
             Scene.PendingLoads.Add(() =>
             {
-                Scene.UnloadScene();
+                Scene.DestroyRoots(true);
                 Action build;
                 if (_builders.TryGetValue(sceneBuildIndex, out build))
                 {

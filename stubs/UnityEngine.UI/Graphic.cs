@@ -5,13 +5,7 @@ namespace UnityEngine.UI
 {
     public class Graphic : Behaviour
     {
-        private Color _color = new Color(1f, 1f, 1f, 1f);
-
-        public virtual Color color
-        {
-            get { return _color; }
-            set { _color = value; }
-        }
+        public virtual Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
 
         public RectTransform rectTransform
         {

@@ -13,9 +13,6 @@ namespace UnityEngine.UI
 
     public class Selectable : Behaviour
     {
-        private Image _image;
-        private Graphic _targetGraphic;
-
         public bool interactable { get; set; } = true;
 
         public ColorBlock colors { get; set; } = new ColorBlock
@@ -24,17 +21,9 @@ namespace UnityEngine.UI
             disabledColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 0.5f)
         };
 
-        public Image image
-        {
-            get { return _image != null ? _image : _targetGraphic as Image; }
-            set { _image = value; }
-        }
+        public Graphic targetGraphic { get; set; }
 
-        public Graphic targetGraphic
-        {
-            get { return _targetGraphic != null ? _targetGraphic : _image; }
-            set { _targetGraphic = value; }
-        }
+        public Image image { get { return targetGraphic as Image; } }
     }
 
     public class Button : Selectable

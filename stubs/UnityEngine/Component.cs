@@ -10,23 +10,12 @@ namespace UnityEngine
         internal GameObject _gameObject;
 
         public GameObject gameObject { get { return _gameObject; } }
-        public Transform transform { get { return _gameObject != null ? _gameObject._transform : null; } }
+        public Transform transform { get { return _gameObject._transform; } }
 
-        internal override string GetName()
+        public override string name
         {
-            return _gameObject != null ? _gameObject.name : base.GetName();
-        }
-
-        internal override void SetName(string value)
-        {
-            if (_gameObject != null)
-            {
-                _gameObject.name = value;
-            }
-            else
-            {
-                base.SetName(value);
-            }
+            get { return _gameObject.name; }
+            set { _gameObject.name = value; }
         }
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
@@ -34,7 +23,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 
-        // Depth first from this object; inactive objects are skipped unless includeInactive.
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             T[] found = _gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -65,7 +53,7 @@ namespace UnityEngine
         internal bool _awoken;
         internal bool _started;
 
-        // True between OnEnable and OnDisable: the behaviour is enabled on an active object.
+        // True between OnEnable and OnDisable, while its object is active.
         internal bool _live;
     }
 

@@ -6,24 +6,15 @@ namespace UnityEngine
 {
     public sealed class SpriteRenderer : Component
     {
-        private Color _color = new Color(1f, 1f, 1f, 1f);
-
         public Sprite sprite { get; set; }
-
-        public Color color
-        {
-            get { return _color; }
-            set { _color = value; }
-        }
+        public Color color { get; set; } = new Color(1f, 1f, 1f, 1f);
     }
 
     // An orthographic camera looking along +z from its transform's position; the screen is
     // Screen.width x Screen.height pixels with (0, 0) at the bottom left.
     public sealed class Camera : Behaviour
     {
-        private float _orthographicSize = 5f;
-
-        // The first enabled Camera on an active object.
+        // The first Camera on an active object.
         public static Camera main
         {
             get
@@ -31,7 +22,7 @@ namespace UnityEngine
                 foreach (Behaviour behaviour in Scene.Behaviours)
                 {
                     Camera camera = behaviour as Camera;
-                    if (camera != null && !camera._destroyed && camera._gameObject.activeInHierarchy)
+                    if (camera != null && camera._gameObject.activeInHierarchy)
                     {
                         return camera;
                     }
@@ -40,11 +31,7 @@ namespace UnityEngine
             }
         }
 
-        public float orthographicSize
-        {
-            get { return _orthographicSize; }
-            set { _orthographicSize = value; }
-        }
+        public float orthographicSize { get; set; } = 5f;
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -52,8 +39,8 @@ namespace UnityEngine
         {
             Vector3 origin = transform.position;
             return new Vector3(
-                origin.x + (position.x / Screen.width * 2f - 1f) * _orthographicSize * aspect,
-                origin.y + (position.y / Screen.height * 2f - 1f) * _orthographicSize,
+                origin.x + (position.x / Screen.width * 2f - 1f) * orthographicSize * aspect,
+                origin.y + (position.y / Screen.height * 2f - 1f) * orthographicSize,
                 origin.z + position.z);
         }
 
@@ -61,8 +48,8 @@ namespace UnityEngine
         {
             Vector3 origin = transform.position;
             return new Vector3(
-                ((position.x - origin.x) / (_orthographicSize * aspect) + 1f) / 2f * Screen.width,
-                ((position.y - origin.y) / _orthographicSize + 1f) / 2f * Screen.height,
+                ((position.x - origin.x) / (orthographicSize * aspect) + 1f) / 2f * Screen.width,
+                ((position.y - origin.y) / orthographicSize + 1f) / 2f * Screen.height,
                 position.z - origin.z);
         }
     }
@@ -91,26 +78,14 @@ namespace UnityEngine
     // Plays nothing: a looping clip counts as playing from Play until Stop, a one-shot not at all.
     public sealed class AudioSource : Behaviour
     {
-        private AudioClip _clip;
-        private bool _loop;
         private bool _playing;
 
-        public AudioClip clip
-        {
-            get { return _clip; }
-            set { _clip = value; }
-        }
-
-        public bool loop
-        {
-            get { return _loop; }
-            set { _loop = value; }
-        }
-
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
         public bool playOnAwake { get; set; }
         public float volume { get; set; }
 
-        public bool isPlaying { get { return _playing && _loop && _clip != null; } }
+        public bool isPlaying { get { return _playing && loop && clip != null; } }
 
         public void Play()
         {

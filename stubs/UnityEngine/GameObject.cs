@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's GameObject (the host engine is not rebuilt; this runs what the engine runs).
-// Every GameObject has a Transform. A GameObject gets a RectTransform instead when it is created with
-// new GameObject(name, typeof(RectTransform)) or when AddComponent<RectTransform>() is called on it
-// (the plain Transform is then replaced, keeping its place, parent and children).
+// Every GameObject has a Transform; one created with new GameObject(name, typeof(RectTransform)) has a
+// RectTransform instead.
 using System;
 using System.Collections.Generic;
 
@@ -14,22 +13,13 @@ namespace UnityEngine
         internal bool _activeSelf = true;
         internal bool _dontDestroyOnLoad;
 
-        public GameObject(string name)
-            : this(name, false)
-        {
-            Scene.Register(this);
-        }
-
         public GameObject(string name, params Type[] components)
             : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
         {
-            Scene.Register(this);
+            Scene.GameObjects.Add(this);
             foreach (Type type in components)
             {
-                if (!typeof(Transform).IsAssignableFrom(type))
-                {
-                    AddComponent(type);
-                }
+                AddComponent(type);
             }
         }
 
@@ -68,13 +58,9 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
+        // A Transform is not added: the object's own is returned.
         public Component AddComponent(Type componentType)
         {
-            if (componentType == typeof(RectTransform) && !(_transform is RectTransform))
-            {
-                ReplaceTransform(new RectTransform());
-                return _transform;
-            }
             if (typeof(Transform).IsAssignableFrom(componentType))
             {
                 return _transform;
@@ -112,6 +98,7 @@ namespace UnityEngine
             return GetComponentsInChildren<T>(false);
         }
 
+        // Depth first from this object; inactive objects are skipped unless includeInactive.
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> result = new List<T>();
@@ -119,37 +106,22 @@ namespace UnityEngine
             {
                 if (includeInactive || go.activeInHierarchy)
                 {
-                    foreach (Component component in go._components)
-                    {
-                        if (component is T)
-                        {
-                            result.Add((T)(object)component);
-                        }
-                    }
+                    go.AddComponentsTo(result);
                 }
             }
             return result.ToArray();
         }
 
-        private void ReplaceTransform(Transform replacement)
+        // Adds this object's components of type T to result.
+        internal void AddComponentsTo<T>(List<T> result)
         {
-            Transform old = _transform;
-            replacement._gameObject = this;
-            replacement.CopyFrom(old);
-            replacement._parent = old._parent;
-            replacement._children.AddRange(old._children);
-            foreach (Transform child in old._children)
+            foreach (Component component in _components)
             {
-                child._parent = replacement;
+                if (component is T)
+                {
+                    result.Add((T)(object)component);
+                }
             }
-            if (old._parent != null)
-            {
-                List<Transform> siblings = old._parent._children;
-                siblings[siblings.IndexOf(old)] = replacement;
-            }
-            _components[0] = replacement;
-            _transform = replacement;
-            old._destroyed = true;
         }
     }
 }

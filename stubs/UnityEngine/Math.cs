@@ -88,6 +88,7 @@ namespace UnityEngine
         public override int GetHashCode() { return HashCode.Combine(x, y, z); }
     }
 
+    // Only alpha is kept: the scripts read no other channel.
     [Serializable]
     public struct Color
     {
@@ -101,6 +102,7 @@ namespace UnityEngine
         public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
     }
 
+    // Only the height is kept: the scripts read nothing else.
     [Serializable]
     public struct Rect
     {

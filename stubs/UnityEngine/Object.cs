@@ -12,26 +12,12 @@ namespace UnityEngine
         private static int _nextInstanceId;
 
         private readonly int _instanceId = Interlocked.Increment(ref _nextInstanceId);
-        private string _name = "";
 
         // Set once the object is destroyed: it then compares equal to null, as in Unity.
         internal bool _destroyed;
 
-        public string name
-        {
-            get { return GetName(); }
-            set { SetName(value); }
-        }
-
-        internal virtual string GetName()
-        {
-            return _name;
-        }
-
-        internal virtual void SetName(string value)
-        {
-            _name = value;
-        }
+        // A component's name is its GameObject's (Component overrides it).
+        public virtual string name { get; set; } = "";
 
         // Takes effect at the end of the frame.
         public static void Destroy(Object obj)
@@ -42,53 +28,27 @@ namespace UnityEngine
             }
         }
 
+        // Takes a GameObject or a Component (its GameObject is kept).
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject;
-            if (go == null && target is Component)
-            {
-                go = ((Component)target).gameObject;
-            }
-            if (go != null)
-            {
-                go._dontDestroyOnLoad = true;
-            }
+            (target as GameObject ?? ((Component)target).gameObject)._dontDestroyOnLoad = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            Object[] found = FindObjectsOfType(typeof(T));
-            return found.Length > 0 ? (T)found[0] : null;
+            T[] found = FindObjectsOfType<T>();
+            return found.Length > 0 ? found[0] : null;
         }
 
+        // The components of type T on active GameObjects of the scene.
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            Object[] found = FindObjectsOfType(typeof(T));
-            T[] result = new T[found.Length];
-            Array.Copy(found, result, found.Length);
-            return result;
-        }
-
-        // Components (or GameObjects) on active GameObjects of the scene; the type may be an interface.
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            List<Object> result = new List<Object>();
+            List<T> result = new List<T>();
             foreach (GameObject go in Scene.GameObjects)
             {
-                if (!go.activeInHierarchy)
+                if (go.activeInHierarchy)
                 {
-                    continue;
-                }
-                if (type.IsInstanceOfType(go))
-                {
-                    result.Add(go);
-                }
-                foreach (Component component in go._components)
-                {
-                    if (type.IsInstanceOfType(component))
-                    {
-                        result.Add(component);
-                    }
+                    go.AddComponentsTo(result);
                 }
             }
             return result.ToArray();

@@ -30,10 +30,7 @@ namespace UnityEngine
 
             foreach (Behaviour behaviour in Scene.Behaviours.ToArray())
             {
-                if (behaviour._live && !behaviour._started)
-                {
-                    Scene.StartBehaviour(behaviour);
-                }
+                Scene.StartBehaviour(behaviour);
             }
 
             int fixedSteps = Time.TakeFixedSteps();
@@ -44,12 +41,10 @@ namespace UnityEngine
                 Time._inFixedStep = false;
             }
 
+            // One added since the first pass (in FixedUpdate, say) starts before its first Update.
             foreach (Behaviour behaviour in Scene.Behaviours.ToArray())
             {
-                if (behaviour._live && !behaviour._started)
-                {
-                    Scene.StartBehaviour(behaviour);
-                }
+                Scene.StartBehaviour(behaviour);
                 if (behaviour._live)
                 {
                     Messages.Send(behaviour, "Update");
@@ -103,15 +98,8 @@ namespace UnityEngine
         // Application settings are kept.
         public static void Reset()
         {
-            foreach (GameObject go in Scene.GameObjects.ToArray())
-            {
-                if (!go._destroyed && go._transform._parent == null)
-                {
-                    Scene.DestroyNow(go);
-                }
-            }
+            Scene.DestroyRoots(false);
             Scene.Clear();
-            Messages.Clear();
             ReloadScriptDomain();
             Time.Reset();
             Input.Reset();
@@ -126,19 +114,22 @@ namespace UnityEngine
         private static void ReloadScriptDomain()
         {
             Assembly engine = typeof(PlayerLoop).Assembly;
+            string engineName = engine.GetName().Name;
             var types = new HashSet<Type>();
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 AssemblyName[] references = assembly.GetReferencedAssemblies();
                 if (assembly == engine || assembly.IsDynamic
-                    || !Array.Exists(references, r => r.Name == engine.GetName().Name)
+                    || !Array.Exists(references, r => r.Name == engineName)
                     || Array.Exists(references, r => r.Name.StartsWith("xunit")))
                 {
                     continue;
                 }
                 foreach (Type type in assembly.GetTypes())
                 {
-                    for (Type t = type; t != null && t.Assembly != engine && t.Assembly == type.Assembly; t = t.BaseType)
+                    // The base types too: a closed generic base (such as Singleton<Foo>) is not among
+                    // GetTypes, and it holds its own statics.
+                    for (Type t = type; t != null && t.Assembly == assembly; t = t.BaseType)
                     {
                         if (!t.ContainsGenericParameters)
                         {
@@ -211,11 +202,6 @@ namespace UnityEngine
         internal static readonly List<Action> PendingLoads = new List<Action>();
         private static readonly List<Object> _destroys = new List<Object>();
 
-        internal static void Register(GameObject go)
-        {
-            GameObjects.Add(go);
-        }
-
         // Registers a clone's objects and behaviours, then wakes those that are active.
         internal static void RegisterTree(GameObject root)
         {
@@ -268,10 +254,6 @@ namespace UnityEngine
                 before[i] = tree[i].activeInHierarchy;
             }
             change();
-            if (!GameObjects.Contains(root))
-            {
-                return;
-            }
             for (int i = 0; i < tree.Count; i++)
             {
                 bool now = tree[i].activeInHierarchy;
@@ -294,10 +276,11 @@ namespace UnityEngine
             foreach (Component component in go._components.ToArray())
             {
                 Behaviour behaviour = component as Behaviour;
-                if (behaviour == null || behaviour._destroyed || behaviour._gameObject != go)
+                if (behaviour == null)
                 {
                     continue;
                 }
+                // An Awake or OnEnable may have deactivated the object.
                 if (!go.activeInHierarchy)
                 {
                     return;
@@ -313,6 +296,7 @@ namespace UnityEngine
             }
         }
 
+        // OnDisable for the object's behaviours; their coroutines stop, as in Unity.
         private static void Deactivate(GameObject go)
         {
             foreach (Component component in go._components.ToArray())
@@ -331,13 +315,13 @@ namespace UnityEngine
         {
             behaviour._awoken = true;
             Messages.Send(behaviour, "Awake");
-            if (!behaviour._destroyed && behaviour._gameObject.activeInHierarchy)
+            if (behaviour._gameObject.activeInHierarchy)
             {
                 Enable(behaviour);
             }
         }
 
-        internal static void Enable(Behaviour behaviour)
+        private static void Enable(Behaviour behaviour)
         {
             if (!behaviour._live)
             {
@@ -346,7 +330,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void Disable(Behaviour behaviour)
+        private static void Disable(Behaviour behaviour)
         {
             if (behaviour._live)
             {
@@ -355,15 +339,19 @@ namespace UnityEngine
             }
         }
 
-        // Start once; a Start that returns IEnumerator runs as a coroutine, as in Unity.
+        // Start, once, for a live behaviour that has not started; a Start that returns IEnumerator runs
+        // as a coroutine, as in Unity.
         internal static void StartBehaviour(Behaviour behaviour)
         {
+            if (!behaviour._live || behaviour._started)
+            {
+                return;
+            }
             behaviour._started = true;
             IEnumerator routine = Messages.Send(behaviour, "Start") as IEnumerator;
-            MonoBehaviour mono = behaviour as MonoBehaviour;
-            if (routine != null && mono != null && !mono._destroyed && mono._gameObject.activeInHierarchy)
+            if (routine != null)
             {
-                mono.StartCoroutine(routine);
+                ((MonoBehaviour)behaviour).StartCoroutine(routine);
             }
         }
 
@@ -393,7 +381,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void DestroyNow(Object target)
+        private static void DestroyNow(Object target)
         {
             if (target._destroyed)
             {
@@ -424,13 +412,7 @@ namespace UnityEngine
             List<GameObject> tree = Subtree(root);
             foreach (GameObject go in tree)
             {
-                foreach (Component component in go._components.ToArray())
-                {
-                    if (component is Behaviour)
-                    {
-                        Disable((Behaviour)component);
-                    }
-                }
+                Deactivate(go);
             }
             foreach (GameObject go in tree)
             {
@@ -441,10 +423,6 @@ namespace UnityEngine
                         Messages.Send(component, "OnDestroy");
                     }
                 }
-            }
-            if (root._destroyed)
-            {
-                return;
             }
             root._transform.Attach(null);
             foreach (GameObject go in tree)
@@ -495,26 +473,16 @@ namespace UnityEngine
             due.Sort((i1, i2) => i1.Due.CompareTo(i2.Due));
             foreach (PendingInvoke invoke in due)
             {
-                if (!invoke.Owner._destroyed)
-                {
-                    Messages.Send(invoke.Owner, invoke.Method);
-                }
+                Messages.Send(invoke.Owner, invoke.Method);
             }
         }
 
         internal static void RunCoroutines()
         {
+            // Deactivating or destroying the owner has already stopped its coroutines.
             foreach (Coroutine coroutine in Coroutines.ToArray())
             {
-                if (coroutine._done)
-                {
-                    continue;
-                }
-                if (coroutine._owner._destroyed || !coroutine._owner._gameObject.activeInHierarchy)
-                {
-                    coroutine._done = true;
-                }
-                else if (coroutine.Ready)
+                if (!coroutine._done && coroutine.Ready)
                 {
                     coroutine.Step();
                 }
@@ -532,12 +500,12 @@ namespace UnityEngine
             }
         }
 
-        // Destroys at once every root object that DontDestroyOnLoad did not mark (a scene unload).
-        internal static void UnloadScene()
+        // Destroys every root object at once; a scene unload keeps those marked DontDestroyOnLoad.
+        internal static void DestroyRoots(bool keepDontDestroyOnLoad)
         {
             foreach (GameObject go in GameObjects.ToArray())
             {
-                if (!go._destroyed && go._transform._parent == null && !go._dontDestroyOnLoad)
+                if (go._transform._parent == null && !(keepDontDestroyOnLoad && go._dontDestroyOnLoad))
                 {
                     DestroyNow(go);
                 }
@@ -556,37 +524,19 @@ namespace UnityEngine
     }
 
     // Delivers Unity messages: methods found by name on the object's type or its base types, public or
-    // private, with no parameters (OnApplicationPause: a bool parameter, else none).
+    // private, with no parameters (OnApplicationPause: a bool parameter).
     internal static class Messages
     {
-        private static readonly Dictionary<(Type, string, int), MethodInfo> _cache = new Dictionary<(Type, string, int), MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> _cache = new Dictionary<(Type, string), MethodInfo>();
 
-        internal static object Send(Object target, string message)
+        // Returns what the method returned (null if the object has no such method or it threw).
+        internal static object Send(Object target, string message, params object[] arguments)
         {
-            MethodInfo method = Find(target.GetType(), message, Type.EmptyTypes);
-            return method != null ? Invoke(target, method, null) : null;
-        }
-
-        internal static void SendPause(Object target, bool paused)
-        {
-            MethodInfo method = Find(target.GetType(), "OnApplicationPause", new[] { typeof(bool) });
-            if (method != null)
+            MethodInfo method = Find(target.GetType(), message, arguments);
+            if (method == null)
             {
-                Invoke(target, method, new object[] { paused });
+                return null;
             }
-            else
-            {
-                Send(target, "OnApplicationPause");
-            }
-        }
-
-        internal static void Clear()
-        {
-            _cache.Clear();
-        }
-
-        private static object Invoke(Object target, MethodInfo method, object[] arguments)
-        {
             try
             {
                 return method.Invoke(target, arguments);
@@ -598,15 +548,16 @@ namespace UnityEngine
             }
         }
 
-        private static MethodInfo Find(Type type, string name, Type[] parameters)
+        private static MethodInfo Find(Type type, string name, object[] arguments)
         {
-            (Type, string, int) key = (type, name, parameters.Length);
+            (Type, string) key = (type, name);
             MethodInfo method;
             if (_cache.TryGetValue(key, out method))
             {
                 return method;
             }
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            Type[] parameters = Type.GetTypeArray(arguments);
             for (Type t = type; t != null && t != typeof(Object) && method == null; t = t.BaseType)
             {
                 method = t.GetMethod(name, flags, null, parameters, null);

@@ -74,18 +74,7 @@ namespace UnityEngine
             }
             foreach (KeyValuePair<string, JToken> pair in JObject.Parse(File.ReadAllText(FilePath)))
             {
-                switch (pair.Value.Type)
-                {
-                    case JTokenType.Integer:
-                        values[pair.Key] = pair.Value.Value<int>();
-                        break;
-                    case JTokenType.Float:
-                        values[pair.Key] = pair.Value.Value<float>();
-                        break;
-                    default:
-                        values[pair.Key] = pair.Value.Value<string>();
-                        break;
-                }
+                values[pair.Key] = pair.Value.Type == JTokenType.Integer ? (object)pair.Value.Value<int>() : pair.Value.Value<string>();
             }
             return values;
         }

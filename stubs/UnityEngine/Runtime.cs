@@ -207,9 +207,9 @@ namespace UnityEngine
         {
             foreach (Behaviour behaviour in Scene.Behaviours.ToArray())
             {
-                if (!behaviour._destroyed && behaviour._gameObject.activeInHierarchy)
+                if (behaviour._gameObject.activeInHierarchy)
                 {
-                    Messages.SendPause(behaviour, paused);
+                    Messages.Send(behaviour, "OnApplicationPause", paused);
                 }
             }
         }

@@ -94,18 +94,6 @@ namespace UnityEngine
             return fields;
         }
 
-        // As Unity's serializer leaves them: serialized strings are "", arrays and lists empty and
-        // [Serializable] class fields hold an instance (Unity objects stay null).
-        internal static void FillDefaults(object target)
-        {
-            FillDefaults(target, 0);
-        }
-
-        internal static void CopyFields(object source, object target, Dictionary<Object, Object> map)
-        {
-            CopyFields(source, target, map, 0);
-        }
-
         private static bool IsEngineBase(Type type)
         {
             return type == typeof(object) || type == typeof(Object) || type == typeof(Component) || type == typeof(Behaviour)
@@ -165,7 +153,9 @@ namespace UnityEngine
             return hasDefaultConstructor ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
         }
 
-        private static void FillDefaults(object target, int depth)
+        // As Unity's serializer leaves them: serialized strings are "", arrays and lists empty and
+        // [Serializable] class fields hold an instance (Unity objects stay null).
+        internal static void FillDefaults(object target, int depth = 0)
         {
             foreach (FieldInfo field in SerializedFields(target.GetType()))
             {
@@ -198,7 +188,7 @@ namespace UnityEngine
             }
         }
 
-        private static void CopyFields(object source, object target, Dictionary<Object, Object> map, int depth)
+        internal static void CopyFields(object source, object target, Dictionary<Object, Object> map, int depth = 0)
         {
             foreach (FieldInfo field in SerializedFields(source.GetType()))
             {
@@ -256,6 +246,7 @@ namespace UnityEngine
 
     // Instantiate: clones a GameObject (or the GameObject of a Component) with its children and
     // components, copies the serialized fields and re-points references into the copied hierarchy.
+    // Other objects (assets) are not cloned here.
     internal static class Cloner
     {
         internal static Object Clone(Object original, Transform parent)
@@ -265,24 +256,7 @@ namespace UnityEngine
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
-            GameObject source = original as GameObject;
-            if (source == null && original is Component)
-            {
-                source = ((Component)original).gameObject;
-            }
-            if (source == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                Serialization.CopyFields(original, copy, map);
-                copy.name = original.name + "(Clone)";
-                if (copy is ScriptableObject)
-                {
-                    Messages.Send(copy, "Awake");
-                    Messages.Send(copy, "OnEnable");
-                }
-                return copy;
-            }
-
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             GameObject root = CloneTree(source, map);
             root.name = source.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> pair in map)

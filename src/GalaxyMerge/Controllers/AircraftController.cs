@@ -210,7 +210,6 @@ namespace GalaxyMerge.Controllers
             var aircraft = (AircraftBehaviour)item;
             ShopManager.Instance.Gold += AircraftData.GetCurrentGoldPrice(aircraft.Config)
                 .MultiplyByFloat(GlobalConfigManager.Main.AircraftSellingPercentage);
-            Merger.RemoveItem(item);
             RemoveAircraft(aircraft);
         }
 
@@ -233,7 +232,6 @@ namespace GalaxyMerge.Controllers
         {
             AircraftData.Data.AircraftStates.Remove(GetState(aircraft.Slot));
             Aircrafts.Remove(aircraft);
-            ActiveAircrafts.Remove(aircraft);
             aircraft.ReturnToPool();
         }
 

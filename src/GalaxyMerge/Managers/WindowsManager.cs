@@ -3,10 +3,9 @@ using GalaxyMerge.View.UI;
 namespace GalaxyMerge.Managers
 {
     /// <summary>
-    /// Holds the windows (its children, active or not): makes them findable on Awake (again on
-    /// Start, for windows added since), runs their Init on Start (each window active meanwhile) and
-    /// shows the queued pop-ups one at a time while no pop-up is open. GamePlayWindow is the main
-    /// screen and is no pop-up.
+    /// Holds the windows (its children, active or not): makes them findable on Awake, runs their
+    /// Init on Start (each window active meanwhile) and shows the queued pop-ups one at a time while
+    /// no pop-up is open. GamePlayWindow is the main screen and is no pop-up.
     /// </summary>
     public class WindowsManager : SingletonBehaviour<WindowsManager>
     {
@@ -15,12 +14,15 @@ namespace GalaxyMerge.Managers
         protected override void Awake()
         {
             base.Awake();
-            RegisterWindows();
+            _windows = GetComponentsInChildren<Window>(true);
+            foreach (var window in _windows)
+            {
+                window.Register();
+            }
         }
 
         private void Start()
         {
-            RegisterWindows();
             foreach (var window in _windows)
             {
                 // Init looks up the window's children, which only an active object yields: a hidden
@@ -29,15 +31,6 @@ namespace GalaxyMerge.Managers
                 window.gameObject.SetActive(true);
                 window.Initialize();
                 window.gameObject.SetActive(shown);
-            }
-        }
-
-        private void RegisterWindows()
-        {
-            _windows = GetComponentsInChildren<Window>(true);
-            foreach (var window in _windows)
-            {
-                window.Register();
             }
         }
 

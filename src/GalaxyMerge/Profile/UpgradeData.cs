@@ -42,8 +42,7 @@ namespace GalaxyMerge.Profile
             {
                 state = new UpgradeState
                 {
-                    Id = config.Id,
-                    Level = -1
+                    Id = config.Id
                 };
                 Data.Upgrades.Add(state);
             }

@@ -50,11 +50,12 @@ namespace GalaxyMerge.View.UI
                         ? 1
                         : _disabledButtonAlpha);
 
-            // Gold is credited immediately on show, before any doubling choice.
-            _amount = amount;
             _doubled = false;
             _gemsDoubleButton.gameObject.SetActive(true);
             _adDoubleButton.gameObject.SetActive(true);
+
+            // Gold is credited immediately on show, before any doubling choice.
+            _amount = amount;
 
             ApplyBonus();
             _maxAmount = maxAmount;

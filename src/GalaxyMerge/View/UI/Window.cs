@@ -33,8 +33,6 @@ namespace GalaxyMerge.View.UI
         /// </summary>
         protected Vector3 _originalPos;
 
-        private bool _initialized;
-
         /// <summary>
         /// While set, Hide leaves the window open.
         /// </summary>
@@ -109,16 +107,10 @@ namespace GalaxyMerge.View.UI
         }
 
         /// <summary>
-        /// Runs Init once.
+        /// Runs Init; WindowsManager calls it once, on its Start.
         /// </summary>
         internal void Initialize()
         {
-            if (_initialized)
-            {
-                return;
-            }
-
-            _initialized = true;
             Init();
         }
 
