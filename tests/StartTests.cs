@@ -124,6 +124,22 @@ namespace Tests
             Assert.Empty(PlayerLoop.Exceptions);
         }
 
+        [Theory]
+        [InlineData(9, true)]
+        [InlineData(10, false)]
+        public void ClosingTheUnlockWindowOfLevelTenAsksForARating(int merged, bool asked)
+        {
+            SceneFixture.StartPastTutorial();
+            PlayerLoop.RunFor(3f);
+            SceneFixture.Place(merged, 2);
+            var slots = AircraftController.Instance.Aircrafts.Select(aircraft => aircraft.transform.position).ToArray();
+            SceneFixture.Drag(slots[0], slots[1]);
+
+            Window.Get<AircraftUnlockWindow>().Hide();
+            Assert.Equal(asked, Window.Get<RateUsWindow>().IsShown);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
         [Fact]
         public void AnalyticsReachAllFourProviders()
         {
