@@ -151,7 +151,7 @@ namespace Example
 
             var upgrades = Window<UpgradesWindow>(windows);
             upgrades.AircraftShopWindowPanel = Panel<AircraftShopWindowPanel, AircraftShopItem>(upgrades, "AircraftShop",
-                typeof(GemPurchaseMethod), typeof(GoldPurchaseMethod), typeof(AdPurchaseMethod));
+                typeof(AdPurchaseMethod), typeof(GemPurchaseMethod), typeof(GoldPurchaseMethod));
             upgrades.UpgradeShopWindowPanel = Panel<UpgradeShopWindowPanel, UpgradeShopItem>(upgrades, "UpgradeShop",
                 typeof(UpgradeGoldPurchaseMethod));
             upgrades.ShopButton = Button("ShopTab", upgrades.transform, upgrades.ShowAircraftShop);

@@ -56,6 +56,16 @@ namespace Tests
             Assert.Contains("line 3, column " + column, error.Message);
         }
 
+        [Theory]
+        [InlineData("Id\tBasePrice\n")]
+        [InlineData("<html>\n<body>Not found</body>\n")]
+        public void TextWithoutRowsOrKnownColumnsIsNoSheet(string text)
+        {
+            var manager = Sheet(text);
+
+            Assert.Throws<FormatException>(() => manager.Load(null));
+        }
+
         [Fact]
         public void LoadingReadsEveryShippedSheetReportsProgressThenFinishes()
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Numerics;
+using Example;
 using GalaxyMerge.Behaviours;
 using GalaxyMerge.Configs;
 using GalaxyMerge.Controllers;
@@ -39,9 +40,9 @@ namespace Tests
         [Fact]
         public void AnUpgradeIsBoughtLevelByLevelForItsPriceUpToMaxLevelAndItsDiscountLowersTheAircraftPrice()
         {
-            Window.Get<GamePlayWindow>().ShopButton.onClick.Invoke();
+            Window.Get<GamePlayWindow>().OnUpgradesClick();
             var upgrades = Window.Get<UpgradesWindow>();
-            upgrades.UpgradesButton.onClick.Invoke();
+            Assert.True(upgrades.IsShown && upgrades.UpgradeShopWindowPanel.gameObject.activeInHierarchy);
             var items = upgrades.UpgradeShopWindowPanel.Items;
             var item = items.Single(shopItem => shopItem.Item.UpgradeType == UpgradeType.AircraftGoldDiscount);
             var config = item.Item;
@@ -64,6 +65,8 @@ namespace Tests
             Assert.Equal("1/10", Text(item, "levelText"));
             Assert.Equal("3K", Text(item, "PriceText"));
             Assert.Equal(aircraftPrice - aircraftPrice.MultiplyByFloat(config.Multipliers[0]), AircraftData.GetCurrentGoldPrice(Level1));
+            Assert.Equal(AircraftData.GetCurrentGoldPrice(Level1).ToPrettyString(), Scene.Find<ShopManager>()
+                .GetComponentsInChildren<TextMeshPro>(true).Single(text => text.name == "suggestedAircraftPrice").text);
 
             ShopManager.Instance.Gold = 100000000;
             for (int level = 1; level <= config.MaxLevel; level++)

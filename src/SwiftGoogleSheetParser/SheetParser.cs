@@ -11,7 +11,8 @@ namespace SwiftGoogleSheetParser
     /// field names of the row class; every further non-blank line is one row. Columns that name no
     /// field are skipped, and an empty cell leaves the field at its default. Cells are read as:
     /// a custom parser's type through that parser; arrays as elements separated by ';'; enums by
-    /// value name; int, float, bool and string with the invariant culture.
+    /// value name; int, float, bool and string with the invariant culture. Text without rows or
+    /// without a single known column is refused.
     /// </summary>
     internal static class SheetParser
     {
@@ -57,6 +58,13 @@ namespace SwiftGoogleSheetParser
                 }
 
                 items.Add((TItem)item);
+            }
+
+            // Text without rows, or whose columns name none of the row's fields (an error page, say),
+            // is no sheet of this row.
+            if (items.Count == 0 || Array.TrueForAll(fields, field => field == null))
+            {
+                throw new FormatException($"{rowType.Name}: no rows of its fields");
             }
 
             return items;

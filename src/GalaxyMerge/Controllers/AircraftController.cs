@@ -146,11 +146,12 @@ namespace GalaxyMerge.Controllers
 
         /// <summary>
         /// The aircraft read their damage (AircraftBehaviour.GetDPS) at every shot; this refreshes
-        /// the developer overlay.
+        /// the developer overlay and the suggested aircraft's price, which a discount changes.
         /// </summary>
         public void UpdateConfigs()
         {
             DebugDamageInfo.Instance.UpdatePlanes();
+            ShopManager.Instance.UpdateSuggestedAircraft();
         }
 
         public IMergeItem Create(int level, SlotInfo slot)

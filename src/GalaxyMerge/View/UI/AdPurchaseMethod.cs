@@ -8,8 +8,8 @@ using System;
 namespace GalaxyMerge.View.UI
 {
     /// <summary>
-    /// A free aircraft for a rewarded ad: offered instead of the gold method on the highest level
-    /// sold for gold while an ad is ready.
+    /// A free aircraft for a rewarded ad, offered on the highest level sold for gold while an ad is
+    /// ready.
     /// </summary>
     public class AdPurchaseMethod : PurchaseMethod<AircraftConfig>
     {
@@ -41,11 +41,6 @@ namespace GalaxyMerge.View.UI
         }
 
         public override bool IsActive(AircraftConfig config)
-        {
-            return IsOffered(config);
-        }
-
-        public static bool IsOffered(AircraftConfig config)
         {
             return ShopManager.Instance.IsVideoAdReady() && ShopManager.Instance.GetHighestCostAircraftForGold() == config;
         }

@@ -91,8 +91,9 @@ namespace GalaxyMerge.View.UI
             if (!CanClick()) return;
 
 
-            // Opens the upgrade panel directly instead of going through Show, unlike OnShopClick.
-            Get<UpgradesWindow>().UpgradeShopWindowPanel.Show();
+            // The upgrade panel lies in the upgrades window: the window opens on its upgrades tab.
+            Show<UpgradesWindow>();
+            Get<UpgradesWindow>().ShowUpgradesShop();
         }
 
         public void OnShowMergerClick()

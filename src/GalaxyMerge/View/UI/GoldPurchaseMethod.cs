@@ -8,8 +8,7 @@ namespace GalaxyMerge.View.UI
 {
     /// <summary>
     /// Gold purchase of an aircraft at its current gold price, which rises with every sale; it
-    /// needs enough gold and a free slot for the new aircraft. It gives way to the ad method
-    /// while that offers the aircraft for free.
+    /// needs enough gold and a free slot for the new aircraft.
     /// </summary>
     public class GoldPurchaseMethod : PurchaseMethod<AircraftConfig>
     {
@@ -35,7 +34,7 @@ namespace GalaxyMerge.View.UI
 
         public override bool IsActive(AircraftConfig config)
         {
-            return ShopManager.Instance.IsAvailableForPurchaseForGold(config) && !AdPurchaseMethod.IsOffered(config);
+            return ShopManager.Instance.IsAvailableForPurchaseForGold(config);
         }
 
         public override void SetActive(bool active)
