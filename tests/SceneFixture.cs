@@ -79,7 +79,6 @@ namespace Tests
             Start();
             CompleteTutorial();
             Restart();
-            PlayerLoop.Frame();
             if (closeOffer)
             {
                 Window.Get<SpecialOfferWindow>().Hide();

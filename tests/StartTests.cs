@@ -141,6 +141,24 @@ namespace Tests
         }
 
         [Fact]
+        public void AQueuedPopUpShowsAtOnceOrAfterTheOneOnScreen()
+        {
+            SceneFixture.StartPastTutorial(false);
+            var offer = Window.Get<SpecialOfferWindow>();
+            Assert.True(offer.IsShown);
+            Assert.Equal(typeof(SpecialOfferWindow), Window.GetWindowToShow());
+
+            var reward = Window.Get<DailyRewardWindow>();
+            reward.ShowRewardQueue("title", "gems", null);
+            Assert.False(reward.IsShown);
+            offer.Hide();
+            Assert.True(reward.IsShown);
+            reward.Hide();
+            Assert.Null(Window.GetWindowToShow());
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
+        [Fact]
         public void AnalyticsReachAllFourProviders()
         {
             var log = SceneFixture.Log(() =>

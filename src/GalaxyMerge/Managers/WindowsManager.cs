@@ -4,8 +4,8 @@ namespace GalaxyMerge.Managers
 {
     /// <summary>
     /// Holds the windows (its children, active or not): makes them findable on Awake, runs their
-    /// Init on Start (each window active meanwhile) and shows the queued pop-ups one at a time while
-    /// no pop-up is open. GamePlayWindow is the main screen and is no pop-up.
+    /// Init on Start (each window active meanwhile) and tells whether a pop-up is open.
+    /// GamePlayWindow is the main screen and is no pop-up.
     /// </summary>
     public class WindowsManager : SingletonBehaviour<WindowsManager>
     {
@@ -31,14 +31,6 @@ namespace GalaxyMerge.Managers
                 window.gameObject.SetActive(true);
                 window.Initialize();
                 window.gameObject.SetActive(shown);
-            }
-        }
-
-        private void Update()
-        {
-            if (!AnyWindowsActive())
-            {
-                Window.ShowNextInQueue();
             }
         }
 

@@ -1,13 +1,14 @@
 using System;
 using System.Collections.Generic;
+using GalaxyMerge.Managers;
 using UnityEngine;
 
 namespace GalaxyMerge.View.UI
 {
     /// <summary>
     /// Base of every screen and pop-up. A window is shown while its object is active. The static
-    /// side finds windows by type, shows them and keeps the queue of pop-ups waiting for the
-    /// screen to be free (WindowsManager shows them one at a time).
+    /// side finds windows by type, shows them and keeps the queue of pop-ups, shown one at a time
+    /// while no other pop-up is open.
     /// </summary>
     public abstract class Window : MonoBehaviour
     {
@@ -62,15 +63,17 @@ namespace GalaxyMerge.View.UI
         }
 
         /// <summary>
-        /// Queues the window to be shown once no other pop-up is open.
+        /// Queues the window: it shows at once when no pop-up is open, else after the ones before it.
         /// </summary>
         public static void AddShowQueue<T>() where T : Window
         {
             _showQueue.Enqueue(typeof(T));
+            ShowNextInQueue();
         }
 
         /// <summary>
-        /// The type of the next queued window, or null when the queue is empty.
+        /// The head of the queue (the queued window on screen, or the next to show), or null when
+        /// the queue is empty.
         /// </summary>
         public static Type GetWindowToShow()
         {
@@ -115,19 +118,13 @@ namespace GalaxyMerge.View.UI
         }
 
         /// <summary>
-        /// Takes the next window off the queue and shows it.
+        /// Shows the head of the queue while no pop-up is open; it stays the head until it hides.
         /// </summary>
-        internal static void ShowNextInQueue()
+        private static void ShowNextInQueue()
         {
-            if (_showQueue.Count == 0)
+            if (_showQueue.Count > 0 && !WindowsManager.Instance.AnyWindowsActive())
             {
-                return;
-            }
-
-            var type = _showQueue.Dequeue();
-            if (_windows.TryGetValue(type, out var window))
-            {
-                window.Show();
+                _windows[_showQueue.Peek()].Show();
             }
         }
 
@@ -168,6 +165,13 @@ namespace GalaxyMerge.View.UI
             {
                 OnWindowShownGlobal?.Invoke(_shownWindows[_shownWindows.Count - 1]);
             }
+
+            if (_showQueue.Count > 0 && _showQueue.Peek() == GetWindowType())
+            {
+                _showQueue.Dequeue();
+            }
+
+            ShowNextInQueue();
         }
 
         protected virtual void OnShow()
