@@ -103,9 +103,12 @@ namespace Example
             Add<SlotController>("SlotController", Root);
             Add<DebugDamageInfo>("DebugDamageInfo", Root);
 
-            // The special offer and subscription controllers sit on their entry buttons.
+            // The special offer and subscription controllers sit on their entry buttons; the offer's
+            // opens the first offer not yet bought.
             var offer = Add<SpecialOfferController>("SpecialOfferEntry", Root);
-            Click(offer.gameObject.AddComponent<Button>(), Find<SpecialOfferWindow>().Show);
+            var offerWindow = Find<SpecialOfferWindow>();
+            Click(offer.gameObject.AddComponent<Button>(), offerWindow.SetDefaultEnabledOffer);
+            offer.GetComponent<Button>().onClick.AddListener(offerWindow.Show);
             var subscription = Add<SubscriptionController>("SubscriptionEntry", Root);
             Click(subscription.gameObject.AddComponent<Button>(), Find<SubscriptionWindow>().Show);
 
@@ -201,6 +204,7 @@ namespace Example
             var rateUs = Window<RateUsWindow>(windows);
             var star = Add<Button>("Star", Prefabs);
             var starImage = Add<Star>("Image", star.transform);
+            star.onClick.AddPersistentListener(rateUs.OnStarPress, starImage);
             starImage.StarImage = starImage.gameObject.AddComponent<Image>();
             starImage.EmptyStar = new Sprite { name = "EmptyStar" };
             starImage.FullStar = new Sprite { name = "FullStar" };
@@ -308,9 +312,19 @@ namespace Example
         private static TI Item<TI>(Type[] purchaseMethods) where TI : Component
         {
             var item = Add<TI>(typeof(TI).Name, Prefabs);
+            var onBuyClick = (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), item, "OnBuyClick");
             foreach (var method in purchaseMethods)
             {
-                Add(method, method.Name, item.transform);
+                // Each method's buy button buys the item; the upgrade item's UpgradeButton is its method's.
+                var purchaseMethod = Add(method, method.Name, item.transform);
+                var buyButton = Add<Button>("BuyButton", purchaseMethod.transform);
+                buyButton.targetGraphic = buyButton.gameObject.AddComponent<Image>();
+                buyButton.onClick.AddPersistentListener(onBuyClick);
+                Set(purchaseMethod, "BuyButton", buyButton);
+                if (item is UpgradeShopItem upgradeItem)
+                {
+                    upgradeItem.UpgradeButton = buyButton;
+                }
             }
 
             return item;

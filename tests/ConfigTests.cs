@@ -91,7 +91,7 @@ namespace Tests
             Assert.Empty(PlayerLoop.Exceptions);
             Assert.Equal(14, shares.Count);
             Assert.Equal(1f, shares[13]);
-            Assert.True(shares.TrueForAll(share => share > 0f));
+            Assert.True(shares.TrueForAll(share => share > 2f / 3f)); // past the fake load's two thirds
             Assert.Equal(new[] { "finished", "loaded" }, events);
 
             // The new profile's gold (the level-1 price) is the start gold; every level has its row.

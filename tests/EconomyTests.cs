@@ -53,11 +53,11 @@ namespace Tests
             Assert.Equal("1K", Text(item, "PriceText"));
 
             ShopManager.Instance.Gold = 999;
-            item.OnBuyClick();
+            TapBuy(item);
             Assert.Equal(-1, UpgradeData.GetUpgradeData(config).Level);
 
             ShopManager.Instance.Gold = 1000;
-            var log = SceneFixture.Log(item.OnBuyClick);
+            var log = SceneFixture.Log(() => TapBuy(item));
             Assert.Equal(BigInteger.Zero, ShopManager.Instance.Gold);
             Assert.Equal(0, UpgradeData.GetUpgradeData(config).Level);
             Assert.Equal(1, bought);
@@ -71,7 +71,7 @@ namespace Tests
             ShopManager.Instance.Gold = 100000000;
             for (int level = 1; level <= config.MaxLevel; level++)
             {
-                item.OnBuyClick();
+                TapBuy(item);
             }
 
             var paid = config.Prices.Skip(1).Aggregate(BigInteger.Zero, (sum, price) => sum + price.GetValue());
@@ -92,13 +92,13 @@ namespace Tests
             var gold = ShopManager.Instance.Gold;
             var gems = ShopManager.Instance.Gems;
 
-            item.OnBuyClick();
+            TapBuy(item);
             Assert.Equal(gems - item.Item.Price, ShopManager.Instance.Gems);
             Assert.InRange(ShopManager.Instance.Gold - gold, Dps * 3599, Dps * 3600);
 
             ShopManager.Instance.Gems = item.Item.Price - 1;
             gold = ShopManager.Instance.Gold;
-            item.OnBuyClick();
+            TapBuy(item);
             Assert.Equal(gold, ShopManager.Instance.Gold);
             Assert.Empty(PlayerLoop.Exceptions);
         }
@@ -145,7 +145,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DailyLoginGivesEachDaysRewardAndTheStreakGemsAndTwoDaysAwayResetTheStreak()
+        public void DailyLoginGivesEachDaysRewardAndTheStreakGemsTwoDaysAwayResetTheStreakAndTheLastDayWraps()
         {
             var panel = Window.Get<DailyLoginWindowPanel>();
             var nodes = panel.GetComponentsInChildren<UpgradeNode>(true);
@@ -194,6 +194,12 @@ namespace Tests
             TotalGoldData.Data.TotalGold = new SerializedBigInteger(1000);
             Assert.Equal((2, new BigInteger(500)), Claim(1));
             Assert.Equal(5, DailyLoginData.Data.CurrentDay);
+
+            // The last day is given, then the calendar starts again at day 1.
+            DailyLoginData.Data.CurrentDay = 7;
+            Assert.Equal((25 + 3, BigInteger.Zero), Claim(1));
+            Assert.Equal(1, DailyLoginData.Data.CurrentDay);
+            Assert.Equal((5 + 4, BigInteger.Zero), Claim(1));
             Assert.Empty(PlayerLoop.Exceptions);
         }
 

@@ -223,7 +223,11 @@ namespace Tests
 
             ShopManager.Instance.Gems = 100;
             var gemItem = items.FirstOrDefault(item => item.Item.Level == levels.FirstOrDefault());
-            gemItem?.OnBuyClick();
+            if (gemItem != null)
+            {
+                TapBuy(gemItem);
+            }
+
             Assert.Equal(levels.Length == 0 ? 0 : 1, Hangar.Aircrafts.Count);
             Assert.Empty(PlayerLoop.Exceptions);
         }
@@ -238,7 +242,7 @@ namespace Tests
             var item = Window.Get<UpgradesWindow>().AircraftShopWindowPanel.Items[0];
             var price = AircraftData.GetCurrentGoldPrice(Level(1));
 
-            item.OnBuyClick();
+            TapBuy(item);
             Assert.Equal(1000 - price, ShopManager.Instance.Gold);
             Assert.True(InSlot(0).BoxIsActive());
             Assert.True(AircraftData.GetCurrentGoldPrice(Level(1)) > price);
@@ -247,7 +251,7 @@ namespace Tests
             Window.Get<UpgradesWindow>().UpdateShopItems();
             Assert.True(item.CanBuyForFree());
             var gold = ShopManager.Instance.Gold;
-            item.OnBuyClick();
+            TapBuy(item);
             PlayerLoop.Run(2);
             Assert.Equal(gold, ShopManager.Instance.Gold);
             Assert.Equal(2, Hangar.Aircrafts.Count);
@@ -263,7 +267,7 @@ namespace Tests
         {
             ShopManager.Instance.Gems = 10;
             Window.Get<GamePlayWindow>().OnShopClick();
-            Window.Get<UpgradesWindow>().AircraftShopWindowPanel.Items[0].OnBuyClick();
+            TapBuy(Window.Get<UpgradesWindow>().AircraftShopWindowPanel.Items[0]);
             var window = Window.Get<FreeUpgradeWindow>();
             Assert.True(window.IsShown);
             Assert.Empty(Hangar.Aircrafts);

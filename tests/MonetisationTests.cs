@@ -10,6 +10,7 @@ using Swift.Purchaser;
 using SwiftMerger;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -39,7 +40,7 @@ namespace Tests
             Assert.Equal("$4.99", shop.Items[1].GetComponentInChildren<InappRealPurchaseMethod>().GetComponentInChildren<TextMeshProUGUI>().text);
 
             var gems = ShopManager.Instance.Gems;
-            shop.Items[1].OnBuyClick();
+            SceneFixture.TapBuy(shop.Items[1]);
             Assert.Equal(gems + 300, ShopManager.Instance.Gems);
             Assert.Empty(PlayerLoop.Exceptions);
         }
@@ -49,7 +50,7 @@ namespace Tests
         {
             var shop = Window.Get<InappShopWindowPanel>();
             shop.Show();
-            shop.Items.Single(item => item.Item.Id == "no_ads").OnBuyClick();
+            SceneFixture.TapBuy(shop.Items.Single(item => item.Item.Id == "no_ads"));
             shop.Hide();
             shop.Show();
             Assert.False(shop.Items.Single(item => item.Item.Id == "no_ads").gameObject.activeSelf);
@@ -62,7 +63,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheSpecialOfferPopsAtStartAndGivesItsRewardsKeepingTheBoxesBeyondTheFreeSlots()
+        public void TheSpecialOfferPopsAtStartAndGivesItsRewardsKeepingTheBoxesBeyondTheFreeSlotsThenTheEntryOpensTheNext()
         {
             var window = Window.Get<SpecialOfferWindow>();
             Assert.True(window.IsShown);
@@ -82,6 +83,13 @@ namespace Tests
             Assert.Equal(0, MergeController.Instance.GetFreeSlotAmount());
             Assert.Single(AircraftController.Instance.Aircrafts, aircraft => aircraft.BoxIsActive());
             Assert.Equal(1, GlobalData.Data.NotClaimedBoxes);
+
+            // The entry then opens the next offer, its discount printed as the game shows it.
+            PlayerLoop.RunFor(1.5f);
+            SpecialOfferController.Instance.GetComponent<Button>().onClick.Invoke();
+            Assert.True(window.IsShown);
+            Assert.Equal("special_offer_2", window.GetEnbledOffer());
+            Assert.Equal("-15%", window.GetComponentsInChildren<TextMeshProUGUI>().Single(text => text.name == "discounteImageText").text);
             Assert.Empty(PlayerLoop.Exceptions);
         }
 
@@ -229,7 +237,7 @@ namespace Tests
                     Window.Get<GamePlayWindow>().OnShopClick();
                     var item = Window.Get<UpgradesWindow>().AircraftShopWindowPanel.Items
                         .Single(shopItem => shopItem.GetComponentInChildren<AdPurchaseMethod>() != null);
-                    watch = item.OnBuyClick;
+                    watch = () => SceneFixture.TapBuy(item);
                     reward = () => AircraftController.Instance.Aircrafts.Count;
                     break;
             }

@@ -10,6 +10,7 @@ using GalaxyMerge.Managers;
 using GalaxyMerge.Profile;
 using GalaxyMerge.View.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -175,6 +176,14 @@ namespace Tests
         public static void Tap(Vector3 at)
         {
             Drag(at, at);
+        }
+
+        /// <summary>
+        /// The player taps the buy button of the shop item's first shown purchase method.
+        /// </summary>
+        public static void TapBuy(Component item)
+        {
+            item.GetComponentsInChildren<Button>().First().onClick.Invoke();
         }
 
         /// <summary>

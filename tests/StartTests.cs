@@ -6,6 +6,7 @@ using GalaxyMerge.Managers;
 using GalaxyMerge.Profile;
 using GalaxyMerge.View.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -106,7 +107,7 @@ namespace Tests
             Assert.True(rateUs.IsShown);
             Assert.Equal(5, stars.Length);
 
-            rateUs.OnStarPress(stars[2]);
+            stars[2].GetComponentInParent<Button>().onClick.Invoke();
             Assert.Equal(new[] { true, true, true, false, false }, stars.Select(star => star.StarImage.sprite == star.FullStar));
             rateUs.OnVoteButton();
             Assert.False(rateUs.IsShown);
@@ -115,7 +116,7 @@ namespace Tests
             var log = SceneFixture.Log(() =>
             {
                 rateUs.Show();
-                rateUs.OnStarPress(stars[3]);
+                stars[3].GetComponentInParent<Button>().onClick.Invoke();
                 rateUs.OnVoteButton();
             });
             Assert.False(rateUs.IsShown);

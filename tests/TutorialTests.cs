@@ -72,7 +72,7 @@ namespace Tests
                         var shop = Window.Get<UpgradesWindow>();
                         Window.Get<GamePlayWindow>().ShopButton.onClick.Invoke();
                         shop.UpgradesButton.onClick.Invoke();
-                        shop.UpgradeShopWindowPanel.Items[0].OnBuyClick();
+                        shop.UpgradeShopWindowPanel.Items[0].UpgradeButton.onClick.Invoke();
                         shop.Hide();
                         Assert.Equal(0, UpgradeData.GetUpgradeData(UpgradeConfigManager.Instance.GetByType(UpgradeType.Damage)).Level);
                         break;

@@ -5,8 +5,9 @@ using GalaxyMerge.Utils;
 namespace GalaxyMerge.Managers
 {
     /// <summary>
-    /// Loads the config managers one per frame, reporting the share loaded (0 to 1), then the end,
-    /// then hands over to the caller.
+    /// Loads the config managers one per frame, reporting the share loaded over the loading bar's
+    /// last third (after LoadingWindow.FakeLoad's two thirds, up to 1), then the end, then hands
+    /// over to the caller.
     /// </summary>
     public static class LoadingManager
     {
@@ -33,7 +34,7 @@ namespace GalaxyMerge.Managers
                     yield return null;
                 }
 
-                OnProgressChanged?.Invoke((i + 1f) / managers.Length);
+                OnProgressChanged?.Invoke((2f + (i + 1f) / managers.Length) / 3f);
                 yield return null;
             }
 

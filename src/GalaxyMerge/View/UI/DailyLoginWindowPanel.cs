@@ -84,14 +84,6 @@ namespace GalaxyMerge.View.UI
             else
                 DailyLoginData.Data.CurrentStreak = 1;
 
-            // Wraps back to day 1 once CurrentDay reaches the config count, so the last entry is
-            // never granted.
-            if (DailyLoginData.Data.CurrentDay >= DailyLoginConfigManager.Instance.Items.Count)
-            {
-                DailyLoginData.Data.CurrentDay = 1;
-            }
-                
-            
             ReceiveDailyReward();
 
             // Strips hours and minutes so the stored date is near midnight; seconds are kept.
@@ -105,6 +97,11 @@ namespace GalaxyMerge.View.UI
             // Advanced after the grant, so ReceiveStreakReward reads CurrentDay - 1 as the next
             // day, not the one just granted.
             DailyLoginData.Data.CurrentDay++;
+            // Wraps back to day 1 once the last entry is granted.
+            if (DailyLoginData.Data.CurrentDay > DailyLoginConfigManager.Instance.Items.Count)
+            {
+                DailyLoginData.Data.CurrentDay = 1;
+            }
             DailyLoginData.Save();
         }
         

@@ -91,8 +91,8 @@ namespace GalaxyMerge.View.UI
                 
                 _boxesText.text = spOffer.Boxes.ToString();
                 // Discount is a fraction, so 0.75 shows as "-75%".
-                _discounteImageText.text = $"-{spOffer.Discount*100f}%";
-                _discounteText.text = $"{spOffer.Discount*100f}%";
+                _discounteImageText.text = $"-{spOffer.Discount*100f:G7}%";
+                _discounteText.text = $"{spOffer.Discount*100f:G7}%";
                 _priceText.text = SwiftPurchaser.Instance.GetPriceString(_offer);
 
                 float price = SwiftPurchaser.Instance.GetPrice(_offer);
