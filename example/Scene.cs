@@ -107,8 +107,8 @@ namespace Example
             // opens the first offer not yet bought.
             var offer = Add<SpecialOfferController>("SpecialOfferEntry", Root);
             var offerWindow = Find<SpecialOfferWindow>();
-            Click(offer.gameObject.AddComponent<Button>(), offerWindow.SetDefaultEnabledOffer);
-            offer.GetComponent<Button>().onClick.AddListener(offerWindow.Show);
+            var offerEntry = Click(offer.gameObject.AddComponent<Button>(), offerWindow.SetDefaultEnabledOffer);
+            offerEntry.onClick.AddListener(offerWindow.Show);
             var subscription = Add<SubscriptionController>("SubscriptionEntry", Root);
             Click(subscription.gameObject.AddComponent<Button>(), Find<SubscriptionWindow>().Show);
 
