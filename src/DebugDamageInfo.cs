@@ -59,7 +59,7 @@ public class DebugDamageInfo : SingletonBehaviour<DebugDamageInfo>
 		idealDPS.gameObject.SetActive(true);
 		currentDPS.gameObject.SetActive(true);
 		totalGold.gameObject.SetActive(true);
-		gameObject.SetActive(false);
+		gameObject.SetActive(true);
 		damageFormula.gameObject.SetActive(true);
 	}
 
@@ -118,8 +118,7 @@ public class DebugDamageInfo : SingletonBehaviour<DebugDamageInfo>
 		
 		for (int i = 0; i < ActivePlanes.Count; i++)
 		{
-			// Each plane's DPS is cast to int before being added.
-			IdealDamage += (int)ActivePlanes[i].Config.DPS.GetValue();
+			IdealDamage += ActivePlanes[i].Config.DPS.GetValue();
 		}
 	}
 	

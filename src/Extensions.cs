@@ -192,14 +192,25 @@ public static class Extensions {
 		return result;
 	}
 
+	/// <summary>
+	/// Fisher-Yates: each element swaps with a random one at or before it.
+	/// </summary>
 	public static void Shuffle<T>(this T[] array)
 	{
-		Array.Sort(array, (i1, i2) => UnityEngine.Random.Range(-1, 2));
+		for (int i = array.Length - 1; i > 0; i--)
+		{
+			int j = UnityEngine.Random.Range(0, i + 1);
+			(array[i], array[j]) = (array[j], array[i]);
+		}
 	}	
 	
 	public static void Shuffle<T>(this List<T> list)
 	{
-		list.Sort((i1, i2) => UnityEngine.Random.Range(-1, 2));
+		for (int i = list.Count - 1; i > 0; i--)
+		{
+			int j = UnityEngine.Random.Range(0, i + 1);
+			(list[i], list[j]) = (list[j], list[i]);
+		}
 	}
 
 	public static Color SetAlpha(this Color c, float a)

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Numerics;
 using Xunit;
 
@@ -41,6 +42,24 @@ namespace Tests
             Assert.Equal(new BigInteger(24), new BigInteger(2000).MultiplyByFloat(0.0125f));
             Assert.Equal(BigInteger.Zero, new BigInteger(2000).MultiplyByFloat(0f));
             Assert.Equal(new BigInteger(3000), new BigInteger(2000).MultiplyByFloat(1.5f));
+        }
+
+        [Fact]
+        public void ShuffleKeepsTheElementsAndPutsEachFirstAsOften()
+        {
+            // Of two elements, each comes first about half the time.
+            var firsts = 0;
+            for (int i = 0; i < 3000; i++)
+            {
+                var pair = new[] { 0, 1 };
+                pair.Shuffle();
+                firsts += pair[0];
+            }
+
+            Assert.InRange(firsts, 1200, 1800);
+            var list = Enumerable.Range(0, 1000).ToList();
+            list.Shuffle();
+            Assert.Equal(Enumerable.Range(0, 1000), list.OrderBy(n => n));
         }
 
         [Fact]
