@@ -79,6 +79,14 @@ namespace Tests
             Assert.Equal(config.MaxLevel - 1, UpgradeData.GetUpgradeData(config).Level);
             Assert.Equal(config.MaxLevel, bought);
             Assert.Equal("MAX", Text(item, "PriceText"));
+
+            // A shorter list (a downloaded sheet) leaves no pooled item behind; closing lets the
+            // board drag again.
+            UpgradeConfigManager.Instance.Items.Remove(config);
+            upgrades.UpgradesButton.onClick.Invoke();
+            Assert.DoesNotContain(items, shopItem => shopItem.gameObject.activeSelf && shopItem.Item == config);
+            upgrades.Hide();
+            Assert.True(AircraftController.Instance.Merger.CanDrag);
             Assert.Empty(PlayerLoop.Exceptions);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Adunion;
 using Example;
@@ -6,6 +7,7 @@ using GalaxyMerge.Controllers;
 using GalaxyMerge.Managers;
 using GalaxyMerge.Profile;
 using GalaxyMerge.View.UI;
+using Swift.Ads;
 using Swift.Purchaser;
 using SwiftMerger;
 using TMPro;
@@ -162,6 +164,36 @@ namespace Tests
             Assert.Empty(PlayerLoop.Exceptions);
         }
 
+        [Fact]
+        public void TheSubscriptionRewardWaitsForTheRewardOnScreen()
+        {
+            Window.Get<SpecialOfferWindow>().Hide();
+            var reward = Window.Get<DailyRewardWindow>();
+            var desc = reward.GetComponentsInChildren<TMP_Text>(true).Single(text => text.name == "desc");
+            var images = reward.GetComponentsInChildren<Image>(true).Length;
+            SceneFixture.Press(KeyCode.D);
+            Window.Get<DailyLoginWindowPanel>().CheckReward();
+            var daily = desc.text;
+
+            // Bought while the day's reward is on screen: it follows once the claim window closes,
+            // then the streak reward.
+            Window.Get<SubscriptionWindow>().OnBuyClick();
+            Assert.Equal(daily, desc.text);
+            reward.Hide();
+            PlayerLoop.RunFor(0.2f);
+            Assert.False(reward.IsShown);
+            Window.Get<DailyLoginWindowPanel>().Hide();
+            Assert.True(reward.IsShown);
+            Assert.Equal("20 gems", desc.text);
+            reward.Hide();
+            PlayerLoop.RunFor(0.2f);
+            Assert.Equal("1 gems", desc.text);
+            reward.Hide();
+            PlayerLoop.Run(2);
+            Assert.Equal(images, reward.GetComponentsInChildren<Image>(true).Length);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
         [Theory]
         [InlineData(false, false, 3)]
         [InlineData(true, false, 0)]
@@ -183,6 +215,22 @@ namespace Tests
             }
 
             Assert.Equal(expected, Adunion4Unity.InterstitialsShown - interstitials);
+            Assert.Empty(PlayerLoop.Exceptions);
+        }
+
+        [Fact]
+        public void AnInterstitialCallsBackAndNoAdPlaysOnceDisabled()
+        {
+            var results = new List<bool>();
+            var interstitials = Adunion4Unity.InterstitialsShown;
+            Ad.Show(AdType.Interstitial, AdPlaces.Interstitial, results.Add);
+            AdsData.Data.adsDisabled = true;
+            Ad.Show(AdType.Interstitial, AdPlaces.Interstitial, results.Add);
+            Ad.DisableRew();
+            Ad.Show(AdType.Rewarded, AdPlaces.Timewarp, results.Add);
+            PlayerLoop.Run(2);
+            Assert.Equal(new[] { true, false, false }, results);
+            Assert.Equal(interstitials + 1, Adunion4Unity.InterstitialsShown);
             Assert.Empty(PlayerLoop.Exceptions);
         }
 

@@ -100,6 +100,9 @@ namespace GalaxyMerge.Controllers {
 			}
 			else if (_currentScale > _baseScale) {
 				_currentScale -= _scaleSpeedOut * Time.deltaTime;
+				if (_currentScale < _baseScale) {
+					_currentScale = _baseScale;
+				}
 			}
 
 			Vector3 scale = new Vector3(_currentScale, _currentScale);

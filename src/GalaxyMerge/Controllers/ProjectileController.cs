@@ -23,8 +23,11 @@ namespace GalaxyMerge.Controllers {
 
 		public ProjectileBehaviour PickProjectile(ProjectileConfig config) {
 			ProjectileBehaviour projectileBehaviour = PickFromPool(config);
-			// Every picked projectile is processed each physics step until it is removed.
-			_activeProjectiles.Add(projectileBehaviour);
+			// Every picked projectile is processed each physics step until it is removed; one picked
+			// again before its removal is already in the list.
+			if (!_activeProjectiles.Contains(projectileBehaviour)) {
+				_activeProjectiles.Add(projectileBehaviour);
+			}
 			return projectileBehaviour;
 		}
 

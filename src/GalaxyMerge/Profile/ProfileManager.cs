@@ -67,9 +67,10 @@ namespace GalaxyMerge.Profile
             DamageBoosterData.Reset();
 
             // Set after ShopData.Reset, so the start gold from GlobalConfig replaces the default
-            // gold.
+            // gold; the node is stored again so that Save writes it.
             ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.Gold = SheetSingleton<GlobalConfig, GlobalConfigManager>.Main
                 .StartGold;
+            ShopData.Save();
                 
             Save();
         }

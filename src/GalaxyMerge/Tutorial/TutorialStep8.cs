@@ -39,7 +39,10 @@ namespace GalaxyMerge.Tutorial
 
         private void CompleteStep()
         {
-            _aircraft.OnBoxOpened -= CompleteStep;
+            foreach (var item in SingletonBehaviour<AircraftController>.Instance.Aircrafts)
+            {
+                item.OnBoxOpened -= CompleteStep;
+            }
             completed = true;
             TutorialController.Instance.StopFingerAnim();
         }

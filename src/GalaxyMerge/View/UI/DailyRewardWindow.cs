@@ -1,4 +1,5 @@
 using System;
+using GalaxyMerge.Utils;
 using UnityEngine;
 using TMPro;
 
@@ -12,7 +13,8 @@ namespace GalaxyMerge.View.UI
         [SerializeField] private GameObject _gemPrefab;
         
         /// <summary>
-        /// Holds only the latest spawned reward, which OnHide destroys.
+        /// Holds the spawned reward, on screen or waiting in the window queue, which OnHide
+        /// destroys.
         /// </summary>
         private GameObject _rewardGO;
         
@@ -20,6 +22,11 @@ namespace GalaxyMerge.View.UI
 
         public void ShowReward(string titleText, string descText, GameObject rewardPrefab)
         {
+            if (ShowAfterCurrent(() => ShowReward(titleText, descText, rewardPrefab)))
+            {
+                return;
+            }
+
             if (rewardPrefab != null)
             {
                 _rewardGO = Instantiate(rewardPrefab, _holder);
@@ -37,6 +44,11 @@ namespace GalaxyMerge.View.UI
         
         public void ShowRewardQueue(string titleText, string descText, GameObject rewardPrefab)
         {
+            if (ShowAfterCurrent(() => ShowRewardQueue(titleText, descText, rewardPrefab)))
+            {
+                return;
+            }
+
             if (rewardPrefab != null)
             {
                 _rewardGO = Instantiate(rewardPrefab, _holder);
@@ -53,10 +65,32 @@ namespace GalaxyMerge.View.UI
             AddShowQueue<DailyRewardWindow>();
         }
 
+        /// <summary>
+        /// While a reward is on screen or waits in the window queue, the show waits until it
+        /// closes (and the queue has moved on, a frame later); returns whether it waits.
+        /// </summary>
+        private bool ShowAfterCurrent(Action show)
+        {
+            if (!IsShown && _rewardGO == null)
+            {
+                return false;
+            }
+
+            Action onClosed = null;
+            onClosed = () =>
+            {
+                OnWindowClosed -= onClosed;
+                SwiftRoutine.WaitForMainThread(show);
+            };
+            OnWindowClosed += onClosed;
+            return true;
+        }
+
         protected override void OnHide()
         {
             if (_rewardGO != null)
                 Destroy(_rewardGO);
+            _rewardGO = null;
             
             base.OnHide();
         }

@@ -80,9 +80,9 @@ namespace GalaxyMerge.View.UI
         {
             var timer = DamageBoosterManager.Instance.CurrentTime;
             _damageBar.fillAmount = timer / x3start;
-            var minutes = Mathf.FloorToInt(timer / 60);
-            // Seconds are rounded up; 59.2 seconds left shows 0:60.
-            var seconds = Mathf.CeilToInt(timer % 60);
+            // The time is rounded up to whole seconds; 59.2 seconds left shows 1:00.
+            var minutes = Mathf.CeilToInt(timer) / 60;
+            var seconds = Mathf.CeilToInt(timer) % 60;
 
             // Pads single-digit seconds, so 65 seconds shows 1:05.
             _timer.text = seconds >= 10 ? $"{minutes}:{seconds}" : $"{minutes}:0{seconds}";

@@ -65,8 +65,8 @@ namespace GalaxyMerge.View.UI
 		protected override void OnShow()
 		{
 			base.OnShow();
-			// Count of tiles in the grid: regular items plus the offer, subscription and no-ads
-			// tiles that are visible.
+			// Count of tiles in the grid: regular items (the no-ads tile among them) plus the offer
+			// and subscription tiles that are visible.
 			var count = _configs.Count;
 			if (!GlobalData.IsAllActiveOffersPurchased())
 			{
@@ -81,9 +81,8 @@ namespace GalaxyMerge.View.UI
 			{
 				// The no-ads item is hidden once ads are off and is then not counted.
 				Items.Find(i => i.Item.InappType == InappType.NoAds).gameObject.SetActive(false);
+				count--;
 			}
-			else
-				count++;
 			
 			_specialOffer.gameObject.SetActive(!GlobalData.IsAllActiveOffersPurchased());
 			

@@ -100,12 +100,10 @@ namespace GalaxyMerge.View.UI
 
             float yspacing = _layoutGroup ? _layoutGroup.spacing : 0;
 
-            // Spacing is multiplied by the pool size, not the config count, so hidden pooled items
-            // still add height. Example: 5 configs of 100 with spacing 10 and 8 pooled items gives
-            // 580.
+            // Only the shown items add height. Example: 5 configs of 100 with spacing 10 give 550.
             _container.sizeDelta = new Vector2(
                 _container.sizeDelta.x,
-                configs.Count * itemHeight + yspacing * _items.Count);
+                configs.Count * itemHeight + yspacing * configs.Count);
 
             OnSetUpDone();
         }

@@ -74,7 +74,12 @@ namespace GalaxyMerge.View.UI
             float itemHeight = _itemPrefab.Rect.rect.height;
             var configs = GetConfigs();
 
-            // Unlike ShopWindow, pooled items beyond the config count are not hidden here.
+            // Pooled items are hidden first so extras beyond a shorter config list stay hidden.
+            foreach (var item in _items)
+            {
+                item.gameObject.SetActive(false);
+            }
+
             for (int i = 0; i < configs.Count; i++)
             {
                 var config = configs[i];
@@ -102,7 +107,7 @@ namespace GalaxyMerge.View.UI
 
             _container.sizeDelta = new Vector2(
                 _container.sizeDelta.x,
-                configs.Count * itemHeight + yspacing * _items.Count);
+                configs.Count * itemHeight + yspacing * configs.Count);
 
             // Lets DoUpdate refresh items only after the first real fill.
             _itemsWereSet = true;
