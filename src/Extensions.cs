@@ -192,19 +192,20 @@ public static class Extensions {
 		return result;
 	}
 
-	/// <summary>
-	/// Fisher-Yates: each element swaps with a random one at or before it.
-	/// </summary>
 	public static void Shuffle<T>(this T[] array)
 	{
-		for (int i = array.Length - 1; i > 0; i--)
-		{
-			int j = UnityEngine.Random.Range(0, i + 1);
-			(array[i], array[j]) = (array[j], array[i]);
-		}
+		Shuffle((IList<T>)array);
 	}	
 	
 	public static void Shuffle<T>(this List<T> list)
+	{
+		Shuffle((IList<T>)list);
+	}
+
+	/// <summary>
+	/// Fisher-Yates: each element swaps with a random one at or before it.
+	/// </summary>
+	private static void Shuffle<T>(IList<T> list)
 	{
 		for (int i = list.Count - 1; i > 0; i--)
 		{
