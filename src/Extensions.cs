@@ -103,15 +103,15 @@ public static class Extensions {
 		var numberOfThousands = Mathf.CeilToInt((float)size / 3);
 		var first = stringValue.Substring(0, firstRange);
 		var second = stringValue.Substring(firstRange, 1);
-		int isZero = int.Parse(second);
+		int secondDigit = int.Parse(second);
 		
 		string result;
 		
 		if (addPlus)
-			result = isZero == 0 ? ("+" + first + GetStringModifier(numberOfThousands)) 
+			result = secondDigit == 0 ? ("+" + first + GetStringModifier(numberOfThousands)) 
 				: ("+" + first + "," + second + GetStringModifier(numberOfThousands));
 		else
-			result = isZero == 0 ? (first + GetStringModifier(numberOfThousands))
+			result = secondDigit == 0 ? (first + GetStringModifier(numberOfThousands))
 				: (first + "," + second + GetStringModifier(numberOfThousands));
 		
 		if (!addPlus)
@@ -144,15 +144,15 @@ public static class Extensions {
 		var numberOfThousands = Mathf.CeilToInt((float)size / 3);
 		var first = stringValue.Substring(0, firstRange);
 		var second = stringValue.Substring(firstRange, 1);
-		int isZero = int.Parse(second);
+		int secondDigit = int.Parse(second);
 
 		string result;
 		
 		if (addPlus)
-			result = isZero == 0 ? ("+" + first + GetStringModifier(numberOfThousands)) 
+			result = secondDigit == 0 ? ("+" + first + GetStringModifier(numberOfThousands)) 
 				: ("+" + first + "," + second + GetStringModifier(numberOfThousands));
 		else
-			result = isZero == 0 ? (first + GetStringModifier(numberOfThousands))
+			result = secondDigit == 0 ? (first + GetStringModifier(numberOfThousands))
 				: (first + "," + second + GetStringModifier(numberOfThousands));
 
 		if (!addPlus)
@@ -182,9 +182,9 @@ public static class Extensions {
 		var numberOfThousands = Mathf.CeilToInt((float)size / 3);
 		var first = stringValue.Substring(0, firstRange);
 		var second = stringValue.Substring(firstRange, 1);
-		int isZero = int.Parse(second);
+		int secondDigit = int.Parse(second);
 
-		var result = isZero == 0 ? (first + ",0" + GetStringModifier(numberOfThousands)) 
+		var result = secondDigit == 0 ? (first + ",0" + GetStringModifier(numberOfThousands)) 
 			: (first + "," + second + GetStringModifier(numberOfThousands));
 		
 		CachedFracturedBigIntegers.Add(value, result);
@@ -258,12 +258,12 @@ public static class Extensions {
 		var bigIntValue = bigInt * precision;
 		// A divisor under 0.001 scales to 0 and is replaced by 1, so the result is bigInt times
 		// precision.
-		var result = new BigInteger(value * precision);
-		if (result == 0)
+		var divisor = new BigInteger(value * precision);
+		if (divisor == 0)
 		{
-			result = new BigInteger(1);
+			divisor = new BigInteger(1);
 		}
-		return bigIntValue / result;
+		return bigIntValue / divisor;
 	}
 	
 	/// <summary>

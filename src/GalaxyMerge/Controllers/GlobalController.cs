@@ -273,9 +273,9 @@ namespace GalaxyMerge.Controllers {
 			// listener on each GameObject, and repeats of it are dropped by AddListener.
 			MonoBehaviour[] mBehaviours = FindObjectsOfType<MonoBehaviour>();
 			foreach (var behaviour in mBehaviours) {
-				var resultCast = behaviour.GetComponent<IGlobalControllerListener>();
-				if (resultCast != null) {
-					AddListener(resultCast);
+				var listener = behaviour.GetComponent<IGlobalControllerListener>();
+				if (listener != null) {
+					AddListener(listener);
 				}
 			}
 

@@ -23,7 +23,7 @@ namespace GalaxyMerge.Controllers {
 		private RectTransform _progressWheel;
 
 		private GamePlayWindow _gamePlayWindow;
-		private CameraAnchor _merger;
+		private CameraAnchor _mergerAnchor;
 		private Coroutine _mergeAnim;
 		private bool _isAnimating;
 
@@ -71,7 +71,7 @@ namespace GalaxyMerge.Controllers {
 		}
 		
 		public void Prepare() {
-			_merger = SingletonBehaviour<AircraftController>.Instance.Merger.GetComponentInParent<CameraAnchor>();
+			_mergerAnchor = SingletonBehaviour<AircraftController>.Instance.Merger.GetComponentInParent<CameraAnchor>();
 			_gamePlayWindow = Window.Get<GamePlayWindow>();
 			IsMergeAreaVisible = true;
 		}
@@ -103,10 +103,10 @@ namespace GalaxyMerge.Controllers {
 
 			Vector2 position = _gamePlayWindow.Rect.anchoredPosition;
 
-			Vector2 margin = _merger.Margin;
+			Vector2 margin = _mergerAnchor.Margin;
 			margin.y = Mathf.Lerp(current.MergerMargin, target.MergerMargin, v);
-			_merger.Margin = margin;
-			_merger.Process();
+			_mergerAnchor.Margin = margin;
+			_mergerAnchor.Process();
 
 			position.y = Mathf.Lerp(current.GamePlayWindowPosY, target.GamePlayWindowPosY, v);
 			_gamePlayWindow.Rect.anchoredPosition = position;
@@ -118,9 +118,9 @@ namespace GalaxyMerge.Controllers {
 
 			_progressWheel.position = new Vector3(_progressWheel.position.x, Mathf.Lerp(current.WaveProgressWheel, target.WaveProgressWheel, v), _progressWheel.position.z);
 
-			float margin2 = Mathf.Lerp(current.AircraftArrangementMargin, target.AircraftArrangementMargin, v);
+			float arrangementMargin = Mathf.Lerp(current.AircraftArrangementMargin, target.AircraftArrangementMargin, v);
 
-			SingletonBehaviour<AircraftController>.Instance.CameraAnchor.Margin = new Vector2(0, margin2);
+			SingletonBehaviour<AircraftController>.Instance.CameraAnchor.Margin = new Vector2(0, arrangementMargin);
 			SingletonBehaviour<AircraftController>.Instance.CameraAnchor.Process();
 		}
 

@@ -189,7 +189,7 @@ namespace GalaxyMerge.Managers
         /// </summary>
         public AircraftConfig GetHighestCostAircraftForGold()
         {
-            var price = 0;
+            var bestLevel = 0;
 
             var highest = ShopData.Data.HighestAircraftLevel;
             
@@ -202,9 +202,9 @@ namespace GalaxyMerge.Managers
                 {
                     var level = config.Level;
                     if (highest < 13 || highest - config.Level > 4)
-                        if (level > price)
+                        if (level > bestLevel)
                         {
-                            price = level;
+                            bestLevel = level;
                             item = config;
                         }
                 }

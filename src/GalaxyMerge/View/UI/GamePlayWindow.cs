@@ -34,17 +34,17 @@ namespace GalaxyMerge.View.UI
         }
 
         /// <summary>
-        /// Despite the name, false hides or disables every button and true shows them all.
+        /// False hides or disables every button and true shows them all.
         /// </summary>
-        public void EnableAllButtons(bool locked)
+        public void EnableAllButtons(bool enable)
         {
-            DamageBoosterButton.gameObject.SetActive(locked);
-            ShopButton.gameObject.SetActive(locked);
-            SettingsButton.gameObject.SetActive(locked);
-            InappsButton.interactable = locked;
-            TimewarpButton.interactable = locked;
-            HidehangarButton.gameObject.SetActive(locked);
-            DailyLoginButton.gameObject.SetActive(locked);
+            DamageBoosterButton.gameObject.SetActive(enable);
+            ShopButton.gameObject.SetActive(enable);
+            SettingsButton.gameObject.SetActive(enable);
+            InappsButton.interactable = enable;
+            TimewarpButton.interactable = enable;
+            HidehangarButton.gameObject.SetActive(enable);
+            DailyLoginButton.gameObject.SetActive(enable);
         }
 
         /// <summary>

@@ -64,8 +64,8 @@ namespace GalaxyMerge.View.UI
             if (GlobalData.IsSubscribed())
             {
                 // Subscribers see a fixed 5h cap in place of the configured maximum.
-                var restilt = 5;
-                _maxHoursText.text = restilt + "h";
+                var subscriberMaxHours = 5;
+                _maxHoursText.text = subscriberMaxHours + "h";
             }
 
             _maxEarningsText.text = maxAmount.ToPrettyString();
@@ -190,8 +190,7 @@ namespace GalaxyMerge.View.UI
                 from += step;
                 duration -= dt;
 
-                var fraction = from.DivideFloat(_maxAmount, 1000);
-                _earningsSlider.value = fraction;
+                _earningsSlider.value = from.DivideFloat(_maxAmount, 1000);
                 yield return null;
             }
 

@@ -14,8 +14,7 @@ namespace GalaxyMerge.View.UI
         public override void SetProgress(float progress)
         {
             _bar.fillAmount = progress;
-            Vector3 pos = new Vector3(_bar.rectTransform.position.x, _bar.transform.position.y, _bar.transform.position.z);
-            _arrow.rectTransform.position = pos;
+            _arrow.rectTransform.position = new Vector3(_bar.rectTransform.position.x, _bar.transform.position.y, _bar.transform.position.z);
         }
     }
 }

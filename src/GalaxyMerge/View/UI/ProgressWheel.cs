@@ -86,9 +86,9 @@ namespace GalaxyMerge.View.UI
             // mark empty slots.
             for (int i = waveNum - 3; i < waveNum + 4; i++)
             {
-                ProgressWheelItem th = _items[t++];
-                th.transform.localPosition = new Vector3(0f, th.YPos);
-                th.SetUp(i);
+                ProgressWheelItem item = _items[t++];
+                item.transform.localPosition = new Vector3(0f, item.YPos);
+                item.SetUp(i);
             }
 
             t = 0;

@@ -46,7 +46,7 @@ namespace GalaxyMerge.View.UI
                 SetAlpha(0f);
             }
             // Wave numbers are shown one-based, so 0 displays as 1.
-            _waveNumberText.text = ((number + 1)).ToPrettyString();
+            _waveNumberText.text = (number + 1).ToPrettyString();
         }
 
         public void SetAsBoss(bool boss)

@@ -25,12 +25,12 @@ namespace GalaxyMerge.View.UI
         {
             base.Init();
             // Five stars are created with indices 0 to 4, all starting empty.
-            for (int _i = 0; _i < 5; _i++)
+            for (int i = 0; i < 5; i++)
             {
                 // The Star component sits on the first child of each spawned prefab.
                 _stars.Add(Instantiate(_starPrefab, _starHolder).transform.GetChild(0).GetComponent<Star>());
-                _stars[_i].Index = _i;
-                _stars[_i].StarImage.sprite = _stars[_i].EmptyStar;
+                _stars[i].Index = i;
+                _stars[i].StarImage.sprite = _stars[i].EmptyStar;
             }
 
             _starPrefab.gameObject.SetActive(false);
@@ -49,8 +49,8 @@ namespace GalaxyMerge.View.UI
         {
             // The prompt appears only when the highest craft reaches level 10, 15 or 20 and the
             // app has not been rated.
-            int _highestAircraft = ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.HighestAircraftLevel;
-            switch (_highestAircraft)
+            int highestAircraft = ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.HighestAircraftLevel;
+            switch (highestAircraft)
             {
                 case (10):
                 case (15):
@@ -78,10 +78,10 @@ namespace GalaxyMerge.View.UI
         public void OnStarPress(Star star)
         {
             _selectedStar = star.Index;
-            for (int _i = 0; _i < 5; _i++)
+            for (int i = 0; i < 5; i++)
             {
                 // Fills every star up to and including the pressed one.
-                _stars[_i].StarImage.sprite = _i <= _selectedStar ? _stars[_i].FullStar : _stars[_i].EmptyStar;
+                _stars[i].StarImage.sprite = i <= _selectedStar ? _stars[i].FullStar : _stars[i].EmptyStar;
             }
         }
 
@@ -108,17 +108,17 @@ namespace GalaxyMerge.View.UI
         private void Vote()
         {
             // Only Android gets a store link; on other platforms the link stays empty.
-            string _link = string.Empty;
+            string link = string.Empty;
             switch (Application.platform)
             {
                 case (RuntimePlatform.Android):
-                    _link = "market://details?id=" + Application.identifier;
+                    link = "market://details?id=" + Application.identifier;
                     break;
             }
             // Marked rated and saved before opening the store, so the prompt never returns.
             ProfileNode<GlobalData.GlobalDataContainer, GlobalData>.Data.RatedApp = true;
             ProfileNode<GlobalData.GlobalDataContainer, GlobalData>.Save();
-            Debug.Log(_link);
+            Debug.Log(link);
 
             // In the editor the link is only logged.
             if (Application.isEditor)
@@ -126,7 +126,7 @@ namespace GalaxyMerge.View.UI
                 return;
             }
 
-           Application.OpenURL(_link);  
+           Application.OpenURL(link);  
         }
 
         

@@ -164,7 +164,7 @@ namespace GalaxyMerge.View.UI
 
             // Previous state is kept so the animator is only touched when the free-item state
             // changes.
-            bool freeAvailable = _hasFreeItem;
+            bool hadFreeItem = _hasFreeItem;
             _hasFreeItem = false;
 
             foreach (var item in Items)
@@ -173,7 +173,7 @@ namespace GalaxyMerge.View.UI
                 {
                     _hasFreeItem = true;
 
-                    if (freeAvailable)
+                    if (hadFreeItem)
                     {
                         break;
                     }
@@ -185,7 +185,7 @@ namespace GalaxyMerge.View.UI
             }
 
             // Non-short-circuit & is used; both operands are plain bools, so the result equals &&.
-            if (!_hasFreeItem & freeAvailable)
+            if (!_hasFreeItem & hadFreeItem)
             {
                 _shopIconAnim.SetBool("free", false);
             }

@@ -102,9 +102,9 @@ namespace GalaxyMerge.View.UI
                 string replacedPrice = Regex.Replace(_priceText.text, "[0-9.,]", "");
                 // The pre-discount price is always four times the current price, whatever Discount
                 // holds; 1.99 shows as 7.96.
-                float newPriceWithDiscounte = price * 4;
+                float priceBeforeDiscount = price * 4;
 
-                _priceBeforeDiscount.text = replacedPrice + newPriceWithDiscounte.ToString("0.00");
+                _priceBeforeDiscount.text = replacedPrice + priceBeforeDiscount.ToString("0.00");
 
                 // Header ids are matched exactly; with no match the previous sprite remains.
                 for (int i = 0; i < _headers.Length; i++)
