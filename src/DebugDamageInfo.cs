@@ -41,7 +41,7 @@ public class DebugDamageInfo : SingletonBehaviour<DebugDamageInfo>
 		
 		// UseDev decides in the end: when on, the overlay is activated whatever the serialized
 		// flag said; when off, it is disabled.
-		if (SingletonBehaviour<GlobalController>.Instance.UseDev)
+		if (GlobalController.Instance.UseDev)
 		{
 			ActivateInfo();
 			gameObject.SetActive(true);
@@ -71,7 +71,7 @@ public class DebugDamageInfo : SingletonBehaviour<DebugDamageInfo>
 		// damage since the last reset.
 		timer += Time.deltaTime;
 		idealDPS.text = "Ideal DPS: " + IdealDamage.ToPrettyString();
-		var gold = ProfileNode<TotalGoldData.TotalGoldDataContainer, TotalGoldData>.Data.TotalGold;
+		var gold = TotalGoldData.Data.TotalGold;
 		// Only the local variable is replaced; a zero or negative total displays as 10000 without
 		// changing the profile.
 		if (gold.GetValue() <= 0) gold = new SerializedBigInteger(new BigInteger(10000));

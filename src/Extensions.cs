@@ -248,9 +248,7 @@ public static class Extensions {
 	{
     	if (value == 0) return new BigInteger(0);
 
-        BigInteger result;
-        result = bigInt * ((int)(value * precision));
-        return result / precision;
+        return bigInt * ((int)(value * precision)) / precision;
 	}
 	
 	public static BigInteger DivideByFloat(this BigInteger bigInt, float value, int precision = 1000)

@@ -88,9 +88,9 @@ namespace GalaxyMerge.Controllers {
 
 		/// Startup tasks: Find and Initialize global controller listeners and start general purposed controllers, show gameplay window
 		public void Init() {
-			if (ProfileNode<TutorialData.TutorialDataContainer, TutorialData>.Data.Completed) {
-				ProfileNode<TutorialData.TutorialDataContainer, TutorialData>.Data.Step = 100;
-				ProfileNode<TutorialData.TutorialDataContainer, TutorialData>.Save();
+			if (TutorialData.Data.Completed) {
+				TutorialData.Data.Step = 100;
+				TutorialData.Save();
 			}
 
 			Application.targetFrameRate = 60;
@@ -184,10 +184,10 @@ namespace GalaxyMerge.Controllers {
 		private void OnWindowShown(Window window) {
 			// Merge dragging is allowed only while the gameplay window is the one shown.
 			if (!(window is GamePlayWindow)) {
-				SingletonBehaviour<AircraftController>.Instance.Merger.CanDrag = false;
+				AircraftController.Instance.Merger.CanDrag = false;
 				return;
 			}
-			SingletonBehaviour<AircraftController>.Instance.Merger.CanDrag = true;
+			AircraftController.Instance.Merger.CanDrag = true;
 		}
 
 		private void OnWindowHidden(Window window) {
@@ -202,7 +202,7 @@ namespace GalaxyMerge.Controllers {
 			// maxHours, and the window opens only after OfflineEarningsDelayMinutes. Example: if
 			// GetDPS gives 10 for one fighting craft, 2 h away with a 5 h cap gives min 72000 and
 			// max 180000, both then scaled by OfflineEarningsMultiplier.
-			if (DateTime.TryParse(ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.LastSessionTime, out var lastSessionTime)) {
+			if (DateTime.TryParse(ShopData.Data.LastSessionTime, out var lastSessionTime)) {
 				TimeSpan deltaSinceLastEarning = DateTime.Now - lastSessionTime;
 				int maxHours = GlobalConfigManager.Main.OfflineEarningsMaxHours;
 				// Subscribers get exactly 5 hours, which replaces the config value rather than
@@ -215,7 +215,7 @@ namespace GalaxyMerge.Controllers {
 					BigInteger minEarned = 0;
 					BigInteger maxEarned = 0;
 					int aircraftAmount = 0;
-					foreach (AircraftState aircraftState in ProfileNode<AircraftDataContainer, AircraftData>.Data.AircraftStates) {
+					foreach (AircraftState aircraftState in AircraftData.Data.AircraftStates) {
 						if (aircraftState.IsFighting) {
 							aircraftAmount++;
 							AircraftConfig aircraftConfig = AircraftConfigManager.Instance.GetByLevel(aircraftState.Level);
@@ -245,7 +245,7 @@ namespace GalaxyMerge.Controllers {
 		public BigInteger CalculateEarnings(DateTime calculatedTime) {
 			BigInteger earned = 0;
 			TimeSpan delta = calculatedTime - DateTime.Now;
-			foreach (AircraftBehaviour aircraft in SingletonBehaviour<AircraftController>.Instance.ActiveAircrafts)  {
+			foreach (AircraftBehaviour aircraft in AircraftController.Instance.ActiveAircrafts)  {
 				AircraftConfig aircraftConfig = AircraftConfigManager.Instance.GetByLevel(aircraft.Level);
 				earned += AircraftBehaviour.GetDPS(aircraftConfig.DPS.GetValue()).MultiplyByFloat((float)delta.TotalSeconds);
 			}
@@ -271,8 +271,7 @@ namespace GalaxyMerge.Controllers {
 		private void FindListeners() {
 			// FindObjectsOfType skips inactive objects. GetComponent returns only the first
 			// listener on each GameObject, and repeats of it are dropped by AddListener.
-			MonoBehaviour[] mBehaviours = FindObjectsOfType<MonoBehaviour>();
-			foreach (var behaviour in mBehaviours) {
+			foreach (var behaviour in FindObjectsOfType<MonoBehaviour>()) {
 				var listener = behaviour.GetComponent<IGlobalControllerListener>();
 				if (listener != null) {
 					AddListener(listener);
@@ -315,17 +314,17 @@ namespace GalaxyMerge.Controllers {
 			if (pauseStatus) {
 				// Pausing schedules notifications. Resuming pays offline earnings again and clears
 				// the notifications.
-				SingletonBehaviour<NotificationController>.Instance.SetAllNotifications();
+				NotificationController.Instance.SetAllNotifications();
 			}
 			else {
 				CalculateOfflineEarnings();
-				SingletonBehaviour<NotificationController>.Instance.DeleteAllNotifications();
+				NotificationController.Instance.DeleteAllNotifications();
 			}
 
 			// These nodes are saved here in addition to the listener pass in SaveProfile.
-			ProfileNode<TotalGoldData.TotalGoldDataContainer, TotalGoldData>.Save();
-			ProfileNode<BoosterData.BoosterDataContainer, BoosterData>.Save();
-			ProfileNode<ShopData.ShopDataContainer, ShopData>.Save();
+			TotalGoldData.Save();
+			BoosterData.Save();
+			ShopData.Save();
 			SaveProfile();
 		}
 

@@ -53,8 +53,8 @@ namespace GalaxyMerge.Controllers {
 		#endregion
 
 		public void SaveProfile() {
-			ProfileNode<TotalGoldData.TotalGoldDataContainer, TotalGoldData>.Data.TotalGold = new Model.SerializedBigInteger(_totalGold);
-			ProfileNode<TotalGoldData.TotalGoldDataContainer, TotalGoldData>.Save();
+			TotalGoldData.Data.TotalGold = new Model.SerializedBigInteger(_totalGold);
+			TotalGoldData.Save();
 		}
 
 		public void Init(GlobalController controller) {
@@ -63,7 +63,7 @@ namespace GalaxyMerge.Controllers {
 
 		public void Prepare() {
 			_goldEarnedText.text = "";
-			_totalGold = ProfileNode<TotalGoldData.TotalGoldDataContainer, TotalGoldData>.Data.TotalGold.GetValue();
+			_totalGold = TotalGoldData.Data.TotalGold.GetValue();
 		}
 
 		public void DoUpdate() {

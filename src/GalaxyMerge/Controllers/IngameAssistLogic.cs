@@ -36,7 +36,7 @@ namespace GalaxyMerge.Controllers {
         }
 
         private bool HasActiveWindows() {
-            return SingletonBehaviour<WindowsManager>.Instance.AnyWindowsActive();
+            return WindowsManager.Instance.AnyWindowsActive();
         }
 
         public void ActivateAssistLogic(bool activate) {
@@ -55,8 +55,8 @@ namespace GalaxyMerge.Controllers {
         private bool CanMerge() {
             // Finds the first pair of idle, distinct craft of equal level below MaxLevel. This
             // compares every pair, which is quadratic in the number of craft.
-            foreach(AircraftBehaviour aircraft1 in SingletonBehaviour<AircraftController>.Instance.Aircrafts) {
-                foreach (AircraftBehaviour aircraft2 in SingletonBehaviour<AircraftController>.Instance.Aircrafts) {
+            foreach(AircraftBehaviour aircraft1 in AircraftController.Instance.Aircrafts) {
+                foreach (AircraftBehaviour aircraft2 in AircraftController.Instance.Aircrafts) {
                     if (aircraft1.CurrentAction == AircraftEnums.AircraftAction.None 
                         && aircraft2.CurrentAction == AircraftEnums.AircraftAction.None
                         && aircraft1 != aircraft2 
@@ -71,15 +71,15 @@ namespace GalaxyMerge.Controllers {
         }
 
         private void AssistMerge(AircraftBehaviour aircraft1, AircraftBehaviour aircraft2) {
-            SingletonBehaviour<TutorialController>.Instance.ShowFingerDragAnim(aircraft1.transform, aircraft2.transform.position, 3f);
+            TutorialController.Instance.ShowFingerDragAnim(aircraft1.transform, aircraft2.transform.position, 3f);
         }
         private bool CanActivate() {
             // No activation hint is shown when every fighting slot is taken.
-            if(SingletonBehaviour<AircraftController>.Instance.MaxFightingAircraftsAmount == SingletonBehaviour<AircraftController>.Instance.ActiveAircrafts.Count) {
+            if(AircraftController.Instance.MaxFightingAircraftsAmount == AircraftController.Instance.ActiveAircrafts.Count) {
                 return false;
             }
 
-            foreach (AircraftBehaviour aircraft in SingletonBehaviour<AircraftController>.Instance.Aircrafts) {
+            foreach (AircraftBehaviour aircraft in AircraftController.Instance.Aircrafts) {
                 if (aircraft.CurrentAction == AircraftEnums.AircraftAction.None) {
                     AssistActivate(aircraft);
                     return true;
@@ -89,7 +89,7 @@ namespace GalaxyMerge.Controllers {
             return false;
         }
         private void AssistActivate(AircraftBehaviour aircraft) {
-            SingletonBehaviour<TutorialController>.Instance.ShowFingerDragAnim(aircraft.transform, _battlePoint, 3f);
+            TutorialController.Instance.ShowFingerDragAnim(aircraft.transform, _battlePoint, 3f);
         }
 
         private bool CanBuySuggested() {
@@ -101,7 +101,7 @@ namespace GalaxyMerge.Controllers {
         }
 
         private void AssistBuySuggested() {
-            SingletonBehaviour<TutorialController>.Instance.ShowFingerClickAnim(SwiftMerger.MergeController.Instance.BuyButton.transform, 2f);
+            TutorialController.Instance.ShowFingerClickAnim(SwiftMerger.MergeController.Instance.BuyButton.transform, 2f);
         }
     }
 }

@@ -71,7 +71,7 @@ namespace GalaxyMerge.Controllers {
 		}
 		
 		public void Prepare() {
-			_mergerAnchor = SingletonBehaviour<AircraftController>.Instance.Merger.GetComponentInParent<CameraAnchor>();
+			_mergerAnchor = AircraftController.Instance.Merger.GetComponentInParent<CameraAnchor>();
 			_gamePlayWindow = Window.Get<GamePlayWindow>();
 			IsMergeAreaVisible = true;
 		}
@@ -120,8 +120,8 @@ namespace GalaxyMerge.Controllers {
 
 			float arrangementMargin = Mathf.Lerp(current.AircraftArrangementMargin, target.AircraftArrangementMargin, v);
 
-			SingletonBehaviour<AircraftController>.Instance.CameraAnchor.Margin = new Vector2(0, arrangementMargin);
-			SingletonBehaviour<AircraftController>.Instance.CameraAnchor.Process();
+			AircraftController.Instance.CameraAnchor.Margin = new Vector2(0, arrangementMargin);
+			AircraftController.Instance.CameraAnchor.Process();
 		}
 
 		private IEnumerator MergeAreaAnimation(bool show) {
@@ -153,7 +153,7 @@ namespace GalaxyMerge.Controllers {
 			_isAnimating = false;
 			OnVisibilityChanged?.Invoke(show);
 			// Slots are reassigned only after the layout has reached its final values.
-			SingletonBehaviour<AircraftController>.Instance.AssignAircraftSlots();
+			AircraftController.Instance.AssignAircraftSlots();
 		}
 	}
 }

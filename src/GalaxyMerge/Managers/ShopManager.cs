@@ -105,7 +105,7 @@ namespace GalaxyMerge.Managers
             if (ShopData.Data.HighestAircraftLevel < 2) return false;
 
             if (ShopData.GetSecondsSince(ShopData.Data.LastAircraftForAdWatchTime) >
-                SheetSingleton<GlobalConfig, GlobalConfigManager>.Main.AircraftForAdCooldown &&
+                GlobalConfigManager.Main.AircraftForAdCooldown &&
                 Ad.IsAdReady(ad)
             ) return true;
             
@@ -131,7 +131,7 @@ namespace GalaxyMerge.Managers
             // Free drops wait for FreeDropFrequency seconds and for dragging to be allowed. The
             // timer is reset only when a ship is actually placed, so a full board retries on each
             // update until a slot frees up.
-            if (Time.time - _lastFreeDrop > SheetSingleton<GlobalConfig, GlobalConfigManager>.Main.FreeDropFrequency && AircraftController.Instance.Merger.CanDrag)
+            if (Time.time - _lastFreeDrop > GlobalConfigManager.Main.FreeDropFrequency && AircraftController.Instance.Merger.CanDrag)
             {
                 // This return also ends DoUpdate, which is harmless only because nothing follows
                 // in the method.
@@ -139,9 +139,9 @@ namespace GalaxyMerge.Managers
                 
                 if (AircraftController.Instance.HasFreeSlots())
                 {
-                    var id  = SheetDictionarySingleton<AircraftConfig, AircraftConfigManager>.Instance.GetByLevel(ShopData.Data.HighestAircraftLevel).FreeAircraft;
-                    if (AircraftController.Instance.AddAircraftToEmptySlot(SheetDictionarySingleton<AircraftConfig, AircraftConfigManager>.Instance.GetByLevel(id), 
-                        true, SheetDictionarySingleton<BoxConfig, BoxConfigManager>.Instance.GetById("FreeBox"), 1))
+                    var id  = AircraftConfigManager.Instance.GetByLevel(ShopData.Data.HighestAircraftLevel).FreeAircraft;
+                    if (AircraftController.Instance.AddAircraftToEmptySlot(AircraftConfigManager.Instance.GetByLevel(id), 
+                        true, BoxConfigManager.Instance.GetById("FreeBox"), 1))
                     {
                         _lastFreeDrop = Time.time;
                         OnFreeDrop?.Invoke();
@@ -165,7 +165,7 @@ namespace GalaxyMerge.Managers
             
             AircraftConfig item = null;
             
-            var configs = SheetDictionarySingleton<AircraftConfig, AircraftConfigManager>.Instance.Items;
+            var configs = AircraftConfigManager.Instance.Items;
             foreach (var config in configs)
             {
                 if (IsAvailableForPurchaseForGold(config))
@@ -195,7 +195,7 @@ namespace GalaxyMerge.Managers
             
             AircraftConfig item = null;
             
-            var configs = SheetDictionarySingleton<AircraftConfig, AircraftConfigManager>.Instance.Items;
+            var configs = AircraftConfigManager.Instance.Items;
             foreach (var config in configs)
             {
                 if (IsAvailableForPurchaseForGold(config))
@@ -252,16 +252,16 @@ namespace GalaxyMerge.Managers
         public void UpdateSuggestedAircraft()
         {
             AircraftConfig suggested = null;
-            var id = SheetDictionarySingleton<AircraftConfig, AircraftConfigManager>.Instance.GetByLevel(ShopData.Data.HighestAircraftLevel).SuggestedAircraft;
+            var id = AircraftConfigManager.Instance.GetByLevel(ShopData.Data.HighestAircraftLevel).SuggestedAircraft;
             if (id == 0)
             {
-                suggested = SheetDictionarySingleton<AircraftConfig, AircraftConfigManager>.Instance.GetByLevel(1);
+                suggested = AircraftConfigManager.Instance.GetByLevel(1);
             }
-            else suggested = SheetDictionarySingleton<AircraftConfig, AircraftConfigManager>.Instance.GetByLevel(id);
+            else suggested = AircraftConfigManager.Instance.GetByLevel(id);
             
             if (suggested == null)
             {
-                suggested = SheetDictionarySingleton<AircraftConfig, AircraftConfigManager>.Instance.GetByLevel(1);
+                suggested = AircraftConfigManager.Instance.GetByLevel(1);
             }
             
             _suggestedAircraftPrice.text = AircraftData.GetCurrentGoldPrice(suggested).ToPrettyString(false);

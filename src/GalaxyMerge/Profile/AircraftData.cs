@@ -83,7 +83,7 @@ namespace GalaxyMerge.Profile
                 .GetByType(UpgradeType.AircraftGoldDiscount));
             // Creates the price record if it is missing, so data is never null here.
             var data = GetAircraftPriceData(config.Level);
-            var upgradePrice = Extensions.MultiplyByFloat(config.GoldPrice.GetValue(), Mathf.Pow(config.PriceMultiplier, data.CurrentUpgradeLevel), 1000);
+            var upgradePrice = config.GoldPrice.GetValue().MultiplyByFloat(Mathf.Pow(config.PriceMultiplier, data.CurrentUpgradeLevel));
             BigInteger price = upgradePrice;
 
             if (data.CurrentUpgradeLevel != 0)
@@ -96,31 +96,31 @@ namespace GalaxyMerge.Profile
                 
                 // Every deduction uses the undiscounted upgradePrice, so discounts add up rather
                 // than compound. The result can go negative until the Max below.
-                price -= Extensions.MultiplyByFloat(upgradePrice, discount, 1000);
+                price -= upgradePrice.MultiplyByFloat(discount);
                 
-                var boosters = SingletonBehaviour<BoosterController>.Instance
+                var boosters = BoosterController.Instance
                     .GetActiveBoosters(BoosterType.AircraftGoldDiscount);
                 foreach (var booster in boosters)
                 {
-                    price -= Extensions.MultiplyByFloat(upgradePrice, booster.Value, 1000);
+                    price -= upgradePrice.MultiplyByFloat(booster.Value);
                 }
                 
-                price = Extensions.MultiplyByFloat(price, 1f - GlobalData.GetDiscount(), 1000);
+                price = price.MultiplyByFloat(1f - GlobalData.GetDiscount());
 
                 
                 // A purchase never costs less than 1 gold.
                 return BigInteger.Max(price, 1);
             }
 
-            price -= Extensions.MultiplyByFloat(upgradePrice, discount, 1000);
-            var activeBoosters = SingletonBehaviour<BoosterController>.Instance
+            price -= upgradePrice.MultiplyByFloat(discount);
+            var activeBoosters = BoosterController.Instance
                 .GetActiveBoosters(BoosterType.AircraftGoldDiscount);
             foreach (var booster in activeBoosters)
             {
-                price -= Extensions.MultiplyByFloat(upgradePrice, booster.Value, 1000);
+                price -= upgradePrice.MultiplyByFloat(booster.Value);
             }
             
-            price = Extensions.MultiplyByFloat(price, 1f - GlobalData.GetDiscount(), 1000);
+            price = price.MultiplyByFloat(1f - GlobalData.GetDiscount());
 
             return BigInteger.Max(price, 1);
         }

@@ -68,7 +68,7 @@ namespace GalaxyMerge.Profile
 
             // Set after ShopData.Reset, so the start gold from GlobalConfig replaces the default
             // gold; the node is stored again so that Save writes it.
-            ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.Gold = SheetSingleton<GlobalConfig, GlobalConfigManager>.Main
+            ShopData.Data.Gold = GlobalConfigManager.Main
                 .StartGold;
             ShopData.Save();
                 
@@ -92,8 +92,7 @@ namespace GalaxyMerge.Profile
         /// </summary>
         public static T GetNode<T>() where T : class, new()
         {
-            var type = typeof(T);
-            var typeName = type.Name;
+            var typeName = typeof(T).Name;
 
             if (NodeDict.ContainsKey(typeName))
             {
@@ -126,8 +125,7 @@ namespace GalaxyMerge.Profile
         /// </summary>
         public static void SaveNode<T>(T node) where T : class, new()
         {
-            var type = typeof(T);
-            var typeName = type.Name;
+            var typeName = typeof(T).Name;
 
             var json = SerializeNode(node);
 

@@ -27,7 +27,7 @@ namespace GalaxyMerge.Profile
             {
                 ResetProgress = false,
                 Gold = new SerializedBigInteger(AircraftConfigManager.Instance.GetByLevel(1).GoldPrice.Value),
-                Gems = new SerializedBigInteger(SheetSingleton<GlobalConfig, GlobalConfigManager>.Main.StartGems.GetValue()),
+                Gems = new SerializedBigInteger(GlobalConfigManager.Main.StartGems.GetValue()),
                 HighestAircraftLevel = 1,
                 LastAircraftForAdWatchTime = (DateTime.Now - TimeSpan.FromDays(1)).ToString(),
                 LastFreeUpgradeTime = (DateTime.Now - TimeSpan.FromDays(1)).ToString()

@@ -22,7 +22,7 @@ namespace GalaxyMerge.Profile
         {
             return new TotalGoldDataContainer
             {
-                TotalGold = new SerializedBigInteger(SheetSingleton<GlobalConfig, GlobalConfigManager>.Main.StartGold.GetValue())
+                TotalGold = new SerializedBigInteger(GlobalConfigManager.Main.StartGold.GetValue())
             };
         }
     }

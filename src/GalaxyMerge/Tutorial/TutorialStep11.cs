@@ -31,7 +31,7 @@ namespace GalaxyMerge.Tutorial
             WaveController.Instance.CanSpawnWave = true;
             // Current wave 9 means the boss wave is already under way, so the intro dialogue is
             // skipped and the fight starts at once.
-            if (ProfileNode<WaveData.WaveDataContainer, WaveData>.Data.CurrentWave.GetValue() == 9)
+            if (WaveData.Data.CurrentWave.GetValue() == 9)
             {
                 WaveController.Instance.OnBossHPChanged += KeepBossAlive;
                 dialogueWindow = Window.Get<DialogueWindow>();
@@ -74,10 +74,10 @@ namespace GalaxyMerge.Tutorial
             }
             // Once the boss HP is at or below about 30 times the ideal damage, it is raised to the
             // configured tutorial amount, and only once thanks to _addedHealth.
-            if (_boss != null && !_addedHealth && _boss.Hp <= DebugDamageInfo.Instance.IdealDamage.MultiplyByFloat(30f, 1000))
+            if (_boss != null && !_addedHealth && _boss.Hp <= DebugDamageInfo.Instance.IdealDamage.MultiplyByFloat(30f))
             {
                 _addedHealth = true;
-                _boss.Hp = DebugDamageInfo.Instance.IdealDamage.MultiplyByFloat(GlobalConfigManager.Main.TutorBossHP, 1000);
+                _boss.Hp = DebugDamageInfo.Instance.IdealDamage.MultiplyByFloat(GlobalConfigManager.Main.TutorBossHP);
                 _boss.CurrentHp = _boss.Hp;
             }
         }

@@ -30,7 +30,7 @@ namespace GalaxyMerge.Tutorial
             WaveController.Instance.CanSpawnWave = true;
             // Wave index mod 10 equal to 9 means a boss wave is already running, so the booster
             // lesson is skipped and the fight begins.
-            if (ProfileNode<WaveData.WaveDataContainer, WaveData>.Data.CurrentWave.GetValue() % 10 == 9)
+            if (WaveData.Data.CurrentWave.GetValue() % 10 == 9)
             {
                 boosterWindow = Window.Get<DamageBoosterWindow>();
                 boosterWindow.OnWindowClosed += BossFight;

@@ -64,7 +64,7 @@ namespace GalaxyMerge.Tutorial
             {
                 // Repeats the hint every three seconds until the booster window opens.
                 TutorialController.Instance.ShowFingerClickAnim(BoosterController.Instance.Drop.transform, 1f, false);
-                yield return new WaitForSeconds(3f);;
+                yield return new WaitForSeconds(3f);
             }
         }
 

@@ -16,13 +16,13 @@ namespace GalaxyMerge.Tutorial
             // checks it.
             completed = true;
             
-            SingletonBehaviour<ShopManager>.Instance.GetFreeDrop = false;
-            SingletonBehaviour<BoosterController>.Instance.CanSpawnBooster = false;
+            ShopManager.Instance.GetFreeDrop = false;
+            BoosterController.Instance.CanSpawnBooster = false;
             // Only the last button stays enabled while this step runs.
             Window.Get<GamePlayWindow>().SetButtonsStatus(false, false, false, false, true);
             MergeController.Instance.CanBuySuggested = false;
             MergeController.Instance.CanDrag = false;
-            SingletonBehaviour<WaveController>.Instance.CanSpawnWave = false;
+            WaveController.Instance.CanSpawnWave = false;
         }
 
         public override bool IsStepDone()

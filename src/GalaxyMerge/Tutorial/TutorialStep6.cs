@@ -21,26 +21,26 @@ namespace GalaxyMerge.Tutorial
 
         public override void OnStepStart()
         {
-            SingletonBehaviour<ShopManager>.Instance.GetFreeDrop = true;
-            SingletonBehaviour<BoosterController>.Instance.CanSpawnBooster = false;
+            ShopManager.Instance.GetFreeDrop = true;
+            BoosterController.Instance.CanSpawnBooster = false;
             Window.Get<GamePlayWindow>().SetButtonsStatus(false, false, false, false, true);
             MergeController.Instance.CanBuySuggested = false;
             MergeController.Instance.CanDrag = true;
-            SingletonBehaviour<WaveController>.Instance.CanSpawnWave = false;
+            WaveController.Instance.CanSpawnWave = false;
         
             // The handler is removed in CompleteStep, so only the first free drop counts.
-            SingletonBehaviour<ShopManager>.Instance.OnFreeDrop += CompleteStep;
+            ShopManager.Instance.OnFreeDrop += CompleteStep;
             // A last drop time in the past makes the free drop available right away.
-            SingletonBehaviour<ShopManager>.Instance.SetLastFreeDropTime(-10f);
+            ShopManager.Instance.SetLastFreeDropTime(-10f);
             // Adds one free aircraft for the tutorial drop; CompleteStep takes it back at the same
             // level.
-            (_freeDropConfig = AircraftConfigManager.Instance.GetByLevel(ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.HighestAircraftLevel)).FreeAircraft++;
+            (_freeDropConfig = AircraftConfigManager.Instance.GetByLevel(ShopData.Data.HighestAircraftLevel)).FreeAircraft++;
         }
 
         private void CompleteStep()
         {
-            SingletonBehaviour<ShopManager>.Instance.GetFreeDrop = false;
-            SingletonBehaviour<ShopManager>.Instance.OnFreeDrop -= CompleteStep;
+            ShopManager.Instance.GetFreeDrop = false;
+            ShopManager.Instance.OnFreeDrop -= CompleteStep;
 
             SwiftRoutine.Start(WaitCoroutine());
             MergeController.Instance.CanDrag = false;

@@ -14,12 +14,12 @@ namespace GalaxyMerge.Tutorial
         
         public override void OnStepStart()
         {
-            SingletonBehaviour<ShopManager>.Instance.GetFreeDrop = false;
-            SingletonBehaviour<BoosterController>.Instance.CanSpawnBooster = false;
+            ShopManager.Instance.GetFreeDrop = false;
+            BoosterController.Instance.CanSpawnBooster = false;
             Window.Get<GamePlayWindow>().SetButtonsStatus(false, false, false, false, true);
             MergeController.Instance.CanBuySuggested = false;
             MergeController.Instance.CanDrag = false;
-            SingletonBehaviour<WaveController>.Instance.CanSpawnWave = false;
+            WaveController.Instance.CanSpawnWave = false;
 
             DialogueWindow dialogueWindow = Window.Get<DialogueWindow>();
 

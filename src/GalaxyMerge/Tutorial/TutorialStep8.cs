@@ -15,22 +15,22 @@ namespace GalaxyMerge.Tutorial
         private AircraftBehaviour _aircraft;
         public override void OnStepStart()
         {
-            SingletonBehaviour<ShopManager>.Instance.GetFreeDrop = false;
-            SingletonBehaviour<BoosterController>.Instance.CanSpawnBooster = false;
+            ShopManager.Instance.GetFreeDrop = false;
+            BoosterController.Instance.CanSpawnBooster = false;
             Window.Get<GamePlayWindow>().SetButtonsStatus(false, false, false, false, true);
             MergeController.Instance.CanBuySuggested = false;
             MergeController.Instance.CanDrag = true;
-            SingletonBehaviour<WaveController>.Instance.CanSpawnWave = false;
+            WaveController.Instance.CanSpawnWave = false;
 
             // Every aircraft with an active box gets a finger animation and a handler. _aircraft
             // keeps the last one found.
-            foreach (var item in SingletonBehaviour<AircraftController>.Instance.Aircrafts)
+            foreach (var item in AircraftController.Instance.Aircrafts)
             {
                 if (!item.BoxIsActive())
                     continue;
                 
                 _aircraft = item;
-                SingletonBehaviour<TutorialController>.Instance.ShowFingerClickAnim(item.CachedTransform, 1f, true);
+                TutorialController.Instance.ShowFingerClickAnim(item.CachedTransform, 1f, true);
                 // The step only finishes through this event. With no box on the field, it never
                 // completes.
                 _aircraft.OnBoxOpened += CompleteStep;
@@ -39,7 +39,7 @@ namespace GalaxyMerge.Tutorial
 
         private void CompleteStep()
         {
-            foreach (var item in SingletonBehaviour<AircraftController>.Instance.Aircrafts)
+            foreach (var item in AircraftController.Instance.Aircrafts)
             {
                 item.OnBoxOpened -= CompleteStep;
             }

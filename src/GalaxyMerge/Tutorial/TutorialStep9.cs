@@ -28,17 +28,17 @@ namespace GalaxyMerge.Tutorial
                 return;
             }
             
-            SingletonBehaviour<ShopManager>.Instance.GetFreeDrop = true;
-            SingletonBehaviour<BoosterController>.Instance.CanSpawnBooster = false;
+            ShopManager.Instance.GetFreeDrop = true;
+            BoosterController.Instance.CanSpawnBooster = false;
             Window.Get<GamePlayWindow>().SetButtonsStatus(true, false, false, false, true);
             MergeController.Instance.CanBuySuggested = true;
             MergeController.Instance.CanDrag = true;
-            SingletonBehaviour<WaveController>.Instance.CanSpawnWave = true;
+            WaveController.Instance.CanSpawnWave = true;
             
-            SingletonBehaviour<WaveController>.Instance.OnWaveCompleted += CompleteWave;
+            WaveController.Instance.OnWaveCompleted += CompleteWave;
             // If a wave already passed, the dialogue shows at once instead of waiting for the next
             // wave event.
-            if (ProfileNode<WaveData.WaveDataContainer, WaveData>.Data.CurrentWave.GetValue() > 0)
+            if (WaveData.Data.CurrentWave.GetValue() > 0)
             {
                 // A null wave is passed because the handler does not read it.
                 CompleteWave(null);
@@ -48,9 +48,9 @@ namespace GalaxyMerge.Tutorial
         
         private void CompleteWave(Wave wave)
         {
-            SingletonBehaviour<WaveController>.Instance.OnWaveCompleted -= CompleteWave;
+            WaveController.Instance.OnWaveCompleted -= CompleteWave;
             // Stops new waves while the upgrade dialogue is shown.
-            SingletonBehaviour<WaveController>.Instance.CanSpawnWave = false;
+            WaveController.Instance.CanSpawnWave = false;
 
             dialogueWindow = Window.Get<DialogueWindow>();
 

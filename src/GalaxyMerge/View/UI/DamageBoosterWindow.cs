@@ -67,7 +67,7 @@ namespace GalaxyMerge.View.UI
         {
             base.OnShow();
             
-            Extensions.SetAlpha(_upgradeForAdButton.image, GlobalController.Instance.AdsAreReady() ? 1f : 0.35f);
+            _upgradeForAdButton.image.SetAlpha(GlobalController.Instance.AdsAreReady() ? 1f : 0.35f);
             _upgradeForAdButton.interactable = GlobalController.Instance.AdsAreReady();
 
             // Subscribers see multipliers one higher, 3 and 4 instead of 2 and 3.

@@ -49,13 +49,13 @@ namespace GalaxyMerge.View.UI
         {
             // The prompt appears only when the highest craft reaches level 10, 15 or 20 and the
             // app has not been rated.
-            int highestAircraft = ProfileNode<ShopData.ShopDataContainer, ShopData>.Data.HighestAircraftLevel;
+            int highestAircraft = ShopData.Data.HighestAircraftLevel;
             switch (highestAircraft)
             {
                 case (10):
                 case (15):
                 case (20):
-                    if (!ProfileNode<GlobalData.GlobalDataContainer, GlobalData>.Data.RatedApp)
+                    if (!GlobalData.Data.RatedApp)
                     {
                         Show();
                     }
@@ -72,7 +72,7 @@ namespace GalaxyMerge.View.UI
         {
             base.OnHide();
             // Sent on every hide, including after a vote.
-            SingletonBehaviour<AnalyticsManager>.Instance.SendEventRateUs("ClosedWindow");
+            AnalyticsManager.Instance.SendEventRateUs("ClosedWindow");
         }
 
         public void OnStarPress(Star star)
@@ -102,7 +102,7 @@ namespace GalaxyMerge.View.UI
                 Vote();
                 Hide();
             }
-            SingletonBehaviour<AnalyticsManager>.Instance.SendEventRateUs((_selectedStar + 1).ToString());
+            AnalyticsManager.Instance.SendEventRateUs((_selectedStar + 1).ToString());
         }
 
         private void Vote()
@@ -116,8 +116,8 @@ namespace GalaxyMerge.View.UI
                     break;
             }
             // Marked rated and saved before opening the store, so the prompt never returns.
-            ProfileNode<GlobalData.GlobalDataContainer, GlobalData>.Data.RatedApp = true;
-            ProfileNode<GlobalData.GlobalDataContainer, GlobalData>.Save();
+            GlobalData.Data.RatedApp = true;
+            GlobalData.Save();
             Debug.Log(link);
 
             // In the editor the link is only logged.

@@ -120,7 +120,7 @@ namespace GalaxyMerge.View.UI
             var asyncLoading = SceneManager.LoadSceneAsync(0);
             yield return asyncLoading;
             yield return new WaitForSeconds(0.5f);
-            LoadingManager.StartLoading(SingletonBehaviour<GlobalController>.Instance.Init);
+            LoadingManager.StartLoading(GlobalController.Instance.Init);
         }
 
         public void AddCheatNum(int num)

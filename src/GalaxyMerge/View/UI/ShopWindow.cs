@@ -49,7 +49,7 @@ namespace GalaxyMerge.View.UI
 
             _itemPrefab.Init();
             _itemPrefab.gameObject.SetActive(false);
-            SingletonBehaviour<GlobalController>.Instance.AddListener(this);
+            GlobalController.Instance.AddListener(this);
             // Init stamps the current time as the last ad-watch time every time a window
             // initializes.
             ShopData.Data.LastAircraftForAdWatchTime = System.DateTime.Now.ToString();

@@ -92,8 +92,8 @@ namespace GalaxyMerge.View.UI
 
         public void UpdateResourcesText()
         {
-            _gemsText.text = SingletonBehaviour<ShopManager>.Instance.Gems.ToPrettyString();
-            _creditsText.text = SingletonBehaviour<ShopManager>.Instance.Gold.ToPrettyString();
+            _gemsText.text = ShopManager.Instance.Gems.ToPrettyString();
+            _creditsText.text = ShopManager.Instance.Gold.ToPrettyString();
             _freeSlotsText.text = SwiftMerger.MergeController.Instance.GetFreeSlotAmount().ToString();
             // The "hangar full" marker is shown when the aircraft controller reports no free slot.
             _hangarIsFullGO.SetActive(!AircraftController.Instance.HasFreeSlots());
